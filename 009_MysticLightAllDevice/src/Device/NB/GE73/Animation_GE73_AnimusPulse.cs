@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+
+namespace MysticLight_AllDevice.Device.NB.GE73
+{
+    class Animation_GE73_AnimusPulse
+    {
+        private const byte wr = 255;
+        private const byte wg = 255;
+        private const byte wb = 255;
+        private const byte zr = 0;
+        private const byte zg = 0;
+        private const byte zb = 0;
+
+        /// <summary>
+        /// Builds one frame with one row per key: the key code, then R, G and B. An empty array
+        /// gives a 0x4 frame, and duplicate keys become duplicate rows.
+        /// </summary>
+        public static byte[,] KeyAndRGB(byte[] keys, byte r, byte g, byte b)
+        {
+            byte[,] rtn = new byte[keys.Length, 4];
+            int i = 0;
+            foreach (byte key in keys)
+            {
+                rtn[i, 0] = key;
+                rtn[i, 1] = r;
+                rtn[i, 2] = g;
+                rtn[i, 3] = b;
+                i++;
+            }
+            return rtn;
+        }
+
+        /// <summary>
+        /// The rings grow outward from key 24. Key 44 appears in Shock4, Shock5 and Shock6, so it
+        /// is set again in each of those frames.
+        /// </summary>
+        private static byte[] Shock1 = new byte[] { 24 };
+        private static byte[] Shock2 = new byte[] { 36, 37, 28, 12, 11, 13 };
+        private static byte[] Shock3 = new byte[] { 23, 35, 64, 65, 66, 38, 18, 14, 16, 17, 5, 10 };
+        private static byte[] Shock4 = new byte[] { 67, 39, 19, 15, 54, 63, 34, 21, 9, 25, 44 };
+        private static byte[] Shock5 = new byte[] { 62, 33, 8, 7, 6, 44, 68, 45, 47, 51, 55, 100 };
+        private static byte[] Shock6 = new byte[] { 61, 32, 26, 22, 27, 44, 69, 46, 48, 52, 56, 230 };
+        private static byte[] Shock7 = new byte[] { 60, 31, 20, 4, 29, 226, 70, 71, 42, 49, 40, 229, 227, 228 };
+        private static byte[] Shock8 = new byte[] { 59, 30, 43, 57, 225, 240, 72, 73, 83, 84, 95, 96, 92, 93, 89, 82, 80, 81 };
+
+        /// <summary>
+        /// This list has the same frame order as Step_Black, so index n in both lists covers the
+        /// same keys.
+        /// </summary>
+        public static List<byte[,]> Step_White = new List<byte[,]>
+        {
+            KeyAndRGB(Shock1, wr, wg, wb),
+            KeyAndRGB(Shock2, wr, wg, wb),
+            KeyAndRGB(Shock3, wr, wg, wb),
+            KeyAndRGB(Shock4, wr, wg, wb),
+            KeyAndRGB(Shock5, wr, wg, wb),
+            KeyAndRGB(Shock6, wr, wg, wb),
+            KeyAndRGB(Shock7, wr, wg, wb),
+            KeyAndRGB(Shock8, wr, wg, wb)
+        };
+        /// <summary>
+        /// Each frame clears exactly the keys that the same index lit in Step_White.
+        /// </summary>
+        public static List<byte[,]> Step_Black = new List<byte[,]>
+        {
+            KeyAndRGB(Shock1, zr, zg, zb),
+            KeyAndRGB(Shock2, zr, zg, zb),
+            KeyAndRGB(Shock3, zr, zg, zb),
+            KeyAndRGB(Shock4, zr, zg, zb),
+            KeyAndRGB(Shock5, zr, zg, zb),
+            KeyAndRGB(Shock6, zr, zg, zb),
+            KeyAndRGB(Shock7, zr, zg, zb),
+            KeyAndRGB(Shock8, zr, zg, zb)
+        };
+    }
+}
