@@ -10,7 +10,6 @@ namespace SyncData
   using Microsoft.Win32;
   using System.ComponentModel;
 
-  using static SyncData.MainWindow;
 
   #endregion ***** Namespaces *****
 

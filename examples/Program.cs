@@ -1,0 +1,30 @@
+using System;
+
+namespace Examples
+{
+    // Plays the caller's or host's part for each library or plug-in: one verb each.
+    public static partial class Program
+    {
+        public static int Main(string[] args)
+        {
+            string verb = args.Length > 0 ? args[0] : "";
+            switch (verb)
+            {
+                case "syncdata":
+                    return SyncDataVerb(args);
+                default:
+                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>");
+                    return 1;
+            }
+        }
+
+        // syncdata <text> <key>: encrypts the text as the data files hold it, then decrypts it back
+        static int SyncDataVerb(string[] args)
+        {
+            string enc = SyncData.C_Encrypt.EncryptBase64(args[1], args[2]);
+            Console.WriteLine("encrypted: " + enc);
+            Console.WriteLine("decrypted: " + SyncData.C_Encrypt.DecryptBase64(enc.Substring(7), args[2]));
+            return 0;
+        }
+    }
+}
