@@ -1,0 +1,92 @@
+// Stand-in for WMI's registry event watcher (System.Management), which Mono does not implement.
+// It reads Hive, KeyPath and ValueName out of a RegistryValueChangeEvent WQL query and polls that
+// registry value through Microsoft.Win32.Registry, raising EventArrived when it changes.
+using System.Text.RegularExpressions;
+using System.Threading;
+using Microsoft.Win32;
+
+namespace System.Management
+{
+    public delegate void EventArrivedEventHandler(object sender, EventArrivedEventArgs e);
+
+    public class EventArrivedEventArgs : EventArgs
+    {
+    }
+
+    public class WqlEventQuery
+    {
+        public WqlEventQuery(string queryString) { QueryString = queryString; }
+
+        public string QueryString { get; }
+
+        internal string Condition(string name)
+        {
+            Match m = Regex.Match(QueryString, name + @"\s*=\s*'([^']*)'", RegexOptions.IgnoreCase);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+    }
+
+    public class ManagementEventWatcher : IDisposable
+    {
+        /// <summary>How often the watched value is read, in milliseconds.</summary>
+        public static int PollInterval = 100;
+
+        readonly RegistryKey hive;
+        readonly string keyPath, valueName;
+        Timer timer;
+        string last;
+
+        public event EventArrivedEventHandler EventArrived;
+
+        public ManagementEventWatcher(WqlEventQuery query)
+        {
+            hive = query.Condition("Hive") == "HKEY_CURRENT_USER" ? Registry.CurrentUser : Registry.LocalMachine;
+            keyPath = query.Condition("KeyPath").Replace(@"\\", @"\");
+            valueName = query.Condition("ValueName");
+        }
+
+        string Read()
+        {
+            using (RegistryKey key = hive.OpenSubKey(keyPath))
+            {
+                object v = key?.GetValue(valueName);
+                return v is byte[] b ? BitConverter.ToString(b) : v is string[] s ? string.Join("\n", s) : v?.ToString();
+            }
+        }
+
+        public void Start()
+        {
+            lock (this)
+            {
+                last = Read();
+                if (timer == null)
+                    timer = new Timer(Poll, null, PollInterval, PollInterval);
+            }
+        }
+
+        void Poll(object state)
+        {
+            lock (this)
+            {
+                if (timer == null)
+                    return;
+                string now = Read();
+                if (now == last)
+                    return;
+                last = now;
+            }
+            EventArrived?.Invoke(this, new EventArrivedEventArgs());
+        }
+
+        public void Stop()
+        {
+            lock (this)
+            {
+                timer?.Dispose();
+                timer = null;
+            }
+        }
+
+        public void Dispose() { Stop(); }
+    }
+}

@@ -1,0 +1,35 @@
+using System.Management;
+using System.Threading;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Tests
+{
+    public class ManagementStandInTests
+    {
+        [Fact]
+        public void Watcher_FiresOnceForItsValueOnly()
+        {
+            // the query in the form that 003's BrideTia builds for its Service values
+            string keyPath = @"SOFTWARE\WOW6432Node\PELRAVEL\Test Center\Component\WatcherTest\Service";
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(keyPath))
+            {
+                key.SetValue("IsRunning", 0, RegistryValueKind.DWord);
+                var query = new WqlEventQuery("SELECT * FROM RegistryValueChangeEvent WHERE Hive='HKEY_LOCAL_MACHINE' AND KeyPath='" + keyPath.Replace(@"\", @"\\") + "' AND ValueName='IsRunning'");
+                int fired = 0;
+                using (var watcher = new ManagementEventWatcher(query))
+                {
+                    watcher.EventArrived += (s, e) => Interlocked.Increment(ref fired);
+                    watcher.Start();
+                    key.SetValue("Input", "other value");
+                    Thread.Sleep(400);
+                    Assert.Equal(0, fired);
+                    key.SetValue("IsRunning", 1, RegistryValueKind.DWord);
+                    Thread.Sleep(400);
+                    Assert.Equal(1, fired);
+                }
+            }
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\WOW6432Node\PELRAVEL\Test Center");
+        }
+    }
+}
