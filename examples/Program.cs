@@ -12,8 +12,10 @@ namespace Examples
             {
                 case "syncdata":
                     return SyncDataVerb(args);
+                case "plugin":
+                    return PluginVerb(args);
                 default:
-                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>");
+                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>\n       Examples.exe plugin <registry root> <data folder> <game list JSON file> <manufacturer> <model> <pcb> [hex command ...]");
                     return 1;
             }
         }

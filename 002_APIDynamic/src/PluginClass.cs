@@ -7,6 +7,7 @@ using System.Linq;
 using System.Management;
 using System.Runtime.Serialization;
 using System.Text;
+using Online_GameData = SyncData.DataBase.Online_GameDataV2;
 
 namespace API_Dynamic
 {

@@ -33,7 +33,7 @@ namespace System.Management
 
         readonly RegistryKey hive;
         readonly string keyPath, valueName;
-        Timer timer;
+        Thread thread;
         string last;
 
         public event EventArrivedEventHandler EventArrived;
@@ -59,32 +59,35 @@ namespace System.Management
             lock (this)
             {
                 last = Read();
-                if (timer == null)
-                    timer = new Timer(Poll, null, PollInterval, PollInterval);
+                if (thread != null)
+                    return;
+                thread = new Thread(Poll) { IsBackground = true };
+                thread.Start();
             }
         }
 
-        void Poll(object state)
+        void Poll()
         {
-            lock (this)
+            while (true)
             {
-                if (timer == null)
-                    return;
-                string now = Read();
-                if (now == last)
-                    return;
-                last = now;
+                Thread.Sleep(PollInterval);
+                lock (this)
+                {
+                    if (thread != Thread.CurrentThread)
+                        return;
+                    string now = Read();
+                    if (now == last)
+                        continue;
+                    last = now;
+                }
+                EventArrived?.Invoke(this, new EventArrivedEventArgs());
             }
-            EventArrived?.Invoke(this, new EventArrivedEventArgs());
         }
 
         public void Stop()
         {
             lock (this)
-            {
-                timer?.Dispose();
-                timer = null;
-            }
+                thread = null;
         }
 
         public void Dispose() { Stop(); }
