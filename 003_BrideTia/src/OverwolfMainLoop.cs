@@ -562,6 +562,8 @@ namespace BrideTia
                         string data = (string)args;
 
                         Log.LibLogWriter(string.Format("Receive from client : {0}.", data));
+
+                        OnHotkeyChanged(OverwolfMainLoop.JavaScriptDeserialize<HotkeyData>(data));
                     }
                     catch (Exception e)
                     {

@@ -45,9 +45,16 @@ namespace System.Management
             valueName = query.Condition("ValueName");
         }
 
+        // Mono's registry reloads a key's file when it is opened again; reads from several
+        // watchers at once can see it half loaded, so they take turns.
+        static readonly object readLock = new object();
+
         string Read()
         {
-            using (RegistryKey key = hive.OpenSubKey(keyPath))
+            // Mono has no WOW64 redirection: what a 32-bit view writes under SOFTWARE\X, which WMI
+            // sees as SOFTWARE\WOW6432Node\X, stays under SOFTWARE\X here.
+            lock (readLock)
+            using (RegistryKey key = hive.OpenSubKey(keyPath) ?? hive.OpenSubKey(Regex.Replace(keyPath, @"WOW6432Node\\", "", RegexOptions.IgnoreCase)))
             {
                 object v = key?.GetValue(valueName);
                 return v is byte[] b ? BitConverter.ToString(b) : v is string[] s ? string.Join("\n", s) : v?.ToString();

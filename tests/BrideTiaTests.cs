@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using BrideTia;
+using LightingSdk;
+using Microsoft.Win32;
+using Xunit;
+using Service = BrideTia.BrideTia;
+
+namespace Tests
+{
+    // The game-events service as the service host starts it (OnStart), with the lighting-SDK
+    // stand-in on its port, and the registry mailbox of its default component.
+    public class BrideTiaFixture : IDisposable
+    {
+        public const string ServiceKey = @"SOFTWARE\PELRAVEL\One Dragon Center\Component\Game_Summary\Service";
+        public readonly SdkServer Sdk = new SdkServer();
+        readonly HostedService service = new HostedService();
+
+        public class HostedService : Service
+        {
+            public void Start() { OnStart(new string[0]); }
+            public void Stop() { OnStop(); }
+        }
+
+        public BrideTiaFixture()
+        {
+            Registry.LocalMachine.CreateSubKey(ServiceKey).SetValue("IsRunning", 1, RegistryValueKind.DWord);
+            service.Start();
+        }
+
+        public static void SetValue(string name, object value, RegistryValueKind kind = RegistryValueKind.String) =>
+            Registry.LocalMachine.CreateSubKey(ServiceKey).SetValue(name, value, kind);
+
+        public void Dispose()
+        {
+            service.Stop();
+            Sdk.Dispose();
+        }
+    }
+
+    // A game-events client: a WebSocket on the service's port that collects the text frames it gets.
+    public class GameEventsClient : IDisposable
+    {
+        readonly TcpClient tcp = new TcpClient();
+        readonly NetworkStream stream;
+        public readonly string Handshake;
+        public readonly List<string> Messages = new List<string>();
+
+        public static string AllowedOrigin =>
+            (string)typeof(OverwolfMainLoop).GetField("originAllowed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        public GameEventsClient(string origin)
+        {
+            for (int i = 0; !tcp.Connected; i++)
+            {
+                try { tcp.Connect(IPAddress.Loopback, 14630); }
+                catch (SocketException) when (i < 50) { Thread.Sleep(100); }
+            }
+            stream = tcp.GetStream();
+            byte[] request = Encoding.UTF8.GetBytes("GET / HTTP/1.1\r\nHost: localhost\r\nUpgrade: websocket\r\nConnection: Upgrade\r\n" +
+                "Origin: " + origin + "\r\nSec-WebSocket-Key: dGhlIHNhbXBsZSBub25jZQ==\r\nSec-WebSocket-Version: 13\r\n\r\n");
+            stream.Write(request, 0, request.Length);
+            byte[] buffer = new byte[1024];
+            stream.ReadTimeout = 5000;
+            Handshake = Encoding.UTF8.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
+            new Thread(Read) { IsBackground = true }.Start();
+        }
+
+        void Read()
+        {
+            try
+            {
+                var reader = new BinaryReader(stream);
+                while (true)
+                {
+                    reader.ReadByte();
+                    int length = reader.ReadByte();
+                    if (length == 126)
+                        length = reader.ReadByte() << 8 | reader.ReadByte();
+                    string text = Encoding.UTF8.GetString(reader.ReadBytes(length));
+                    lock (Messages) Messages.Add(text);
+                }
+            }
+            catch (Exception) { }
+        }
+
+        public void Send(string text)
+        {
+            byte[] payload = Encoding.UTF8.GetBytes(text), mask = { 1, 2, 3, 4 };
+            var frame = new List<byte> { 0x81 };
+            if (payload.Length < 126)
+                frame.Add((byte)(0x80 | payload.Length));
+            else
+                frame.AddRange(new byte[] { 0x80 | 126, (byte)(payload.Length >> 8), (byte)payload.Length });
+            frame.AddRange(mask);
+            frame.AddRange(payload.Select((b, i) => (byte)(b ^ mask[i % 4])));
+            stream.Write(frame.ToArray(), 0, frame.Count);
+            Thread.Sleep(300);
+        }
+
+        public bool Got(string part) => BrideTiaTests.WaitFor(() => { lock (Messages) return Messages.Any(m => m.Contains(part)); });
+
+        public void Dispose() { tcp.Close(); Thread.Sleep(300); }
+    }
+
+    public class BrideTiaTests : IClassFixture<BrideTiaFixture>
+    {
+        readonly BrideTiaFixture f;
+
+        public BrideTiaTests(BrideTiaFixture fixture) { f = fixture; }
+
+        public static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 50 && !condition(); i++)
+                Thread.Sleep(100);
+            return condition();
+        }
+
+        [Fact]
+        public void Handshake_AllowedOriginGetsSettings_OtherOriginGets401()
+        {
+            using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
+            {
+                Assert.StartsWith("HTTP/1.1 101", client.Handshake);
+                Assert.True(client.Got("\"messageType\":\"SUPPORTED_MODE\", \"supported_mode\":true"));
+                Assert.True(client.Got("\"messageType\":\"VIDEO_REPLAY_HUD_ENABLE\""));
+            }
+            using (var client = new GameEventsClient("http://example.invalid"))
+                Assert.StartsWith("HTTP/1.1 401", client.Handshake);
+        }
+
+        [Fact]
+        public void GameLaunch_RegistersWithSdk_EventTriggersEffect_CloseEndsIt()
+        {
+            using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
+            {
+                client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":true,\"lastGameID\":21566}");
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Any(e => e.Kind == "start" && e.Name == "sta_lobby")));
+                client.Send("{\"messageType\":\"GAME_EVENT\",\"key\":\"events.kill\",\"event\":\"1\"}");
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Any(e => e.Kind == "trigger" && e.Name == "sta_kill")));
+                client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":false,\"lastGameID\":21566}");
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Any(e => e.Kind == "stop" && e.Name == "sta_lobby")));
+            }
+        }
+
+        [Fact]
+        public void MatchGameLink_MatchKeysStartAndStopLobby()
+        {
+            using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
+            {
+                client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":true,\"lastGameID\":21640}");
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Valorant").Any(e => e.Kind == "start")));
+                client.Send("{\"messageType\":\"GAME_EVENT\",\"key\":\"events.match_start\",\"event\":\"1\"}");
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Valorant").Any(e => e.Kind == "stop" && e.Name == "sta_lobby")));
+                client.Send("{\"messageType\":\"GAME_EVENT\",\"key\":\"events.match_end\",\"event\":\"1\"}");
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Valorant").Count(e => e.Kind == "start") >= 2));
+                client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":false,\"lastGameID\":21640}");
+            }
+        }
+
+        [Fact]
+        public void IsRunning_ClosesAndReopensTheMainLoop()
+        {
+            using (new GameEventsClient(GameEventsClient.AllowedOrigin))
+            {
+                BrideTiaFixture.SetValue("IsRunning", 0, RegistryValueKind.DWord);
+                Assert.True(WaitFor(() =>
+                {
+                    try { var l = new TcpListener(IPAddress.Loopback, 14630); l.Start(); l.Stop(); return true; }
+                    catch (SocketException) { return false; }
+                }));
+            }
+            BrideTiaFixture.SetValue("IsRunning", 1, RegistryValueKind.DWord);
+            using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
+                Assert.StartsWith("HTTP/1.1 101", client.Handshake);
+        }
+
+        [Fact]
+        public void Input_ForwardsVideoMessagesAndDeletesARecordedVideo()
+        {
+            string video = Path.GetTempFileName();
+            using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
+            {
+                string enable = "{\"messageType\":\"VIDEO_SETTING_ENABLE\",\"video_capture_enable\":true,\"video_capture_game_id\":\"7314\",\"video_capture_game_enable\":true}";
+                BrideTiaFixture.SetValue("Input", enable);
+                Assert.True(client.Got(enable));
+                Assert.True(WaitFor(() => "".Equals(Registry.LocalMachine.OpenSubKey(BrideTiaFixture.ServiceKey).GetValue("Input"))));
+                Assert.True(WaitFor(() => OverwolfDefine.gameCaptureEnable["7314"]));
+
+                client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":true,\"lastGameID\":7314}");
+                client.Send("{\"messageType\":\"GAME_EVENT\",\"key\":\"match_info.game_mode\",\"event\":\"ranked\",\"time\":42}");
+                client.Send("{\"messageType\":\"VIDEO\",\"gameInfo\":{\"classId\":7314},\"path\":\"" + video.Replace("\\", "\\\\") + "\",\"time\":43}");
+                Thread.Sleep(500);
+                BrideTiaFixture.SetValue("Input", "{\"messageType\":\"DELETE_VIDEO\",\"game_id\":\"7314\",\"match_id\":\"42\",\"video_index\":0}");
+                Assert.True(WaitFor(() => !File.Exists(video)));
+                client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":false,\"lastGameID\":7314}");
+            }
+        }
+    }
+}
