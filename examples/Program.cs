@@ -14,8 +14,10 @@ namespace Examples
                     return SyncDataVerb(args);
                 case "plugin":
                     return PluginVerb(args);
+                case "nanoleaf":
+                    return NanoleafVerb(args);
                 default:
-                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>\n       Examples.exe plugin <registry root> <data folder> <game list JSON file> <manufacturer> <model> <pcb> [hex command ...]");
+                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>\n       Examples.exe plugin <registry root> <data folder> <game list JSON file> <manufacturer> <model> <pcb> [hex command ...]\n       Examples.exe nanoleaf <address> <port> <r> <g> <b>");
                     return 1;
             }
         }

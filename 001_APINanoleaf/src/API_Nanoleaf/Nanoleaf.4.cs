@@ -5,8 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using GalleLix.Common;
-using GalleLix.Common.SettingManage.Child;
 
 namespace API_Nanoleaf
 {

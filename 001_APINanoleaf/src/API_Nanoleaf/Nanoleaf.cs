@@ -351,9 +351,8 @@ namespace API_Nanoleaf
                 return;
             }
 
-            // Setting the cancel flag to true and then straight back to false makes the old task
-            // see false if it checks later. The old stream may then keep running beside the new
-            // one.
+            // The old stream ends at its next line: it is no longer the object's loop. The cancel
+            // flag is cleared for the new one.
             if(dicNanoleafObjs[_sSelectId].RegisteringHTTPEventLoop != null)
             {
                 dicNanoleafObjs[_sSelectId].isCancelRegisteringHTTPEventLoop = true;
@@ -384,7 +383,8 @@ namespace API_Nanoleaf
                     // flag is seen only after the next line arrives.
                     while ((strLine = reader.ReadLine()) != null)
                     {
-                        if (dicNanoleafObjs[sId].isCancelRegisteringHTTPEventLoop == true)
+                        Task loop = dicNanoleafObjs.ContainsKey(sId) ? dicNanoleafObjs[sId].RegisteringHTTPEventLoop : null;
+                        if (dicNanoleafObjs.ContainsKey(sId) == false || dicNanoleafObjs[sId].isCancelRegisteringHTTPEventLoop == true || (loop != null && loop.Id != Task.CurrentId))
                         {
                             break;
                         }

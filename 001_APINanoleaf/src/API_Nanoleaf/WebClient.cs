@@ -65,6 +65,8 @@ namespace API_Nanoleaf
             }
             catch (WebException ex)
             {
+                // An error response holds its connection until it is closed.
+                ex.Response?.Close();
                 // A refused connection is reported the same way as a timeout.
                 if (ex.Status == WebExceptionStatus.Timeout || ex.Status == WebExceptionStatus.ConnectFailure)
                 {
@@ -114,6 +116,8 @@ namespace API_Nanoleaf
             }
             catch (WebException ex)
             {
+                // An error response holds its connection until it is closed.
+                ex.Response?.Close();
                 if (ex.Status == WebExceptionStatus.Timeout)
                 {
                     res = "Timeout";
