@@ -212,7 +212,7 @@ namespace NORMEDEX
 
                                     break;
 
-                                case EnumDeviceName.JRainbow1:
+                                case EnumDeviceName.JRAINBOW1:
 
                                     // A ShowName containing "1" selects the Rainbow1 setting; any
                                     // other name selects Rainbow2.

@@ -18,12 +18,10 @@ namespace NORMEDEX
     class COLED_Handler
     {
         private static ManagementEventWatcher RegEvent_SDK_Watcher = null;
-        private static string Project_Name = @"One Dragon Center\Component\Mystic_Light";
         /// <summary>
-        /// On a 64-bit OS the key lives under the Wow6432Node branch, so the watcher query and the
-        /// registry access point at the same key that 32-bit writers use.
+        /// The suite's registry root, the one that CRegistry reads and writes.
         /// </summary>
-        public static string MSI_Project_Path { get { return (Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node\MSI\" : @"SOFTWARE\MSI\") + Project_Name; } }
+        public static string MSI_Project_Path { get { return PellaTia.CRegistry.PELRAVEL_Project_Path; } }
 
         #region --- Thread Processing Initialize ---
         private ThreadStart ThreadStart_UPLOAD = null;
