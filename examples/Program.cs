@@ -18,8 +18,10 @@ namespace Examples
                     return NanoleafVerb(args);
                 case "hue":
                     return HueVerb(args);
+                case "alldevice":
+                    return AllDeviceVerb(args);
                 default:
-                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>\n       Examples.exe plugin <registry root> <data folder> <game list JSON file> <manufacturer> <model> <pcb> [hex command ...]\n       Examples.exe nanoleaf <address> <port> <r> <g> <b>\n       Examples.exe hue <address> <port> <r> <g> <b>");
+                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>\n       Examples.exe plugin <registry root> <data folder> <game list JSON file> <manufacturer> <model> <pcb> [hex command ...]\n       Examples.exe nanoleaf <address> <port> <r> <g> <b>\n       Examples.exe hue <address> <port> <r> <g> <b>\n       HID_DEVICES=VID:PID,... Examples.exe alldevice <style> <r> <g> <b>");
                     return 1;
             }
         }

@@ -31,5 +31,11 @@ namespace Tests
             }
             Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\WOW6432Node\PELRAVEL\Test Center");
         }
+
+        [Fact]
+        public void HardwareQuery_FindsNothing_AndTheCallerSaysNotFound()
+        {
+            Assert.False(MysticLight_AllDevice.Device.Monitor.MPG.PELRAVEL_MLC.CheckMPGByWMI());
+        }
     }
 }

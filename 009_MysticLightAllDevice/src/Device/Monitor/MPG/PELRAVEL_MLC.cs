@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using MysticLight_AllDevice.Api;
 using System.Threading;
 using System.Management;
 
@@ -203,10 +202,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             // arguments.
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_Breathe(R, G, B, speed, groupNumber, show, i);
                 }
                 return ResultAll;
@@ -314,10 +312,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             bool ResultAll = true;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_Flashing(R, G, B, speed, groupNumber, show, i);
                 }
                 return ResultAll;
@@ -433,10 +430,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             bool ResultAll = true;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_DoubleFlashing(R, G, B, speed, groupNumber, show, i);
                 }
                 return ResultAll;
@@ -571,10 +567,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             bool ResultAll = true;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_Meteor(R, G, B, speed, direction, groupNumber, show, i);
                 }
                 return ResultAll;
@@ -702,10 +697,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             byte on_led_num = 0;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_HPBar(R, G, B, HPPercent, groupNumber, i);
                 }
                 return ResultAll;
@@ -861,10 +855,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             bool ResultAll = true;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_RainbowWave(R, G, B, speed, direction, groupNumber, show, i);
                 }
                 return ResultAll;
@@ -1026,10 +1019,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             bool ResultAll = true;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_Rainbow(R, G, B, speed, groupNumber, show, i);
                 }
                 return ResultAll;
@@ -1172,10 +1164,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             // device.
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int d = 0; d < DeviceCount; d++)
                 {
-                    ResultAll = true;
                     ResultAll &= Style_Wave(d);
                 }
                 return ResultAll;
@@ -1332,10 +1323,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Set_Color(R, G, B, groupNumber, show, i);
                 }
                 return ResultAll;
@@ -1441,10 +1431,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             byte colorCount = 0;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Set_SyncColor_Free(keyNumberAndRGB, i);
                 }
                 return ResultAll;
@@ -1520,10 +1509,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             byte[,] Data;
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Set_SyncColor_All(R, G, B, i);
                 }
                 return ResultAll;
@@ -1550,10 +1538,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Set_SyncColor(R, G, B, groupNumber, i);
                 }
                 return ResultAll;
@@ -1713,10 +1700,9 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             if (deviceNumber >= MaxDeviceSupportNum)
             {
-                ResultAll = false;
+                ResultAll = DeviceCount > 0;
                 for (int i = 0; i < DeviceCount; i++)
                 {
-                    ResultAll = true;
                     ResultAll &= Set_SaveToDevice(i);
                 }
                 return ResultAll;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Windows.Forms;
 namespace MysticLight_AllDevice.Device.Mouse.GM50
 {
     /// <summary>
