@@ -180,14 +180,17 @@ namespace MysticLight_AllDevice.Device
 
         private void Flash(byte r, byte g, byte b) => ForEach(d => d.Flash == null ? null : (Action)(() => d.Flash(r, g, b)));
 
-        private void Keyboard(Action<GK7080> animation)
+        /// <summary>
+        /// Runs the effect on one driver, when its device is attached.
+        /// </summary>
+        private void One<T>(T driver, Action<T> effect) where T : class
         {
             lock (DeviceLocker)
             {
                 try
                 {
-                    if (Keyboard_GK80 != null)
-                        animation(Keyboard_GK80);
+                    if (driver != null)
+                        effect(driver);
                 }
                 catch (Exception)
                 {
@@ -195,20 +198,9 @@ namespace MysticLight_AllDevice.Device
             }
         }
 
-        private void Board(Action<MB_7B17_LED> preset)
-        {
-            lock (DeviceLocker)
-            {
-                try
-                {
-                    if (Board_7B17 != null)
-                        preset(Board_7B17);
-                }
-                catch (Exception)
-                {
-                }
-            }
-        }
+        private void Keyboard(Action<GK7080> animation) => One(Keyboard_GK80, animation);
+
+        private void Board(Action<MB_7B17_LED> preset) => One(Board_7B17, preset);
 
         public void Set_Style_Static(int iType, byte r, byte g, byte b) => Static(r, g, b, true, true);
 
