@@ -10,10 +10,10 @@ namespace PellaTia {
         /// leave one rule rather than piling up copies. Status false only deletes it.
         /// </summary>
         internal static void FirewallICMP(bool Status) {
-            String NetshPath = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\";
+            String NetshPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
 
             using (Process pProcess = new Process()) {
-                pProcess.StartInfo.FileName = NetshPath + "netsh.exe";
+                pProcess.StartInfo.FileName = System.IO.Path.Combine(NetshPath, "netsh.exe");
 
                 if (Status) {
                     pProcess.StartInfo.Arguments = "advfirewall firewall del rule name=\"Mystic Light Party Sync (ICMP)\"";
@@ -44,7 +44,7 @@ namespace PellaTia {
         /// name. Deleting by name removes every rule carrying that name.
         /// </summary>
         internal static void Firewall(Boolean Status, String ApplicationName, Int32 Port, String Protocol = "udp") {
-            String NetshPath = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\";
+            String NetshPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
             // Quotes are stripped because the name is wrapped in quotes on the netsh command line.
             // Null becomes empty.
             ApplicationName = (ApplicationName ?? String.Empty).Replace("\"", String.Empty);
@@ -53,7 +53,7 @@ namespace PellaTia {
             Protocol = (Protocol ?? String.Empty).Replace("\"", String.Empty).Replace(" ", String.Empty);
 
             using (Process pProcess = new Process()) {
-                pProcess.StartInfo.FileName = NetshPath + "netsh.exe";
+                pProcess.StartInfo.FileName = System.IO.Path.Combine(NetshPath, "netsh.exe");
 
                 if (Status) {
                     pProcess.StartInfo.Arguments = "advfirewall firewall del rule name=\"" + ApplicationName + "\"";

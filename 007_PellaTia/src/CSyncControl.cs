@@ -1,4 +1,4 @@
-using CoreAudioApi;
+using NAudio.CoreAudioApi;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -214,7 +214,7 @@ namespace PellaTia {
                     // The audio thread is not waited for. Its catch sits outside its loop, so an
                     // interrupt during its sleep ends it.
                     if (Status) {
-                        if (Thread_AudioVolume != null && Thread_AudioVolume.IsAlive == false) {
+                        if (Thread_AudioVolume != null && Thread_AudioVolume.IsAlive) {
                             Thread_AudioVolume.Interrupt();
                             Thread_AudioVolume = null;
                         }
@@ -501,7 +501,7 @@ namespace PellaTia {
                     // With no active device, the lookup is retried every 100 ms.
                     if (AudioDev == null) {
                         Enumerator = new MMDeviceEnumerator();
-                        if (Enumerator.EnumerateAudioEndPoints(EDataFlow.eRender, EDeviceState.DEVICE_STATE_ACTIVE).Count > 0) AudioDev = Enumerator.GetDefaultAudioEndpoint(EDataFlow.eRender, ERole.eMultimedia);
+                        if (Enumerator.EnumerateAudioEndPoints(DataFlow.Render, DeviceState.Active).Count > 0) AudioDev = Enumerator.GetDefaultAudioEndpoint(DataFlow.Render, Role.Multimedia);
                     } else {
                         // While muted, the levels keep their last values and the silence count
                         // does not move.

@@ -1,6 +1,3 @@
-  using MLApi;
-  using MLDrivers;
-  using MLWrapper;
   using System;
   using System.Diagnostics;
   using System.Windows;
@@ -166,7 +163,7 @@
                     CSyncControl.RunningMode = EnumRunningMode.WaitSlave;
                   else if (CSyncControl.RunningMode != EnumRunningMode.WaitSlave)
                     CSyncControl.RunningMode = EnumRunningMode.Slave;
-                  if (CSyncData.List_SyncGroupInvite_Buffer.RemoveAll(x => x.ID.Equals(CSyncData.CurrentConnectHostInfo.ID)) > -1)
+                  if (CSyncData.List_SyncGroupInvite_Buffer.RemoveAll(x => x.ID.Equals(CSyncData.CurrentConnectHostInfo.ID)) > 0)
                     CSyncData.SyncHostInfo_Changed = true;
                 }
                 break;

@@ -16,6 +16,7 @@ namespace PellaTia
         public W_SyncMain()
         {
             InitializeComponent();
+            CSyncUI._SyncMain = this;
         }
 
         #region Windows Control

@@ -1,10 +1,13 @@
 using System;
 using System.Management;
-using PellaTia;
 
-namespace MysticLight_AllDevice
+namespace PellaTia
 {
-    public static class RegeditWatcher
+    /// <summary>
+    /// Watches the project root's Value for the sync handlers (a callback whose name holds
+    /// "SyncWatcher").
+    /// </summary>
+    public static class CWatcher
     {
         public delegate void Delegate_EventWatcher(object sender, EventArrivedEventArgs e);
 
@@ -18,7 +21,7 @@ namespace MysticLight_AllDevice
             // Stopping first keeps at most one watcher alive.
             StopWatcher(ThisMethodName);
 
-            if (ThisMethodName.IndexOf("DemoSyncWatcher") > -1)
+            if (ThisMethodName.IndexOf("SyncWatcher") > -1)
             {
                 WqlEventQuery query1 = new WqlEventQuery("SELECT * FROM RegistryValueChangeEvent WHERE " +
                     "Hive = 'HKEY_LOCAL_MACHINE'" +
@@ -31,7 +34,7 @@ namespace MysticLight_AllDevice
         }
         public static void StopWatcher(string MethodName)
         {
-            if (MethodName.IndexOf("DemoSyncWatcher") > -1 && RegEvent_DemoSync_Watcher != null)
+            if (MethodName.IndexOf("SyncWatcher") > -1 && RegEvent_DemoSync_Watcher != null)
             {
                 RegEvent_DemoSync_Watcher.Stop();
                 RegEvent_DemoSync_Watcher.Dispose();
