@@ -1,6 +1,4 @@
-using PelravelHid;
-using PELRAVEL_Class;
-using S;
+using MsiHid;
 using SyncData;
 using System;
 using System.Linq;

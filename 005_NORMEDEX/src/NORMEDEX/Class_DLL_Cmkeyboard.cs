@@ -12,6 +12,13 @@ namespace NORMEDEX
         DEV_MMouse_L = 4
     };
 
+    /// <summary>
+    /// The keyboard SDK's effect numbers, passed to SwitchLedEffect as they are.
+    /// </summary>
+    public enum EFF_INDEX
+    {
+    };
+
     internal static class CoolMaster
     {
         /// <summary>

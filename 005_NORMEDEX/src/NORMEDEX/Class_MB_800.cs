@@ -1,5 +1,5 @@
 using PellaTia;
-using NORMEDEX.Class_API;
+using Class_API;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

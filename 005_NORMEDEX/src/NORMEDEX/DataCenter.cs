@@ -10,7 +10,7 @@ namespace NORMEDEX {
 
     internal static class DataCenter {
         #region Logger Writter API
-        internal static Class_LogMessage Log_Writer {
+        internal static RenbeZa Log_Writer {
             get { return App.LogMessage; }
         }
         #endregion

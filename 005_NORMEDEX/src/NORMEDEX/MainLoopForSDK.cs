@@ -1,13 +1,9 @@
-using NORMEDEX.MySpace;
 using System;
 using System.Security.Policy;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Management;
-using NORMEDEX.UserControlProcess;
-using DataAccessLayer;
 using System.Windows.Threading;
-using NORMEDEX.WindowOSD;
 
 namespace NORMEDEX
 {
