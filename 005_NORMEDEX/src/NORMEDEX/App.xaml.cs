@@ -795,7 +795,7 @@ namespace NORMEDEX
                 // Saved as "True" or "False", so the shared-style state of the M0 parts is still
                 // known after a restart.
                 PellaTia.CRegistry.SetKeyValue("LED", "NoSingleType", bNoSingleType.ToString(), RegistryValueKind.String);
-                PellaTia.CRegistry.SetKeyValue("LED", "bITE4AllSyncType", bITE4AllSyncType.ToString(), RegistryValueKind.String);
+                PellaTia.CRegistry.SetKeyValue("LED", "bITE4AllSyncType", string.Join(",", bITE4AllSyncType), RegistryValueKind.String);
             }
         }
     }

@@ -88,6 +88,7 @@ namespace NORMEDEX
             Onboard4,
             Onboard5,
             Onboard6,
+            PushButton,
             SelectAll
         }
 

@@ -8,7 +8,7 @@ using System.Windows;
 
 namespace NORMEDEX
 {
-    public partial class MainLoopForSDK
+    public partial class MainLoopForSDK : API_Nanoleaf.WebClient
     {
         public static bool bGlobalOnOff = true;
 

@@ -41,12 +41,12 @@ namespace NORMEDEX
         /// <summary>
         /// Explicit conversions copy r, g and b into the device library colour types.
         /// </summary>
-        public static explicit operator API_PhilipsHue.RGBColor(RGBColor v)
+        public static implicit operator API_PhilipsHue.RGBColor(RGBColor v)
         {
             return new API_PhilipsHue.RGBColor(v.r, v.g, v.b);
         }
 
-        public static explicit operator API_Nanoleaf.RGBColor(RGBColor v)
+        public static implicit operator API_Nanoleaf.RGBColor(RGBColor v)
         {
             return new API_Nanoleaf.RGBColor(v.r, v.g, v.b);
         }
