@@ -34,7 +34,7 @@ public static class Class_NDA
 
     public static bool NDA_SetIlluminationParm(int adapter, int zone, int brightness) => false;
 
-    public static bool NDA_SetIlluminationParmColor_RGB(int adapter, int zone, int effect, int r, int g, int b, int brightness) => false;
+    public static bool NDA_SetIlluminationParmColor_RGB(int adapter, int zone, int effect, int r, int g, int b, int brightness, int speed, int direction, int r2, int g2, int b2) => false;
 }
 
 public struct ADL_GraphicsInfo
@@ -64,7 +64,7 @@ public static class Class_ADL
         return false;
     }
 
-    public static bool ADL_SetIlluminationParm(int adapter, int zone, int brightness) => false;
+    public static bool ADL_SetIlluminationParm(int adapter, int zone, int effect, int r, int g, int b, int brightness, int speed, int direction) => false;
 
-    public static bool ADL_SetIlluminationParm_RGB(int adapter, int zone, int effect, int r, int g, int b, int brightness) => false;
+    public static bool ADL_SetIlluminationParm_RGB(int adapter, int zone, int effect, int r, int g, int b, int brightness, int speed, int direction, int r2, int g2, int b2) => false;
 }

@@ -46,3 +46,33 @@ public static class MB
 
     public static int GetCPU_GameBoostSec(ref int seconds) => 0;
 }
+
+/// <summary>
+/// Stand-in for the vendor's board control object (the board's sensors and its extended LED
+/// headers): no board answers here, so the temperature stays 0 and nothing is lit.
+/// </summary>
+public class MB_Control
+{
+    public class Board_Info
+    {
+        public int Temperature;
+    }
+
+    public Board_Info MotherBoard_Info = new Board_Info();
+
+    public int GetTemperature() => MotherBoard_Info.Temperature;
+
+    public bool SetExtendSequence(int Sequence) => false;
+
+    public bool LEDMonoControlV2(int Address, int Value, int Mode) => false;
+
+    public bool SetMysticLEDColorV2(int Address_R, int Address_G, int Address_B, int R, int G, int B) => false;
+}
+
+/// <summary>
+/// Stand-in for the DRAM LED access of one memory maker: no module is found, so nothing is lit.
+/// </summary>
+public static class PATRIOT
+{
+    public static bool SetStyle(int Style, byte R, byte G, byte B, bool Save) => false;
+}

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Management;
+using NAudio.CoreAudioApi;
 using System.Threading;
 
 namespace NORMEDEX
@@ -1058,19 +1059,19 @@ namespace NORMEDEX
             // thread exits.
             try
             {
-                CoreAudioApi.MMDeviceEnumerator audioDevices = new CoreAudioApi.MMDeviceEnumerator();
+                MMDeviceEnumerator audioDevices = new MMDeviceEnumerator();
                 while (true)
                 {
                     if (SelectedDevice == null)
                     {
                         if (audioDevices == null)
-                            audioDevices = new CoreAudioApi.MMDeviceEnumerator();
+                            audioDevices = new MMDeviceEnumerator();
 
                         // The default endpoint is only taken when at least one active render
                         // device exists. Otherwise the thread retries after 3 s.
-                        if (audioDevices.EnumerateAudioEndPoints(CoreAudioApi.EDataFlow.eRender, CoreAudioApi.EDeviceState.DEVICE_STATE_ACTIVE).Count > 0)
+                        if (audioDevices.EnumerateAudioEndPoints(DataFlow.Render, DeviceState.Active).Count > 0)
                         {
-                            SelectedDevice = audioDevices.GetDefaultAudioEndpoint(CoreAudioApi.EDataFlow.eRender, CoreAudioApi.ERole.eMultimedia);
+                            SelectedDevice = audioDevices.GetDefaultAudioEndpoint(DataFlow.Render, Role.Multimedia);
                             // Waits 5 s after picking a device before the first sample.
                             System.Threading.Thread.Sleep(5000);
                         }

@@ -621,9 +621,9 @@ namespace NORMEDEX
 
         public static void StopWatcher(string MethodName)
         {
-            // The watcher is stopped and disposed only when the name starts with the prefix and a
-            // watcher exists.
-            if (MethodName.IndexOf("RegEvent_SDKWatcher") == 0 && RegEvent_SDK_Watcher != null)
+            // The watcher is stopped and disposed when the name holds the prefix and a watcher
+            // exists.
+            if (MethodName.IndexOf("RegEvent_SDKWatcher") > -1 && RegEvent_SDK_Watcher != null)
             {
                 RegEvent_SDK_Watcher.Stop();
                 RegEvent_SDK_Watcher.Dispose();

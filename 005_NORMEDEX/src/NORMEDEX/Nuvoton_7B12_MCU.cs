@@ -26,6 +26,10 @@ namespace NORMEDEX
         private IntPtr device = IntPtr.Zero;
 
         public Byte[] Nuvoton_7B12_Data = new byte[MaxDataLength];
+        /// <summary>
+        /// The same image, under the name that the 7B16 board's code uses.
+        /// </summary>
+        public Byte[] Nuvoton_7B16_Data => Nuvoton_7B12_Data;
 
         /// <summary>
         /// An area's block starts at value * 10 + 1. For example, JPIPE1 = 11 starts at byte 111,

@@ -457,6 +457,12 @@ namespace MysticLight_AllDevice.Device.Mouse.GM50
             return true;
         }
 
+        /// <summary>
+        /// The colours of the customized style, as Set_Customize_LED sends them.
+        /// </summary>
+        public bool Set_Customize_LED_Color(Byte Profile, Byte Style, Byte Brightness, Byte R0, Byte G0, Byte B0, Byte R1, Byte G1, Byte B1, Byte R2, Byte G2, Byte B2, Byte R3, Byte G3, Byte B3, Byte R4, Byte G4, Byte B4, Byte R5, Byte G5, Byte B5, Byte R6, Byte G6, Byte B6, Byte R7, Byte G7, Byte B7) =>
+            Set_Customize_LED(Profile, Style, Brightness, R0, G0, B0, R1, G1, B1, R2, G2, B2, R3, G3, B3, R4, G4, B4, R5, G5, B5, R6, G6, B6, R7, G7, B7);
+
         //Set Customize LED & Style
         public bool Set_Customize_LED(Byte Profile, Byte Style, Byte Brightness, Byte R0, Byte G0, Byte B0, Byte R1, Byte G1, Byte B1, Byte R2, Byte G2, Byte B2, Byte R3, Byte G3, Byte B3, Byte R4, Byte G4, Byte B4, Byte R5, Byte G5, Byte B5, Byte R6, Byte G6, Byte B6, Byte R7, Byte G7, Byte B7)
         {
