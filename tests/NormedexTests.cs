@@ -1,5 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using API_PhilipsHue;
+using HueStandIn;
+using LightingSdk;
+using Microsoft.Win32;
+using PellaTia;
 using MsiHid;
 using NORMEDEX;
 using Xunit;
@@ -45,6 +51,22 @@ namespace Tests
             Assert.Contains(device.Outputs, o => o[1] == 0x51 && o[2] == 0x2C && o.Skip(10).Take(4).SequenceEqual(new byte[] { 255, 10, 20, 30 }));
         }
 
+        // The engine as App's start makes it: it opens the mouse that is attached, and its apply
+        // sends the style with the colour's palette index (each channel rounded at 128) and the
+        // exact colour.
+        [Fact]
+        public void Engine_AppliesTheMouseStyle_WithPaletteIndexAndColour()
+        {
+            Assert.Null(new CControl().Device_GM50);
+            var mouse = HID_Basic.Attach(0x0DB0, 0x0D50);
+            var engine = new CControl();
+            engine.GM50_Apply_LED(2, 200, 100, 130, 10, 3, false);
+            byte[] effect = mouse.Outputs.First(o => o[2] == 0x55 && o[3] == 0x03);
+            Assert.Equal(new byte[] { 1, 0x0E, 1, 10, 1, 3 }, effect.Skip(5).Take(6));
+            Assert.Equal(5, effect[14]);
+            Assert.Equal(new byte[] { 200, 100, 130 }, effect.Skip(50).Take(3));
+        }
+
         [Fact]
         public void BoardTable_GivesItsLedAreas()
         {
@@ -52,6 +74,35 @@ namespace Tests
             Assert.True(board.List_LedAreaData.Count > 0);
             Assert.Equal(board.LedAreaCount, board.List_LedAreaData.Count);
             Assert.Contains(board.List_LedAreaData, a => a.LedAreaName == "JRAINBOW1" && a.LedCount > 0);
+        }
+
+        // The SDK loop's command "pair the chosen Hue bridge", then "remove it", as its Dispatch
+        // hands them to 005's handlers (the loop itself reaches App, so it is called directly).
+        [Fact]
+        public void SdkCommand_PairsTheHueBridge_ThenRemovesIt()
+        {
+            using (var sdk = new SdkServer())
+            using (var bridge = new HueBridge(18085, 2) { LinkButton = true })
+            {
+                var hue = new Hue();
+                hue.dicHueInfos.Add("b1", new HueInfo { id = "b1", ipaddress_v4 = "127.0.0.1", port = "18085" });
+                typeof(MainLoopForSDK).GetField("PhilipsHue", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, hue);
+                MethodInfo dispatch = typeof(MainLoopForSDK).GetMethod("Dispatch", BindingFlags.NonPublic | BindingFlags.Instance);
+                var loop = new MainLoopForSDK();
+
+                dispatch.Invoke(loop, new object[] { new CommandSDK { isstart_philips_connect = true, ihue_select = 0 }, null });
+                string infos = (string)Registry.LocalMachine.OpenSubKey(CRegistry.PELRAVEL_Project_Path + @"\LED").GetValue("Ambi_HueInfos");
+                Assert.Contains(bridge.Username, infos);
+                Assert.Equal(0, sdk.Command["iphilips_connect_message"]);
+                Assert.Equal(false, sdk.Command["isstart_philips_connect"]);
+                // the walk over the lights starts at the first one, which is flashed
+                Assert.Equal(1, sdk.Command["iphilips_select_index"]);
+                Assert.True(bridge.States.Values.Sum(s => s.Count) > 0);
+
+                dispatch.Invoke(loop, new object[] { new CommandSDK { ihue_remove = 1 }, null });
+                Assert.Empty(hue.dicHueInfos);
+                Assert.Equal("", Registry.LocalMachine.OpenSubKey(CRegistry.PELRAVEL_Project_Path + @"\LED").GetValue("Ambi_HueInfos"));
+            }
         }
     }
 }

@@ -2,7 +2,9 @@
 // this repo. It serves the /sdk/... calls that 003 and 005 make on http://localhost:1462/ and keeps
 // what it was told in memory: registered users (apps), the events each one used, the effects that
 // were triggered, started, stopped, synchronized or sent to devices, the options and the shared
-// /sdk/command state.
+// /sdk/command state. An event that is triggered or started and has an effect in its table (vfx.json
+// beside the program: {"event name": VFXInfo, ...}) becomes the current effect that /sdk/vfx serves
+// to 005's loop, with a sequence number that tells one trigger from the next.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +30,9 @@ namespace LightingSdk
         readonly Dictionary<string, HashSet<string>> events = new Dictionary<string, HashSet<string>>();
         public readonly List<Effect> Effects = new List<Effect>();
         public readonly Dictionary<string, object> Command = new Dictionary<string, object>();
+        public readonly Dictionary<string, object> Vfx = new Dictionary<string, object>();
+        long vfxSeq;
+        object currentVfx;
 
         public SdkServer(int port = 1462)
         {
@@ -72,6 +77,8 @@ namespace LightingSdk
                         Command[kv.Key] = kv.Value;
                 return json.Serialize(Command);
             }
+            if (path.Length == 2 && path[1] == "vfx")
+                return json.Serialize(new { seq = vfxSeq, vfx_infos = currentVfx });
             if (path.Length == 2 && path[1] == "user" && method == "POST")
             {
                 string token = Guid.NewGuid().ToString("N");
@@ -103,6 +110,11 @@ namespace LightingSdk
                     string name = path[2] == "device" ? null : json.Deserialize<Dictionary<string, object>>(body)["name"] as string;
                     if (name != null)
                         events[user].Add(name);
+                    if (name != null && (path[2] == "trigger" || path[2] == "start") && Vfx.TryGetValue(name, out object vfx))
+                    {
+                        currentVfx = vfx;
+                        vfxSeq++;
+                    }
                     Effects.Add(new Effect { App = users[user], Kind = path[2], Body = body, Name = name });
                     return "{}";
             }
@@ -112,8 +124,12 @@ namespace LightingSdk
 
         static void Main(string[] args)
         {
-            using (new SdkServer(args.Length > 0 ? int.Parse(args[0]) : 1462))
+            using (var server = new SdkServer(args.Length > 0 ? int.Parse(args[0]) : 1462))
             {
+                string table = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "vfx.json");
+                if (File.Exists(table))
+                    foreach (var kv in server.json.Deserialize<Dictionary<string, object>>(File.ReadAllText(table)))
+                        server.Vfx[kv.Key] = kv.Value;
                 Console.WriteLine("lighting-SDK stand-in listening on http://localhost:" + (args.Length > 0 ? args[0] : "1462") + "/sdk/");
                 Thread.Sleep(Timeout.Infinite);
             }

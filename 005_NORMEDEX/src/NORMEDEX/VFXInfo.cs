@@ -39,7 +39,7 @@ namespace NORMEDEX
         public byte g { get; set; }
         public byte b { get; set; }
         /// <summary>
-        /// Explicit conversions copy r, g and b into the device library colour types.
+        /// Implicit conversions copy r, g and b into the device library colour types.
         /// </summary>
         public static implicit operator API_PhilipsHue.RGBColor(RGBColor v)
         {
