@@ -15,6 +15,15 @@ namespace PellaTia
         /// </summary>
         public byte[] Array_ColorValue = new byte[] { 255, 0, 0 }; //Default Red 
         public bool ColorPalette_Focus = false;
+        /// <summary>
+        /// The colour block of the caller that the palette's colour goes to.
+        /// </summary>
+        public int ColorBlockFocus = 0;
+        public delegate void ColorCallback(byte R, byte G, byte B);
+        /// <summary>
+        /// Raised with each colour picked on the wheel.
+        /// </summary>
+        public event ColorCallback SetColorCallback;
 
         private int CircleR = 0;
         private double H, f, p, q, t;
@@ -33,9 +42,14 @@ namespace PellaTia
         private Rectangle OriginalRectangle = null;
         private TextBox[] Array_TextBox = new TextBox[3];
 
+        /// <summary>
+        /// Shows the colour in its own text boxes until SetFeedBackUI hands it other ones.
+        /// </summary>
         public UC_ColorPalette()
         {
             InitializeComponent();
+            OriginalRectangle = new Rectangle();
+            Array_TextBox = new[] { Text_ColorR, Text_ColorG, Text_ColorB };
         }
 
         #region Loaded
@@ -163,6 +177,7 @@ namespace PellaTia
         public void SetFeedBackUI(Rectangle In_OriginalRectangle, TextBox In_TextBox_R, TextBox In_TextBox_G, TextBox In_TextBox_B)
         {
             OriginalRectangle = In_OriginalRectangle;
+            Panel_Text.Visibility = Visibility.Collapsed;
             Array_TextBox[0] = In_TextBox_R;
             Array_TextBox[1] = In_TextBox_G;
             Array_TextBox[2] = In_TextBox_B;
@@ -233,6 +248,7 @@ namespace PellaTia
                 Array_ColorValue[1] = 0;
                 Array_ColorValue[2] = 255;
             }
+            SetColorCallback?.Invoke(Array_ColorValue[0], Array_ColorValue[1], Array_ColorValue[2]);
         }
 
         private int Mod;

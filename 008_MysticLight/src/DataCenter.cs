@@ -15,7 +15,6 @@ using Microsoft.Win32;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SyncData;
-using UserNotify;
 
 namespace Mystic_Light
 {

@@ -17,7 +17,6 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using PellaTia;
 using SyncData;
-using Windows.Networking.Connectivity;
 using Application = System.Windows.Application;
 using Brush=System.Windows.Media.Brush;
 using Brushes=System.Windows.Media.Brushes;
@@ -57,13 +56,6 @@ namespace Mystic_Light
         }
 
         private delegate void DisplayMsg();
-
-        public enum Enum_Optration
-        {
-            get_DRAM_info = 0,
-            get_DRAM_LED_style = 1,
-            set_DRAM_LED_style = 2
-        }
 
         private enum ResetBtArray
         {
@@ -127,5 +119,21 @@ namespace Mystic_Light
         Style_MusicRecreation = 8,
         Style_Meteor = 9,
         Style_Default = 10,
+    }
+
+    /// <summary>
+    /// The styles of the 800-generation boards as the profile keeps them: each is its
+    /// RdBtnStyleType_MB800 number, which is also its index in a part's StyleData.
+    /// </summary>
+    internal enum MB800Mode
+    {
+        Off = (int)RdBtnStyleType_MB800.Style_Off,
+        Wave = (int)RdBtnStyleType_MB800.Style_Wave,
+        Steady = (int)RdBtnStyleType_MB800.Style_Steady,
+        Flame = (int)RdBtnStyleType_MB800.Style_Flame,
+        Breath = (int)RdBtnStyleType_MB800.Style_Breath,
+        Color_Ring = (int)RdBtnStyleType_MB800.Style_Color_Ring,
+        Lightning = (int)RdBtnStyleType_MB800.Style_Lightning,
+        Meteor = (int)RdBtnStyleType_MB800.Style_Meteor
     }
 }

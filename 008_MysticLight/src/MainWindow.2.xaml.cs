@@ -1,4 +1,3 @@
-using Mystic_Light.Resources;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -14,7 +14,6 @@ using PellaTia;
 using CS_CommonAPI;
 using System.Windows.Controls;
 using System.ComponentModel;
-using Windows.ApplicationModel;
 using System.Reflection;
 
 namespace Mystic_Light
@@ -386,17 +385,8 @@ namespace Mystic_Light
 
         private static string GetAppVersion()
         {
-            try
-            {
-                // Package.Current throws when the app runs without package identity. In that case
-                // the assembly version is used instead.
-                var v = Package.Current.Id.Version;
-                return string.Format("{0}.{1}.{2}.{3}", v.Major, v.Minor, v.Build, v.Revision);
-            }
-            catch
-            {
-                return Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            }
+            // The app runs without package identity here, so its assembly version is used.
+            return Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
         private void TabControlMenu_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -14,13 +14,6 @@ namespace Mystic_Light
 {
     public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector
     {
-        bool bSelectedLEDHWChanged;
-        public ViewModel viewModel;
-        public bool bAllSyncSwitchChecked;
-        private bool bSelectAllSwitchChecked;
-        public bool IsNU126_Z490_Type;
-        private bool bApplyClick = false;
-        public bool bGK50_CustApply = false;
         public List<PartItem> tempList = new List<PartItem>();
         public int CurrentPartIndex;
         public int CurrentStyleIndex;
@@ -280,7 +273,7 @@ namespace Mystic_Light
 
                         // Resets the direction for this part, keyed by its first ExtendParameter1
                         // value, to "0".
-                        CRegistry.SetKeyValue("LED", "LED DIRECTION" + CLEDParser.List_PartItem[this.tempList[0].Index - 1].ExtendParameter1[0].ToString(), "0", RegistryValueKind.String);
+                        CRegistry.SetKeyValue("LED", "LED DIRECTION" + ((System.Collections.IList)CLEDParser.List_PartItem[this.tempList[0].Index - 1].ExtendParameter1)[0].ToString(), "0", RegistryValueKind.String);
 
                         // Brightness[0] is the cap and Brightness[1] the applied value, clamped to
                         // the cap. For example, a request of 120 with a cap of 100 stores 100.

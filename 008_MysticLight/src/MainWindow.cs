@@ -8,9 +8,7 @@ using Drawing = System.Drawing;
 using Microsoft.Win32;
 using System.Data.SqlTypes;
 using CS_CommonAPI;
-using CS_CommonAPI.Component;
 using PellaTia;
-using CommonAPI_TouchButton;
 
 namespace Mystic_Light
 {
@@ -665,9 +663,9 @@ namespace Mystic_Light
                 // Stores the page of the current zone so it can be restored later.
                 CRegistry.SetKeyValue("LED", "CurrentPartPage", CurrentPartTag, RegistryValueKind.String);
 
-                // Saves with iSelectAll set to 1 after the select-all propagation above, so the
-                // saved profile already holds the synchronized zones.
-                profileFunction.SaveProfile(iSelectAll: 1);
+                // Saves profile 1 after the select-all propagation above, so the saved profile
+                // already holds the synchronized zones.
+                profileFunction.SaveProfile(1);
 
                 //大約等待1秒
                 Thread.Sleep(1000);

@@ -1,5 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
 using System.Windows;
+using System.Windows.Navigation;
+using System.Windows.Shapes;
+using PellaTia;
+using SyncData;
 
 namespace Mystic_Light
 {
@@ -46,7 +54,7 @@ namespace Mystic_Light
         bool bRazerSwitchChecked = false; // for specified board id, the enable switch NE under SY
         public bool bAllSyncSwitchChecked = false;
         bool bSelectAllSwitchChecked = false; // for specified board id, the enable switch NE under SY
-        public Utilities.ProfileFunction profileFunction = new Utilities.ProfileFunction();
+        public ProfileFunction profileFunction = new ProfileFunction();
         public bool bRdbProfileLoadFlag = true;
         public byte[][] Array_CPUTempMultiColorValue; //CPU Temp Color
         /// <summary>
@@ -74,6 +82,76 @@ namespace Mystic_Light
         /// </summary>
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
         private static extern bool SetProcessWorkingSetSize(IntPtr proc, int min, int max);
+
+        /// <summary>
+        /// The window keeps the shape of its design size, 2960 x 1600.
+        /// </summary>
+        double AspectRatio = 2960.0 / 1600.0;
+        bool windowfirstload = true;
+        /// <summary>
+        /// The device bar: one "MainDevice|start index|count" entry and one button style per
+        /// button, padded with "" to StackButtonArraySize.
+        /// </summary>
+        public List<string> StackButtonNameArray = new List<string>();
+        public List<string> StringStyleArray = new List<string>();
+        const int StackButtonArraySize = 16;
+        public int CurrentPartStartIndex = 0;
+        string strCurrentPartMainDevice = "";
+        /// <summary>
+        /// The cycle number that Apply writes, the styles' default.
+        /// </summary>
+        int Apply_CycleNumber = 30;
+        List<Rectangle> listCPUTempMultiColors = new List<Rectangle>();
+        List<UserControl_CPUTempRdb> listCPUTempRdb = new List<UserControl_CPUTempRdb>();
+
+        /// <summary>
+        /// Reads the PC's LED parts and the board, then builds the device bar and the default
+        /// styles of the selected part. The board id follows "MS-" in the board's product name; the
+        /// style page is the 800 generation's (type 2) when a part uses its LED controller, else the
+        /// other generation's (type 1) on a board of the maker.
+        /// </summary>
+        public MainWindow()
+        {
+            InitializeComponent();
+            MainData.main_window = this;
+            DataContext = viewModel;
+            CLEDParser.LoadData();
+            string product = GetMotherBoardID();
+            int at = product.IndexOf("MS-");
+            UInt16.TryParse(at > -1 ? new string(product.Substring(at + 3).TakeWhile(Uri.IsHexDigit).ToArray()) : "", NumberStyles.HexNumber, null, out BoardID);
+            App.MBLEDType = CLEDParser.List_PartItem.Any(p => p.Chipest?.Contains(EnumChipest.NUC126_MB800) == true) ? 2 : BoardID != 0 ? 1 : 0;
+            IsNU126_Z490_Type = CLEDParser.List_PartItem.Any(p => p.Chipest?.Contains(EnumChipest.NUC126_Z490) == true);
+            Default_Style_Color_Setting();
+            Initial();
+            List_Profile_Init();
+        }
+
+        /// <summary>
+        /// The palette's colour is kept for the colour block that a click on the palette fills.
+        /// </summary>
+        private void ColorChangeCallBack(byte R, byte G, byte B)
+        {
+            DataCenter.ColorPalette3_R = R;
+            DataCenter.ColorPalette3_G = G;
+            DataCenter.ColorPalette3_B = B;
+        }
+
+        private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
+        {
+            Process.Start(e.Uri.AbsoluteUri);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Fits the window to the screen again when the display changes.
+        /// </summary>
+        private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
+        {
+            Size_MainWindow = C_ScreenView.TransferWindowSize(this, 2960.0, 1600.0);
+            MaxWidth = C_ScreenView.ActualWidth;
+            MaxHeight = C_ScreenView.ActualHeight;
+            C_ScreenView.TransferWindowPostion(this, 0.0, 0.0);
+        }
 
     }
 

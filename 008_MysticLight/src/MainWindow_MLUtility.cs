@@ -11,15 +11,10 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Media.Effects;
 using Point = System.Windows.Point;
-using Windows.Devices.AllJoyn;
-using Windows.Devices.Radios;
 using Mystic_Light;
 using System.Windows.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
-using Windows.AI.MachineLearning;
 using System.Runtime.Serialization.Json;
-using Windows.Devices.Bluetooth.Background;
-using Mystic_Light.Component;
 namespace Mystic_Light
 {
     public partial class MainWindow : Window

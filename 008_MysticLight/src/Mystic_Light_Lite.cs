@@ -18,8 +18,6 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using Windows.Media.Control;
-using Windows.Storage.Streams;
 
 
 #pragma warning disable CA1416, CS1717, CS1591

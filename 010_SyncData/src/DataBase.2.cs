@@ -913,6 +913,13 @@ namespace SyncData
         Vibrant = 0x130,
         Water = 0x131,
         WaveMusic = 0x132,
+        关 = 0x133,
+        双闪MusicOnly = 0x134,
+        呼吸MusicOnly = 0x135,
+        彩虹MusicOnly = 0x136,
+        闪烁MusicOnly = 0x137,
+        静态 = 0x138,
+        音频 = 0x139,
     }
     /// <summary>
     /// The member names mirror EnumStyle, but the values are cycle lengths, not style codes. Map

@@ -1,10 +1,13 @@
 // Stand-in for the helper classes of the vendor's host SDK (CS_CommonAPI) that the plug-ins use:
-// byte comparison, JSON, file reading, string extensions and the capture service's message types.
+// byte comparison, JSON, file reading, registry reading, string extensions and the capture service's
+// message types.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Json;
 using System.Text;
+using Microsoft.Win32;
 
 namespace CS_CommonAPI
 {
@@ -53,9 +56,27 @@ namespace CS_CommonAPI
         }
     }
 
+    /// <summary>The JSON helper of the lighting apps; the same contract as C_JSON.</summary>
+    public static class EX_JSON
+    {
+        public static string JSONSerializer<T>(T Data) => C_JSON.JSONSerializer(Data);
+
+        public static T JSONDeSerializer<T>(string Json) => C_JSON.JSONDeSerializer<T>(Json);
+    }
+
     public static class C_File
     {
         public static string GetFileContent(string Path) => File.ReadAllText(Path);
+
+        /// <summary>The file's lines; none when the file is missing.</summary>
+        public static List<string> GetFileContent_List(string Path) => File.Exists(Path) ? File.ReadAllLines(Path).ToList() : new List<string>();
+    }
+
+    public static class C_Registry
+    {
+        /// <summary>A value of a key under HKEY_LOCAL_MACHINE, as text; "" when missing.</summary>
+        public static string GetExternKeyValue(string Key, string Name) =>
+            Convert.ToString(Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + Key.TrimEnd('\\'), Name, "") ?? "");
     }
 
     public static class StringExtension
