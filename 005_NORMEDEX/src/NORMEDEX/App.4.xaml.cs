@@ -130,6 +130,7 @@ namespace NORMEDEX
             if (board.Init((ushort)mbID))
                 Device_7B10 = board;
 
+            CLEDParser.LoadData();
             main_control = new CControl();
             main_control.SyncThreadSwitch(false);
             CycleNumberWatcher = new ManagementEventWatcher(new WqlEventQuery("SELECT * FROM RegistryValueChangeEvent WHERE Hive = 'HKEY_LOCAL_MACHINE' AND KeyPath = '" +
