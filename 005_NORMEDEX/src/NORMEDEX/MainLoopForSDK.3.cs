@@ -35,8 +35,6 @@ namespace NORMEDEX
         /// </summary>
         static string CurMode = "";
 
-        private static string LEDKey => @"HKEY_LOCAL_MACHINE\SOFTWARE\" + OS64A + CRegistry.PELRAVEL_Project_Path.Substring(("SOFTWARE\\" + OS64A).Length) + @"\LED";
-
         private static string Command => @"http://localhost:1462/sdk/command";
 
         /// <summary>
@@ -48,14 +46,14 @@ namespace NORMEDEX
             nanolight = new Nanoleaf();
             try
             {
-                string hue = Convert.ToString(Registry.GetValue(LEDKey, "Ambi_HueInfos", "") ?? "");
+                string hue = CRegistry.GetKeyValue("LED", "Ambi_HueInfos");
                 if (hue != "")
                     foreach (var info in JavaScriptDeserialize<Dictionary<string, HueInfo>>(hue))
                     {
                         PhilipsHue.dicHueInfos[info.Key] = info.Value;
                         PhilipsHue.Register(info.Key);
                     }
-                string nano = Convert.ToString(Registry.GetValue(LEDKey, "Ambi_NanoleafInfos", "") ?? "");
+                string nano = CRegistry.GetKeyValue("LED", "Ambi_NanoleafInfos");
                 if (nano != "")
                     foreach (var info in JavaScriptDeserialize<Dictionary<string, NanoleafInfo>>(nano))
                     {
@@ -120,13 +118,13 @@ namespace NORMEDEX
             if (cmd.isstart_philips_connect)
             {
                 WebRequestPost(Command, "{\"isstart_philips_connect\":false}");
-                Registry.SetValue(LEDKey, "Ambi_HueSelect", cmd.ihue_select.ToString(), RegistryValueKind.String);
+                CRegistry.SetKeyValue("LED", "Ambi_HueSelect", cmd.ihue_select.ToString(), RegistryValueKind.String);
                 bt_philips_scan_ip_Click();
             }
             if (cmd.isstart_nanoleaf_connect)
             {
                 WebRequestPost(Command, "{\"isstart_nanoleaf_connect\":false}");
-                Registry.SetValue(LEDKey, "Ambi_NanoleafSelect", cmd.inanoleaf_select.ToString(), RegistryValueKind.String);
+                CRegistry.SetKeyValue("LED", "Ambi_NanoleafSelect", cmd.inanoleaf_select.ToString(), RegistryValueKind.String);
                 bt_nanoleaf_scan_ip_Click();
             }
             if (cmd.ihue_remove > 0)
