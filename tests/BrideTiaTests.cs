@@ -31,12 +31,12 @@ namespace Tests
 
         public BrideTiaFixture()
         {
-            Registry.LocalMachine.CreateSubKey(ServiceKey).SetValue("IsRunning", 1, RegistryValueKind.DWord);
+            SetValue("IsRunning", 1, RegistryValueKind.DWord);
             service.Start();
         }
 
         public static void SetValue(string name, object value, RegistryValueKind kind = RegistryValueKind.String) =>
-            Registry.LocalMachine.CreateSubKey(ServiceKey).SetValue(name, value, kind);
+            PluginFixture.SetValue("", name, value, kind, ServiceKey);
 
         public void Dispose()
         {
@@ -165,19 +165,28 @@ namespace Tests
             }
         }
 
+        // The 002 plug-in, run by the plugin verb as another process, writes the service's mailbox.
         [Fact]
-        public void IsRunning_ClosesAndReopensTheMainLoop()
+        public void PluginProcess_InputIsForwardedAndIsRunningClosesAndReopensTheMainLoop()
         {
-            using (new GameEventsClient(GameEventsClient.AllowedOrigin))
+            string root = @"SOFTWARE\PELRAVEL\One Dragon Center", dir = Path.GetTempPath(), games = Path.Combine(dir, "games.json");
+            PluginFixture.WriteSupportList();
+            PluginFixture.WriteGames(dir, false);
+            using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
             {
-                BrideTiaFixture.SetValue("IsRunning", 0, RegistryValueKind.DWord);
+                PluginFixture.Run("mono", PluginFixture.Examples, "plugin", root, dir, games, "PELRAVEL", "MS-7C02", "1.0", "11 01 01");
+                Assert.True(client.Got("\"messageType\":\"HOTKEYS_REPLAY_CAPTURE\""));
+                Assert.True(WaitFor(() => "".Equals(PluginFixture.Value("", "Input", BrideTiaFixture.ServiceKey))));
+
+                // a board that the support list does not name: the plug-in sets IsRunning to 0
+                PluginFixture.Run("mono", PluginFixture.Examples, "plugin", root, dir, games, "PELRAVEL", "MS-7C02", "2.0");
                 Assert.True(WaitFor(() =>
                 {
                     try { var l = new TcpListener(IPAddress.Loopback, 14630); l.Start(); l.Stop(); return true; }
                     catch (SocketException) { return false; }
                 }));
             }
-            BrideTiaFixture.SetValue("IsRunning", 1, RegistryValueKind.DWord);
+            PluginFixture.Run("mono", PluginFixture.Examples, "plugin", root, dir, games, "PELRAVEL", "MS-7C02", "1.0");
             using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
                 Assert.StartsWith("HTTP/1.1 101", client.Handshake);
         }
@@ -191,7 +200,7 @@ namespace Tests
                 string enable = "{\"messageType\":\"VIDEO_SETTING_ENABLE\",\"video_capture_enable\":true,\"video_capture_game_id\":\"7314\",\"video_capture_game_enable\":true}";
                 BrideTiaFixture.SetValue("Input", enable);
                 Assert.True(client.Got(enable));
-                Assert.True(WaitFor(() => "".Equals(Registry.LocalMachine.OpenSubKey(BrideTiaFixture.ServiceKey).GetValue("Input"))));
+                Assert.True(WaitFor(() => "".Equals(PluginFixture.Value("", "Input", BrideTiaFixture.ServiceKey))));
                 Assert.True(WaitFor(() => OverwolfDefine.gameCaptureEnable["7314"]));
 
                 client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":true,\"lastGameID\":7314}");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -24,30 +25,62 @@ namespace Tests
         public PluginFixture()
         {
             Directory.CreateDirectory(Dir);
-            string cfgDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Game_Summary");
-            Directory.CreateDirectory(cfgDir);
-            string entry = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"MB\":\"7C02\",\"PCB\":\"1.0\"}"));
-            File.WriteAllText(Path.Combine(cfgDir, "API_Game_Summary.cfg"), "{\"VERSION\" : \"1.0\",\n\"LIST\" : [\n" + entry + "\n]}\n");
-            WriteGames(false);
-            Registry.LocalMachine.CreateSubKey(Service).SetValue("IsRunning", 1, RegistryValueKind.DWord);
+            WriteSupportList();
+            WriteGames(Dir, false);
+            SetValue(@"\Component\Game_Summary\Service", "IsRunning", 1, RegistryValueKind.DWord);
 
             // a board that the list does not name: not supported, the service is told to stop
             var other = PluginHost.Start(Root, Dir, Path.Combine(Dir, "games.json"), "PELRAVEL", "MS-7C02", "2.0", s => { });
-            UnsupportedEntry = (int)Registry.LocalMachine.OpenSubKey(Service).GetValue("IsRunning");
+            UnsupportedEntry = (int)Value(@"\Component\Game_Summary\Service", "IsRunning");
             other.Release();
 
             Plugin = PluginHost.Start(Root, Dir, Path.Combine(Dir, "games.json"), "PELRAVEL", "MS-7C02", "1.0", s => { lock (Sent) Sent.Add(s); });
         }
 
-        public void WriteGames(bool dotaEnabled)
+        // the support list beside the program (and beside Examples.exe, which the tests run as the host)
+        public static void WriteSupportList()
         {
-            File.WriteAllText(Path.Combine(Dir, "games.json"), "{\"Enabled\":true,\"Option\":[{\"Title\":\"Game Highlight\"}],\"Data\":[" +
+            string cfgDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Game_Summary");
+            Directory.CreateDirectory(cfgDir);
+            string entry = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"MB\":\"7C02\",\"PCB\":\"1.0\"}"));
+            File.WriteAllText(Path.Combine(cfgDir, "API_Game_Summary.cfg"), "{\"VERSION\" : \"1.0\",\n\"LIST\" : [\n" + entry + "\n]}\n");
+        }
+
+        public static void WriteGames(string dir, bool dotaEnabled)
+        {
+            File.WriteAllText(Path.Combine(dir, "games.json"), "{\"Enabled\":true,\"Option\":[{\"Title\":\"Game Highlight\"}],\"Data\":[" +
                 "{\"GUID\":\"95324862-6f3f-47ab-a988-a97cae784163\",\"Installed\":true,\"Option\":[true]}," +
                 "{\"GUID\":\"95324862-6f3f-47ab-a988-a97cae78416c\",\"Installed\":true,\"Option\":[" + (dotaEnabled ? "true" : "false") + "]}," +
                 "{\"GUID\":\"95324862-6f3f-47ab-a988-a97cae784164\",\"Installed\":true,\"Option\":[false]}]}");
         }
 
-        public static object Value(string subKey, string name) => Registry.LocalMachine.OpenSubKey(Root + subKey)?.GetValue(name);
+        // Keys are disposed after use: Mono's registry keeps a key that stays open as this process's
+        // own copy, which no longer sees what other processes write.
+        public static object Value(string subKey, string name, string root = Root)
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(root + subKey))
+                return key?.GetValue(name);
+        }
+
+        public static void SetValue(string subKey, string name, object value, RegistryValueKind kind = RegistryValueKind.String, string root = Root)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(root + subKey))
+                key.SetValue(name, value, kind);
+        }
+
+        public static readonly string Examples = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Examples.exe");
+
+        // Runs a program as another process (Mono splits the arguments as a shell does) and returns what it printed.
+        public static string Run(string fileName, params string[] args)
+        {
+            var start = new ProcessStartInfo(fileName, "'" + string.Join("' '", args) + "'") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+        }
 
         public static string Input => (string)Value(@"\Component\Game_Summary\Service", "Input");
 
@@ -131,12 +164,14 @@ namespace Tests
         [Fact]
         public void Watchers_ResyncGamesAndCountMatches()
         {
-            f.WriteGames(true);
-            Registry.LocalMachine.CreateSubKey(PluginFixture.Root + @"\Component\Base Module\GameData").SetValue("Settings", Guid.NewGuid().ToString());
+            PluginFixture.WriteGames(f.Dir, true);
+            PluginFixture.SetValue(@"\Component\Base Module\GameData", "Settings", Guid.NewGuid().ToString());
             Assert.True(WaitFor(() => 1.Equals(PluginFixture.Value(Games + "95324862-6f3f-47ab-a988-a97cae78416c", "IsEnable"))));
 
+            // the service's match update comes from another process, after the plug-in has taken a command
+            f.Plugin.Transfer_Command(Cmd("11 01 01"));
             int count = (int)PluginFixture.Value(@"\Component\Game_Summary\MiscellaneousData", "9a");
-            Registry.LocalMachine.CreateSubKey(PluginFixture.Service).SetValue("OutputCollectionUpdate", "update-match_" + Guid.NewGuid());
+            PluginFixture.Run("csharp", "-e", "Microsoft.Win32.Registry.SetValue(@\"HKEY_LOCAL_MACHINE\\" + PluginFixture.Service + "\", \"OutputCollectionUpdate\", \"update-match_" + Guid.NewGuid() + "\");");
             Assert.True(WaitFor(() => (count + 1).Equals(PluginFixture.Value(@"\Component\Game_Summary\MiscellaneousData", "9a"))));
         }
     }

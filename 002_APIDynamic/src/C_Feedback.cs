@@ -250,7 +250,7 @@ namespace API_Dynamic
             try
             {
                 RegistryKey hk = RegistryKey.OpenBaseKey(hKey, hKeyView);
-                hk = hk.OpenSubKey(sRegPath, false);
+                using (hk = hk.OpenSubKey(sRegPath, false))
 
                 if (hk != null)
                 {
@@ -271,7 +271,7 @@ namespace API_Dynamic
             try
             {
                 RegistryKey hk = RegistryKey.OpenBaseKey(hKey, hKeyView);
-                hk = hk.CreateSubKey(sRegPath);
+                using (hk = hk.CreateSubKey(sRegPath))
                 if (hk != null)
                 {
                     hk.SetValue(sValueName, sResult, valueKind);

@@ -1078,7 +1078,7 @@ namespace API_Dynamic
             {
                 // The 32-bit view is the default. A missing key or any error returns null.
                 RegistryKey objKey = RegistryKey.OpenBaseKey(hKey, hKeyView);
-                objKey = objKey.OpenSubKey(sRegPath, false);
+                using (objKey = objKey.OpenSubKey(sRegPath, false))
                 if (objKey != null)
                 {
                     return objKey.GetValue(sValueName);
@@ -1096,7 +1096,7 @@ namespace API_Dynamic
                 RegistryKey objKey = RegistryKey.OpenBaseKey(hKey, hKeyView);
                 // CreateSubKey creates the whole path when missing. Write errors are swallowed, so
                 // callers cannot tell whether a value was stored.
-                objKey = objKey.CreateSubKey(sRegPath);
+                using (objKey = objKey.CreateSubKey(sRegPath))
                 if (objKey != null)
                 {
                     objKey.SetValue(sValueName, sResult, valueKind);

@@ -741,7 +741,7 @@ namespace BrideTia
             try
             {
                 RegistryKey registryKey = RegistryKey.OpenBaseKey(hKey, hKeyView);
-                registryKey = registryKey.OpenSubKey(sRegPath, false);
+                using (registryKey = registryKey.OpenSubKey(sRegPath, false))
                 if (registryKey != null)
                 {
                     return registryKey.GetValue(sValueName);
@@ -761,7 +761,7 @@ namespace BrideTia
             try
             {
                 RegistryKey registryKey = RegistryKey.OpenBaseKey(hKey, hKeyView);
-                registryKey = registryKey.CreateSubKey(sRegPath);
+                using (registryKey = registryKey.CreateSubKey(sRegPath))
                 if (registryKey != null)
                 {
                     registryKey.SetValue(sValueName, sResult, valueKind);

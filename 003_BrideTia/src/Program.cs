@@ -576,7 +576,7 @@ namespace BrideTia
                 // WOW6432Node branch unless a view is passed. Any failure, including a missing key
                 // or access denied, returns null, which callers treat as "value absent".
                 RegistryKey hKeyValue = RegistryKey.OpenBaseKey(hKey, hKeyView);
-                hKeyValue = hKeyValue.OpenSubKey(sRegPath, false);
+                using (hKeyValue = hKeyValue.OpenSubKey(sRegPath, false))
                 if (hKeyValue != null)
                 {
                     return hKeyValue.GetValue(sValueName);
@@ -601,7 +601,7 @@ namespace BrideTia
                 // CreateSubKey opens the key or creates every missing level, so writes need no
                 // earlier setup; errors are swallowed, so callers cannot tell whether a write
                 // happened.
-                hKeyValue = hKeyValue.CreateSubKey(sRegPath);
+                using (hKeyValue = hKeyValue.CreateSubKey(sRegPath))
                 if (hKeyValue != null)
                 {
                     hKeyValue.SetValue(sValueName, sResult, valueKind);
