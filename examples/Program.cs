@@ -21,9 +21,14 @@ namespace Examples
                 case "alldevice":
                     return AllDeviceVerb(args);
                 default:
-                    Console.WriteLine("usage: Examples.exe syncdata <text> <key>\n       Examples.exe plugin <registry root> <data folder> <game list JSON file> <manufacturer> <model> <pcb> [hex command ...]\n       Examples.exe nanoleaf <address> <port> <r> <g> <b>\n       Examples.exe hue <address> <port> <r> <g> <b>\n       HID_DEVICES=VID:PID,... Examples.exe alldevice <style> <r> <g> <b>");
-                    return 1;
+                    return Usage();
             }
+        }
+
+        static int Usage()
+        {
+            Console.WriteLine("usage: Examples.exe syncdata <text> <key>\n       Examples.exe plugin <registry root> <data folder> <game list JSON file> <manufacturer> <model> <pcb> [hex command ...]\n       Examples.exe nanoleaf <address> <port> <r> <g> <b>\n       Examples.exe hue <address> <port> <r> <g> <b>\n       HID_DEVICES=VID:PID,... Examples.exe alldevice <style> <r> <g> <b>\n         (style: Static, StaticWithOutKeyboard, Breath, Off, LevelUp, LowHP, Assassination, SpecialAttack, Circle,\n          AnimusLogin, Burn, Poison, AnimusPulse, HeadShot, Territory, basic_warrior, basic_hunter, basic_assassin,\n          basic_health, atk_parry, cast_loot, debuff_death, debuff_low_oxygen, sta_high_lv_npc)");
+            return 1;
         }
 
         // syncdata <text> <key>: encrypts the text as the data files hold it, then decrypts it back

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using MsiHid;
 using MysticLight_AllDevice.Device;
@@ -9,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     // The local devices as 005 drives them through AllDevice, with stand-in devices attached: two
-    // boards, a cooler, a headset and a GK80 keyboard that answers its profile and version reads.
+    // boards, a cooler, a headset and a GK80 keyboard (which answers its profile and version reads).
     public class AllDeviceTests : IDisposable
     {
         readonly HID_Basic.Device board7B17, boardB926, cooler, headset, keyboard;
@@ -23,14 +22,6 @@ namespace Tests
             cooler = HID_Basic.Attach(0x1FC9, 0x000B);
             headset = HID_Basic.Attach(0x0DB0, 0x0750);
             keyboard = HID_Basic.Attach(0x0D62, 0x0B80);
-            // the profile read, then the version in three 9-byte reads: "S2405V30..." from byte 4
-            byte[] version = new byte[27];
-            version[0] = 0xED;
-            version[1] = 21;
-            Encoding.ASCII.GetBytes("S2405V30S2405V30S").CopyTo(version, 4);
-            keyboard.Answers.Enqueue(new byte[9]);
-            for (int i = 0; i < 27; i += 9)
-                keyboard.Answers.Enqueue(version.Skip(i).Take(9).ToArray());
             devices = new AllDevice();
         }
 

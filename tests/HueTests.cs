@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using API_PhilipsHue;
 using HueStandIn;
+using Tmds.MDns;
 using Xunit;
 
 namespace Tests
@@ -12,7 +14,7 @@ namespace Tests
     // restores them.
     public class HueTests : IDisposable
     {
-        readonly HueBridge bridge1 = new HueBridge(18081, 2), bridge2 = new HueBridge(18082, 3);
+        readonly HueBridge bridge1 = new HueBridge(18081, 2, 15354), bridge2 = new HueBridge(18082, 3);
         readonly Hue hue = new Hue();
 
         public HueTests()
@@ -36,6 +38,18 @@ namespace Tests
         }
 
         static bool WaitFor(Func<bool> condition) => BrideTiaTests.WaitFor(condition);
+
+        [Fact]
+        public void Discover_FindsTheBridgeThroughMdns()
+        {
+            ServiceBrowser.QueryEndPoint = new IPEndPoint(IPAddress.Loopback, 15354);
+            var found = new Hue();
+            found.Discover();
+            Assert.True(WaitFor(() => found.dicHueInfos.ContainsKey(bridge1.Id)));
+            Assert.Equal("127.0.0.1", found.dicHueInfos[bridge1.Id].ipaddress_v4);
+            Assert.Equal("18081", found.dicHueInfos[bridge1.Id].port);
+            found.bCancelDiscover = true;
+        }
 
         [Fact]
         public void Register_NeedsTheLinkButton_AndNumbersAllLights()

@@ -2,9 +2,10 @@
 // product id and exchanges feature, output and input reports). There are no devices here: the
 // devices that count as attached come from a setting, the HID_DEVICES environment variable
 // ("VID:PID,VID:PID", hexadecimal; a pair given twice is two devices) or the Attach call. A feature
-// report that is set is what a later get of the same report id returns, unless a test queued the
-// device's answers; every feature and output report is
-// kept so that a caller can read back the bytes; an input read returns the last output report.
+// report that is set is what a later get of the same report id returns, unless the device has answers
+// queued (a test's, or the GK70/GK80 keyboard's replies to its profile and firmware version queries);
+// every feature and output report is kept so that a caller can read back the bytes; an input read
+// returns the last output report.
 // Calls on an absent or closed device fail (IntPtr.Zero, 0).
 using System;
 using System.Collections.Generic;
@@ -110,8 +111,34 @@ namespace MsiHid
             {
                 device.Features[data[0]] = data.Take((int)Math.Min(length, (ulong)data.Length)).ToArray();
                 device.FeatureLog.Add(device.Features[data[0]]);
+                AnswerKeyboardQuery(device, device.Features[data[0]]);
             }
             return 1;
+        }
+
+        /// <summary>The firmware that the stand-in keyboard reports: board S2405, version 30.</summary>
+        public const string KeyboardVersion = "S2405V30S2405V30S";
+
+        /// <summary>
+        /// The keyboard (vendor 0D62) answers its profile query (EA 03 78 0A) with status 0 and
+        /// profile 0, and its version query (EA 02 B0) with the version text from byte 4 of a reply
+        /// marked ED and its length, in 9-byte reports.
+        /// </summary>
+        static void AnswerKeyboardQuery(Device device, byte[] report)
+        {
+            if (device.VID != 0x0D62 || report.Length < 5 || report[1] != 0xEA)
+                return;
+            if (report[2] == 0x03 && report[3] == 0x78 && report[4] == 0x0A)
+                device.Answers.Enqueue(new byte[9]);
+            if (report[2] == 0x02 && report[3] == 0xB0)
+            {
+                byte[] version = new byte[27];
+                version[0] = 0xED;
+                version[1] = (byte)(KeyboardVersion.Length + 4);
+                System.Text.Encoding.ASCII.GetBytes(KeyboardVersion).CopyTo(version, 4);
+                for (int i = 0; i < version.Length; i += 9)
+                    device.Answers.Enqueue(version.Skip(i).Take(9).ToArray());
+            }
         }
 
         /// <summary>Fills the buffer with the device's next answer, else the last feature report set under its report id (byte 0).</summary>

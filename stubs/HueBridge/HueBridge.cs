@@ -1,5 +1,6 @@
 // Stand-in for a Philips Hue bridge, served on loopback: create user (only after its link button
-// was pressed), list lights, and take light states, keeping every state each light was sent.
+// was pressed), list lights, and take light states, keeping every state each light was sent; with
+// an mDNS port, it answers _hue._tcp queries there (the panel stand-in's MdnsResponder).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,11 +9,13 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Web.Script.Serialization;
+using NanoleafStandIn;
 
 namespace HueStandIn
 {
     public class HueBridge : IDisposable
     {
+        public readonly string Id = Guid.NewGuid().ToString("N").Substring(0, 16);
         public readonly string Username = Guid.NewGuid().ToString("N");
         /// <summary>Set by pressing the bridge's link button: only then is a new user given.</summary>
         public bool LinkButton;
@@ -21,14 +24,17 @@ namespace HueStandIn
 
         readonly JavaScriptSerializer json = new JavaScriptSerializer();
         readonly HttpListener listener = new HttpListener();
+        readonly MdnsResponder mdns;
 
-        public HueBridge(int port, int lights)
+        public HueBridge(int port, int lights, int mdnsPort = 0)
         {
             for (int i = 1; i <= lights; i++)
                 States[i.ToString()] = new List<Dictionary<string, object>>();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
+            if (mdnsPort > 0)
+                mdns = new MdnsResponder(mdnsPort, "_hue._tcp", Id, port, "bridgeid=" + Id);
         }
 
         /// <summary>The last state a light was sent, or null.</summary>
@@ -77,12 +83,16 @@ namespace HueStandIn
 
         Dictionary<string, object> LastStateOf(string light) => States[light].LastOrDefault() ?? new Dictionary<string, object> { { "on", false } };
 
-        public void Dispose() { listener.Close(); }
+        public void Dispose()
+        {
+            listener.Close();
+            mdns?.Dispose();
+        }
 
-        // HueBridge.exe <port> <lights> [press]: "press" presses the link button
+        // HueBridge.exe <port> <lights> [mdns port] [press]: "press" presses the link button
         static void Main(string[] args)
         {
-            using (var bridge = new HueBridge(int.Parse(args[0]), int.Parse(args[1])))
+            using (var bridge = new HueBridge(int.Parse(args[0]), int.Parse(args[1]), args.Length > 2 && args[2] != "press" ? int.Parse(args[2]) : 0))
             {
                 bridge.LinkButton = args.Contains("press");
                 Console.WriteLine("bridge stand-in on 127.0.0.1:" + args[0] + " with " + args[1] + " lights" + (bridge.LinkButton ? ", link button pressed" : ""));

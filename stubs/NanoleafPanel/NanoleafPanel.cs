@@ -1,6 +1,6 @@
 // Stand-in for a Nanoleaf panel controller, served on loopback: the REST calls that 001 makes
 // (new user, information and layout, state, effects with external control, the event stream),
-// a UDP socket that keeps the last streaming frame it received, and an mDNS responder for
+// a UDP socket that keeps the last streaming frame it received, and an mDNS responder (MdnsResponder) for
 // _nanoleafapi._tcp. Its model and panel layout come from a small JSON file (canvas.json,
 // panels.json).
 using System;
@@ -32,7 +32,7 @@ namespace NanoleafStandIn
         readonly Dictionary<string, object> layout;
         readonly HttpListener listener = new HttpListener();
         readonly UdpClient stream;
-        readonly UdpClient mdns;
+        readonly MdnsResponder mdns;
         readonly List<HttpListenerResponse> eventStreams = new List<HttpListenerResponse>();
 
         public NanoleafPanel(string layoutFile, int httpPort, int mdnsPort = 0)
@@ -45,10 +45,7 @@ namespace NanoleafStandIn
             Start(Serve);
             Start(ReceiveFrames);
             if (mdnsPort > 0)
-            {
-                mdns = new UdpClient(new IPEndPoint(IPAddress.Loopback, mdnsPort));
-                Start(AnswerQueries);
-            }
+                mdns = new MdnsResponder(mdnsPort, "_nanoleafapi._tcp", Id, httpPort, "id=" + Id, "md=" + Model);
         }
 
         public string Model => (string)layout["model"];
@@ -153,47 +150,11 @@ namespace NanoleafStandIn
                 }
         }
 
-        // mDNS: any query for _nanoleafapi._tcp.local gets the PTR, SRV, TXT and A records of this
-        // controller, sent back to the asking port.
-        void AnswerQueries()
-        {
-            try
-            {
-                while (true)
-                {
-                    IPEndPoint remote = null;
-                    byte[] query = mdns.Receive(ref remote);
-                    if (!Encoding.ASCII.GetString(query).Contains("_nanoleafapi"))
-                        continue;
-                    string service = "_nanoleafapi._tcp.local", instance = "Stand-in " + Id + "." + service, host = "standin-" + Id + ".local";
-                    var message = new List<byte> { 0, 0, 0x84, 0, 0, 0, 0, 4, 0, 0, 0, 0 };
-                    Record(message, service, 12, Name(instance));
-                    Record(message, instance, 33, new byte[] { 0, 0, 0, 0, (byte)(HttpPort >> 8), (byte)HttpPort }.Concat(Name(host)).ToArray());
-                    Record(message, instance, 16, Text("id=" + Id).Concat(Text("md=" + Model)).ToArray());
-                    Record(message, host, 1, IPAddress.Loopback.GetAddressBytes());
-                    mdns.Send(message.ToArray(), message.Count, remote);
-                }
-            }
-            catch (Exception) { }
-        }
-
-        static byte[] Name(string name) =>
-            name.Split('.').SelectMany(label => new[] { (byte)Encoding.UTF8.GetByteCount(label) }.Concat(Encoding.UTF8.GetBytes(label))).Concat(new byte[] { 0 }).ToArray();
-
-        static byte[] Text(string entry) => new[] { (byte)entry.Length }.Concat(Encoding.UTF8.GetBytes(entry)).ToArray();
-
-        static void Record(List<byte> message, string name, int type, byte[] data)
-        {
-            message.AddRange(Name(name));
-            message.AddRange(new byte[] { 0, (byte)type, 0, 1, 0, 0, 0, 120, (byte)(data.Length >> 8), (byte)data.Length });
-            message.AddRange(data);
-        }
-
         public void Dispose()
         {
             listener.Close();
             stream.Close();
-            mdns?.Close();
+            mdns?.Dispose();
         }
 
         // NanoleafPanel.exe <layout file> <http port> [mdns port] [pair]: "pair" holds the pairing button

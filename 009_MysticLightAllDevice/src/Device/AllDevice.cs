@@ -224,9 +224,10 @@ namespace MysticLight_AllDevice.Device
         public void Set_Style_SpecialAttack(byte r, byte g, byte b, int iProfile) => Keyboard(k => k.Animation_SpecialSkill(r, g, b));
 
         /// <summary>
-        /// The keyboard's ring of the given size (0 turns it off).
+        /// The keyboard's ring for the effect's percentage, as 005 passes it: 100 lights all eight
+        /// steps of the ring, below 13 none (the ring is off).
         /// </summary>
-        public void Set_Style_Circle(int iType, byte bSize, byte r, byte g, byte b) => Keyboard(k => k.Circle(bSize, r, g, b));
+        public void Set_Style_Circle(int iType, byte bPercentage, byte r, byte g, byte b) => Keyboard(k => k.Circle((byte)(bPercentage * 8 / 100), r, g, b));
 
         public void Set_Style_AnimusLogin(byte r, byte g, byte b, int iProfile) => Board(m => m.Set_AnimusLogin(r, g, b));
 
