@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using API_PhilipsHue;
@@ -8,6 +9,7 @@ using Microsoft.Win32;
 using PellaTia;
 using MsiHid;
 using NORMEDEX;
+using SyncData;
 using Xunit;
 
 namespace Tests
@@ -65,6 +67,49 @@ namespace Tests
             Assert.Equal(new byte[] { 1, 0x0E, 1, 10, 1, 3 }, effect.Skip(5).Take(6));
             Assert.Equal(5, effect[14]);
             Assert.Equal(new byte[] { 200, 100, 130 }, effect.Skip(50).Take(3));
+        }
+
+        static PartItem Part(string itemType, EnumChipest chip, EnumStyle style, string mainDevice, object extend) =>
+            new PartItem
+            {
+                ItemType = itemType, Chipest = new List<EnumChipest> { chip }, Style = new List<EnumStyle> { style }, MainDevice = mainDevice,
+                ExtendParameter1 = extend, RGBValue = new byte[] { 10, 20, 30 }, Speed = new[] { 2, 1 }, Brightness = new[] { 10, 8 }
+            };
+
+        // The engine's apply of a card part and of a cooler part, as its loops hand them over:
+        // each device gets its own mode number for the part's style, and the part's colour.
+        [Fact]
+        public void Engine_AppliesCardAndCoolerParts_InTheirOwnModeNumbers()
+        {
+            var cooler = HID_Basic.Attach(0x0DB0, 0x48D1);
+            var engine = new CControl();
+            engine.ApplyCardPart(Part("V1", EnumChipest.LGT_1618_RGB12CH, EnumStyle.Breathing, "", new List<int> { 0, 2 }));
+            Assert.Equal("ADL_SetIlluminationParm_RGB 2,2,7,10,20,30,8,1,0,10,20,30", Class_ADL.Illumination.Last());
+            engine.ApplyCardPart(Part("V1", EnumChipest.LGT_1128_RGB12CH, EnumStyle.Off, "", new List<int> { 0, 1 }));
+            Assert.StartsWith("NDA_SetIlluminationParmColor_RGB 1,21,", Class_NDA.Illumination.Last());
+
+            engine.ApplyThirdPartyPart(Part("T1", EnumChipest.NULL, EnumStyle.JCORSAIR_Visor, "VID_0DB0&PID_48D1", null));
+            Assert.Equal(new byte[] { 0x52, 27, 10, 20, 30 }, cooler.FeatureLog.Last().Take(5));
+            engine.ApplyThirdPartyPart(Part("T1", EnumChipest.NULL, EnumStyle.Static, "VID_0DB0&PID_48D1", null));
+            Assert.Equal(new byte[] { 0x52, 1, 10, 20, 30 }, cooler.FeatureLog.Last().Take(5));
+        }
+
+        // The OLED board controller's image keeps each setting in bytes of its own: the JCORSAIR
+        // cycle number apart from its fan interval, and the block of area 174 within the image.
+        [Fact]
+        public void OledBoardImage_KeepsCycleAndFanIntervalApart_AndHoldsArea174()
+        {
+            var device = HID_Basic.Attach(0x1462, 0x7B10);
+            var board = new Nuvoton_7B10_MCU();
+            Assert.True(board.Init(0x7B10));
+            board.Set_CycleNum(2, 50);
+            board.Set_DeviceSetting(0, 1, 3, 0);
+            board.Set_StyleSetting(174, 2, 1, 10, 1);
+            board.Set_ColorSetting(174, 10, 20, 30, 10, 20, 30);
+            Assert.True(board.Set_SendLedSetting(false));
+            byte[] image = device.FeatureLog.Last();
+            Assert.Equal(50, image[40]);
+            Assert.Equal(new byte[] { 2, 10, 20, 30 }, image.Skip(174).Take(4));
         }
 
         [Fact]

@@ -286,10 +286,10 @@ namespace Mystic_Light
                             CLEDParser.List_PartItem[this.tempList[0].Index - 1].Speed[0] :
                             this.CurrentSpeed;
 
-                        CRegistry.SetKeyValue("LED", "ML_UI_Apply", "True", RegistryValueKind.String);
                         // Mode 3 is used for group syncs here, while the single-part path uses 2,
                         // except for MS_Lite_Single parts, which also use 3.
                         CLEDParser.SetSubSyncStatus(CLEDParser.List_PartItem[this.tempList[0].Index - 1].MainDevice, 3, CLEDParser.List_PartItem[this.tempList[0].Index - 1].Index);
+                        CRegistry.SetKeyValue("LED", "ML_UI_Apply", "True", RegistryValueKind.String);
                     }
                     else
                     {
@@ -376,8 +376,8 @@ namespace Mystic_Light
                         // Runs only after every part's values are written.
                         SetCycleNum();
 
-                        CRegistry.SetKeyValue("LED", "ML_UI_Apply", "True", RegistryValueKind.String);
                         CLEDParser.SetSubSyncStatus(CLEDParser.List_PartItem[this.tempList[0].Index].MainDevice, 3, CLEDParser.List_PartItem[this.tempList[0].Index].Index);
+                        CRegistry.SetKeyValue("LED", "ML_UI_Apply", "True", RegistryValueKind.String);
                     }
                 }
                 else
@@ -462,7 +462,6 @@ namespace Mystic_Light
 
                     SetCycleNum();
 
-                    CRegistry.SetKeyValue("LED", "ML_UI_Apply", "True", RegistryValueKind.String);
                     if (CLEDParser.List_PartItem[this.CurrentPartIndex].DeviceName[0] == SyncData.EnumDeviceName.MS_Lite_Single)
                         CLEDParser.SetSubSyncStatus(CLEDParser.List_PartItem[this.CurrentPartIndex].MainDevice, 3, CLEDParser.List_PartItem[this.CurrentPartIndex].Index);
                     else
@@ -477,6 +476,7 @@ namespace Mystic_Light
                         }
                         CLEDParser.SetSubSyncStatus(CLEDParser.List_PartItem[this.CurrentPartIndex].MainDevice, 2, CLEDParser.List_PartItem[this.CurrentPartIndex].Index);
                     }
+                    CRegistry.SetKeyValue("LED", "ML_UI_Apply", "True", RegistryValueKind.String);
                 }
                 // Short pause after the sync request, before the next apply can begin.
                 Thread.Sleep(50);

@@ -647,8 +647,9 @@ namespace SyncData
         JRAINBOW4 = 0xc5,
         JRGB1 = 0xc6,
         JRGB2 = 0xc7,
-        J_Corsair = 0xc8,
-        J_RainBow1 = 0xc9,
+        // the lighting app's spellings of the same two headers
+        J_Corsair = JCorsair1,
+        J_RainBow1 = JRAINBOW1,
         MS_Lite = 0xca,
         MS_Lite_Single = 0xcb,
         MS_SpectBW_DRGB = 0xcc,

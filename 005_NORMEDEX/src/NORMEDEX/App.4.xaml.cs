@@ -120,15 +120,24 @@ namespace NORMEDEX
             // The board model holds its id after "MS-", for example "... (MS-7B12)".
             int.TryParse(Product.IndexOf("MS-") > -1 ? new string(Product.Substring(Product.IndexOf("MS-") + 3).TakeWhile(Uri.IsHexDigit).ToArray()) : "",
                 System.Globalization.NumberStyles.HexNumber, null, out mbID);
+            // The OLED board controller serves the boards that its code names (the OLED board and
+            // 31833); on the others the 7B12 controller is looked for under the board's id, and it
+            // drives the 7B16 board in that board's own layout.
+            var board = new Nuvoton_7B10_MCU();
             var mcu = new Nuvoton_7B12_MCU();
-            if (Nuvoton_7B12_MCU.IsDeviceConnect(Product) && mcu.Init())
+            if (mbID == (int)PID.OLED || mbID == 31833)
+            {
+                if (board.Init((ushort)mbID))
+                    Device_7B10 = board;
+            }
+            else if (Nuvoton_7B12_MCU.IsDeviceConnect("MS-" + mbID.ToString("X4")) && mcu.Init())
             {
                 mcu.InitData();
-                Device_7B12 = Device_7B16 = mcu;
+                if (mbID == 0x7B16)
+                    Device_7B16 = mcu;
+                else
+                    Device_7B12 = mcu;
             }
-            var board = new Nuvoton_7B10_MCU();
-            if (board.Init((ushort)mbID))
-                Device_7B10 = board;
 
             CLEDParser.LoadData();
             main_control = new CControl();
@@ -138,8 +147,9 @@ namespace NORMEDEX
             CycleNumberWatcher.EventArrived += main_control.RegEvent_SDKWatcher_EventArrived;
             CycleNumberWatcher.Start();
 
-            OLED = new COLED_Handler();
-            COLED_Handler.StartWatcher(OLED.RegEvent_SDKWatcher_EventArrived);
+            // The OLED handler drives the OLED board's controller and starts its own watcher.
+            if (Device_7B10 != null)
+                OLED = new COLED_Handler();
 
             SDKLoop = new MainLoopForSDK();
             SDKLoop.Start();

@@ -104,21 +104,15 @@ namespace NORMEDEX
 
         public CControl()
         {
-            Device_GM50 = Open(new Class_GM50(), d => d.Init());
-            Device_MS4425_CPUFAN = Open(new Nuvoton_MS4425_CPUFAN(), d => d.Init());
-            Device_AMD_Prosm = Open(new AMD_Prism_LED(), d => d.Init());
-        }
-
-        private static T Open<T>(T driver, Func<T, bool> init) where T : class
-        {
-            try
-            {
-                return init(driver) ? driver : null;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            Device_GM50 = new Class_GM50();
+            if (!Device_GM50.Init())
+                Device_GM50 = null;
+            Device_MS4425_CPUFAN = new Nuvoton_MS4425_CPUFAN();
+            if (!Device_MS4425_CPUFAN.Init())
+                Device_MS4425_CPUFAN = null;
+            Device_AMD_Prosm = new AMD_Prism_LED();
+            if (!Device_AMD_Prosm.Init())
+                Device_AMD_Prosm = null;
         }
 
         /// <summary>
@@ -166,39 +160,243 @@ namespace NORMEDEX
         }
 
         /// <summary>
-        /// Runs the apply of every part of the kind that is due, once.
+        /// The next part of that kind (the first letter of its ItemType) that is due to be applied,
+        /// marked as applied; null when none is due.
         /// </summary>
-        private void ApplyParts(Func<PartItem, bool> kind, Action<PartItem> apply)
+        private PartItem TakeDuePart(string kind)
         {
             List<PartItem> parts = CLEDParser.List_PartItem;
             for (int i = 0; i < parts.Count && i < Array_DeviceEffectCounts.Length; i++)
             {
-                if (Array_DeviceEffectCounts[i] == 0 && kind(parts[i]))
+                if (Array_DeviceEffectCounts[i] == 0 && parts[i].ItemType != null && parts[i].ItemType.StartsWith(kind))
                 {
-                    try
-                    {
-                        apply(parts[i]);
-                    }
-                    catch (Exception ex)
-                    {
-                        App.LogMessage?.WriteErrLog("Apply " + parts[i].ShowName + " " + ex.Message);
-                    }
                     Array_DeviceEffectCounts[i] = 1;
+                    return parts[i];
                 }
             }
+            return null;
         }
-
-        private static byte Style(PartItem part) => (byte)part.Style[part.StyleSelectIndex];
 
         private static byte Speed(PartItem part) => (byte)part.Speed[part.Speed.Length - 1];
 
         private static byte Bright(PartItem part) => (byte)part.Brightness[part.Brightness.Length - 1];
 
         /// <summary>
-        /// The board loop: after an Apply it reloads the parts, then applies each board part
-        /// (ItemType "M...") to its controller: the 7B12/7B16 controller's area of the part's
-        /// name (the whole board for others), or the OLED board's area given in the part's
-        /// ExtendParameter1.
+        /// A part's style as the mode number of a Nuvoton controller whose modes are TMode (its
+        /// Enum_LightingMode): Off is 0 (Disable), and any other style is the mode of the same name,
+        /// without a header's prefix (JCORSAIR_Visor is Visor) or the music prefix (MusicPOP is
+        /// POP); a style that the controller does not have, Static among them, is 1 (NoAnimation).
+        /// </summary>
+        internal static byte NuvotonMode<TMode>(EnumStyle style) where TMode : struct
+        {
+            TMode mode;
+            string name = style.ToString().Replace("JCORSAIR_", "").Replace("JRAINBOW_", "").Replace("Music", "");
+            if (style == EnumStyle.Off)
+                return 0;
+            if (Enum.TryParse(name, true, out mode))
+                return Convert.ToByte(mode);
+            return 1;
+        }
+
+        /// <summary>
+        /// The mouse's own style numbers (GM50_Apply_LED): 0 off, 1 a steady palette colour, 2
+        /// breathing, 4 rainbow, 8 reactive, 9 the exact colour on every LED.
+        /// </summary>
+        internal static byte GM50Mode(EnumStyle style)
+        {
+            switch (style)
+            {
+                case EnumStyle.Off:
+                    return 0;
+                case EnumStyle.Breathing:
+                case EnumStyle.Breath:
+                    return 2;
+                case EnumStyle.Rainbow:
+                    return 4;
+                case EnumStyle.Reactive:
+                    return 8;
+                case EnumStyle.Customize:
+                    return 9;
+                default:
+                    return 1;
+            }
+        }
+
+        /// <summary>
+        /// The processor cooler ring's own style numbers (SR4_Apply_LED): 0 off, 1 static, 2
+        /// breathing, 3 colour cycle.
+        /// </summary>
+        internal static byte SR4Mode(EnumStyle style)
+        {
+            switch (style)
+            {
+                case EnumStyle.Off:
+                    return 0;
+                case EnumStyle.Breathing:
+                case EnumStyle.Breath:
+                    return 2;
+                case EnumStyle.ColorCycle:
+                    return 3;
+                default:
+                    return 1;
+            }
+        }
+
+        /// <summary>
+        /// The 7B12 controller's area of a board part, by the part's name; the whole board for a
+        /// part that names no area of it.
+        /// </summary>
+        internal static Nuvoton_7B12_MCU.DeviceName Area7B12(EnumDeviceName name)
+        {
+            switch (name)
+            {
+                case EnumDeviceName.JRGB1:
+                    return Nuvoton_7B12_MCU.DeviceName.JRGB1;
+                case EnumDeviceName.JRAINBOW1:
+                    return Nuvoton_7B12_MCU.DeviceName.JRAINBOW;
+                case EnumDeviceName.JCorsair1:
+                    return Nuvoton_7B12_MCU.DeviceName.JCORSAIR;
+                case EnumDeviceName.OnBoardLED1:
+                    return Nuvoton_7B12_MCU.DeviceName.OnBoardLED1;
+                case EnumDeviceName.OnBoardLED2:
+                    return Nuvoton_7B12_MCU.DeviceName.OnBoardLED2;
+                case EnumDeviceName.OnBoardLED3:
+                    return Nuvoton_7B12_MCU.DeviceName.OnBoardLED3;
+                case EnumDeviceName.OnBoardLED4:
+                    return Nuvoton_7B12_MCU.DeviceName.OnBoardLED4;
+                case EnumDeviceName.OnBoardLED5:
+                    return Nuvoton_7B12_MCU.DeviceName.OnBoardLED5;
+                case EnumDeviceName.OnBoardLED6:
+                    return Nuvoton_7B12_MCU.DeviceName.OnBoardLED6;
+                case EnumDeviceName.MB_JPIPE1:
+                    return Nuvoton_7B12_MCU.DeviceName.JPIPE1;
+                case EnumDeviceName.MB_JPIPE2:
+                    return Nuvoton_7B12_MCU.DeviceName.JPIPE2;
+                case EnumDeviceName.MB_JPIPE3:
+                    return Nuvoton_7B12_MCU.DeviceName.JPIPE3;
+                case EnumDeviceName.MB_JPIPE4:
+                    return Nuvoton_7B12_MCU.DeviceName.JPIPE4;
+                case EnumDeviceName.JRGB2:
+                    return Nuvoton_7B12_MCU.DeviceName.JRGB2;
+                default:
+                    return Nuvoton_7B12_MCU.DeviceName.AllBoard;
+            }
+        }
+
+        /// <summary>
+        /// A board part (ItemType "M...") on its controller, in its mode number: the OLED board's
+        /// area given in the part's ExtendParameter1, the 7B16 board's area of the part's name, or
+        /// the 7B12 controller's.
+        /// </summary>
+        private void ApplyBoardPart(PartItem part)
+        {
+            byte mode = NuvotonMode<MSI_B926_LED.Enum_LightingMode>(part.Style[part.StyleSelectIndex]);
+            byte r = part.RGBValue[0];
+            byte g = part.RGBValue[1];
+            byte b = part.RGBValue[2];
+            if (App.Device_7B10 != null)
+            {
+                byte area = (byte)((part.ExtendParameter1 as List<int>)?.FirstOrDefault() ?? 1);
+                NUC126_7B10_Set_LED_Data(area, mode, area == 1, false, r, g, b, Speed(part), Bright(part), 1);
+                App.Device_7B10.Set_SendLedSetting(false);
+            }
+            else if (App.Device_7B16 != null)
+            {
+                NUC126_Set_LED_Data(part.DeviceName[0], mode, false, r, g, b, Speed(part), Bright(part), 1);
+                App.Device_7B16.Set_AllBoard(App.Device_7B16.Nuvoton_7B16_Data);
+            }
+            else if (App.Device_7B12 != null)
+            {
+                Nuvoton_7B12_MCU.DeviceName area = Area7B12(part.DeviceName[0]);
+                NUC126_7B12_Set_LED_Data(area, mode, area == Nuvoton_7B12_MCU.DeviceName.AllBoard, r, g, b, Speed(part), Bright(part), 1);
+                App.Device_7B12.Set_AllBoard(App.Device_7B12.Nuvoton_7B12_Data);
+            }
+        }
+
+        /// <summary>
+        /// A card part (ItemType "V...") through its chipset's call, as SetJLED turns each off: the
+        /// NVIDIA card (index ExtendParameter1[0]) takes a brightness only; the LGT cards take the
+        /// mode (Off as SetJLED's off, 21; the others as the boards' controllers number them), the
+        /// part's colour, brightness and speed.
+        /// </summary>
+        internal void ApplyCardPart(PartItem part)
+        {
+            List<int> card = part.ExtendParameter1 as List<int>;
+            EnumStyle style = part.Style[part.StyleSelectIndex];
+            byte mode = style == EnumStyle.Off ? (byte)21 : NuvotonMode<MSI_B926_LED.Enum_LightingMode>(style);
+            byte r = part.RGBValue[0];
+            byte g = part.RGBValue[1];
+            byte b = part.RGBValue[2];
+            switch (part.Chipest[0])
+            {
+                case EnumChipest.NV1_NVHDR:
+                    Class_NDA.NDA_SetIlluminationParm(card[0], 0, style == EnumStyle.Off ? 0 : Bright(part) * 10);
+                    break;
+                case EnumChipest.LGT_1605_4CH:
+                    Class_ADL.ADL_SetIlluminationParm(card[0], mode, 1, r, g, b, Bright(part), Speed(part), 0);
+                    break;
+                case EnumChipest.LGT_1128_RGB12CH:
+                    Class_NDA.NDA_SetIlluminationParmColor_RGB(card[1], mode, 7, r, g, b, Bright(part), Speed(part), 0, r, g, b);
+                    break;
+                case EnumChipest.LGT_1618_RGB12CH:
+                    Class_ADL.ADL_SetIlluminationParm_RGB(card[1], mode, 7, r, g, b, Bright(part), Speed(part), 0, r, g, b);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// A third-party part (ItemType "T...") on the mouse, cooler or processor cooler that its
+        /// MainDevice names, in that device's own mode number.
+        /// </summary>
+        internal void ApplyThirdPartyPart(PartItem part)
+        {
+            EnumStyle style = part.Style[part.StyleSelectIndex];
+            byte r = part.RGBValue[0];
+            byte g = part.RGBValue[1];
+            byte b = part.RGBValue[2];
+            if (Device_GM50 != null && part.MainDevice.IndexOf("PID_0D50", StringComparison.OrdinalIgnoreCase) > -1)
+            {
+                GM50_Apply_LED(GM50Mode(style), r, g, b, Bright(part), Speed(part));
+            }
+            else if (Device_MS4425_CPUFAN != null && part.MainDevice.IndexOf("PID_48D1", StringComparison.OrdinalIgnoreCase) > -1)
+            {
+                byte mode = NuvotonMode<Nuvoton_MS4425_CPUFAN.Enum_LightingMode>(style);
+                MS4425_Apply_LED(mode, mode, r, g, b, Speed(part), Bright(part));
+            }
+            else if (Device_AMD_Prosm != null && part.MainDevice.IndexOf("AMD", StringComparison.OrdinalIgnoreCase) > -1)
+            {
+                SR4_Apply_LED(SR4Mode(style), r, g, b, Bright(part), Speed(part));
+            }
+        }
+
+        /// <summary>
+        /// Applies the next due part of that kind (M board, V card, T third-party) on its device;
+        /// false when none is due. A part that fails is logged and counts as applied.
+        /// </summary>
+        private bool ApplyNextPart(string kind)
+        {
+            PartItem part = TakeDuePart(kind);
+            if (part == null)
+                return false;
+            try
+            {
+                if (kind == "M")
+                    ApplyBoardPart(part);
+                else if (kind == "V")
+                    ApplyCardPart(part);
+                else
+                    ApplyThirdPartyPart(part);
+            }
+            catch (Exception ex)
+            {
+                App.LogMessage?.WriteErrLog("Apply " + part.ShowName + " " + ex.Message);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The board loop: after an Apply it reloads the parts (and sizes the per-part counts to
+        /// them), then applies each board part that is due.
         /// </summary>
         private void TimerControlMB()
         {
@@ -207,63 +405,35 @@ namespace NORMEDEX
                 if (ApplyRequested())
                 {
                     CLEDParser.LoadData();
+                    Array.Resize(ref Array_DeviceEffectCounts, CLEDParser.List_PartItem.Count);
                     SyncThreadSwitchCounts(0);
                 }
-                ApplyParts(p => p.ItemType != null && p.ItemType.StartsWith("M"), part =>
-                {
-                    if (App.Device_7B10 != null)
-                    {
-                        byte area = (byte)((part.ExtendParameter1 as List<int>)?.FirstOrDefault() ?? 1);
-                        NUC126_7B10_Set_LED_Data(area, Style(part), area == 1, false, part.RGBValue[0], part.RGBValue[1], part.RGBValue[2], Speed(part), Bright(part), 1);
-                        App.Device_7B10.Set_SendLedSetting(false);
-                    }
-                    else if (App.Device_7B12 != null)
-                    {
-                        bool bArea = Enum.TryParse(part.DeviceName[0].ToString(), out Nuvoton_7B12_MCU.DeviceName area);
-                        NUC126_7B12_Set_LED_Data(bArea ? area : Nuvoton_7B12_MCU.DeviceName.AllBoard, Style(part), !bArea, part.RGBValue[0], part.RGBValue[1], part.RGBValue[2], Speed(part), Bright(part), 1);
-                        App.Device_7B12.Set_AllBoard(App.Device_7B12.Nuvoton_7B12_Data);
-                    }
-                });
-                Thread.Sleep(100);
+                if (!ApplyNextPart("M"))
+                    Thread.Sleep(100);
             }
         }
 
         /// <summary>
-        /// The graphics-card loop: each card part (ItemType "V...") lights its card (index in
-        /// ExtendParameter1) at the part's brightness, or turns it off for the Off style.
+        /// The graphics-card loop: applies each card part that is due.
         /// </summary>
         private void TimerControlVGA()
         {
             while (true)
             {
-                ApplyParts(p => p.ItemType != null && p.ItemType.StartsWith("V"), part =>
-                {
-                    int card = (part.ExtendParameter1 as List<int>)?.FirstOrDefault() ?? 0;
-                    Class_NDA.NDA_SetIlluminationParm(card, 0, part.Style[part.StyleSelectIndex] == EnumStyle.Off ? 0 : Bright(part) * 10);
-                });
-                Thread.Sleep(100);
+                if (!ApplyNextPart("V"))
+                    Thread.Sleep(100);
             }
         }
 
         /// <summary>
-        /// The third-party loop: the mouse, cooler and processor-cooler parts (ItemType "T...")
-        /// get their style and colour.
+        /// The third-party loop: applies each mouse, cooler and processor-cooler part that is due.
         /// </summary>
         private void TimerControlThirdParty()
         {
             while (true)
             {
-                ApplyParts(p => p.ItemType != null && p.ItemType.StartsWith("T"), part =>
-                {
-                    byte r = part.RGBValue[0], g = part.RGBValue[1], b = part.RGBValue[2];
-                    if (Device_GM50 != null && part.MainDevice.IndexOf("PID_0D50", StringComparison.OrdinalIgnoreCase) > -1)
-                        GM50_Apply_LED(Style(part), r, g, b, Bright(part), Speed(part));
-                    else if (Device_MS4425_CPUFAN != null && part.MainDevice.IndexOf("PID_48D1", StringComparison.OrdinalIgnoreCase) > -1)
-                        MS4425_Apply_LED(Style(part), Style(part), r, g, b, Speed(part), Bright(part));
-                    else if (Device_AMD_Prosm != null && part.MainDevice.IndexOf("AMD", StringComparison.OrdinalIgnoreCase) > -1)
-                        SR4_Apply_LED(Style(part), r, g, b, Bright(part), Speed(part));
-                });
-                Thread.Sleep(100);
+                if (!ApplyNextPart("T"))
+                    Thread.Sleep(100);
             }
         }
 

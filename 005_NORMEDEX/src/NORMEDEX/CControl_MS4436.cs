@@ -833,6 +833,10 @@ namespace NORMEDEX
                     Thread_TimerMusic.IsBackground = true;
                     Thread_TimerMusic.Start();
                 }
+
+                // The per-device mode is set up: from here on the board apply pushes the headers'
+                // cycle numbers.
+                bIsInitialed = true;
             }
         }
 

@@ -8,16 +8,18 @@ namespace NORMEDEX
 {
     /// <summary>
     /// Drives the boards' LED controller with an OLED display (7B10, 7ZW0 and 905D boards). The
-    /// LED state is one 162-byte feature report image (report id 0x52), as on the 7B12
-    /// controller: each area has a 10-byte block from its area number (+0 style, +1 to +3 colour
-    /// 1, +4 speed and brightness, +5 to +7 colour 2, +8 colour selection and device flags, +9
-    /// cycle number), byte 150 holds the board sync flags and byte 161 asks the controller to
-    /// save. The OLED takes output reports (report id 0x53): a command byte, then its data.
+    /// LED state is one 186-byte feature report image (report id 0x52): each area that the engine
+    /// names (1, 11, 21, 31, 42, 53, 74, 174) has a 10-byte block from its area number (+0 style,
+    /// +1 to +3 colour 1, +4 speed and brightness, +5 to +7 colour 2, +8 colour selection, +9
+    /// cycle number; the JRAINBOW1, JRAINBOW2 and JCORSAIR channels' cycle numbers are those of
+    /// areas 11, 21 and 31), byte 150 holds the board sync flags, byte 161 asks the controller to
+    /// save, and bytes 184 and 185 hold the JCORSAIR device (its type, fan type and channel B; its
+    /// fan interval). The OLED takes output reports (report id 0x53): a command byte, then its data.
     /// </summary>
     public class Nuvoton_7B10_MCU
     {
         public const int VID = 0x1462;
-        const byte MaxDataLength = 162;
+        const byte MaxDataLength = 186;
         const byte OLED_Report = 0x53;
 
         public ushort PID;
@@ -77,9 +79,8 @@ namespace NORMEDEX
         /// </summary>
         public void Set_DeviceSetting(byte JCType, byte FanType, byte FanInterval, byte ChB)
         {
-            FeatureData[31 + 8] = (byte)((FeatureData[31 + 8] & 0x80) | (FanType << 1) | JCType);
-            FeatureData[31 + 9] = FanInterval;
-            FeatureData[31 + 4] = (byte)((FeatureData[31 + 4] & 0x7F) | (ChB << 7));
+            FeatureData[184] = (byte)((ChB << 7) | (FanType << 1) | JCType);
+            FeatureData[185] = FanInterval;
         }
 
         public void Set_BoardSyncSetting(bool Aura_Sync, bool Aura_Color, bool Both, bool Both_SetJCORSAIR, bool JRAINBOW1_Sync, bool JRAINBOW2_Sync, bool JCORSAIR_Sync)
