@@ -169,7 +169,7 @@ namespace Tests
         [Fact]
         public void PluginProcess_InputIsForwardedAndIsRunningClosesAndReopensTheMainLoop()
         {
-            string root = @"SOFTWARE\PELRAVEL\One Dragon Center", dir = Path.GetTempPath(), games = Path.Combine(dir, "games.json");
+            string root = BrideTiaFixture.ServiceKey.Replace(@"\Component\Game_Summary\Service", ""), dir = Path.GetTempPath(), games = Path.Combine(dir, "games.json");
             PluginFixture.WriteSupportList();
             PluginFixture.WriteGames(dir, false);
             using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
