@@ -199,47 +199,26 @@ namespace NORMEDEX
         }
 
         /// <summary>
-        /// The mouse's own style numbers (GM50_Apply_LED): 0 off, 1 a steady palette colour, 2
-        /// breathing, 4 rainbow, 8 reactive, 9 the exact colour on every LED.
+        /// The style numbers of the mouse (GM50_Apply_LED) and of the processor cooler's ring
+        /// (SR4_Apply_LED), which both count 0 off, 1 a steady colour, 2 breathing; beyond these the
+        /// mouse has 4 rainbow, 8 reactive and 9 the exact colour on every LED, the ring 3 colour
+        /// cycle.
         /// </summary>
-        internal static byte GM50Mode(EnumStyle style)
+        internal static byte OwnMode(EnumStyle style, bool bMouse)
         {
-            switch (style)
-            {
-                case EnumStyle.Off:
-                    return 0;
-                case EnumStyle.Breathing:
-                case EnumStyle.Breath:
-                    return 2;
-                case EnumStyle.Rainbow:
-                    return 4;
-                case EnumStyle.Reactive:
-                    return 8;
-                case EnumStyle.Customize:
-                    return 9;
-                default:
-                    return 1;
-            }
-        }
-
-        /// <summary>
-        /// The processor cooler ring's own style numbers (SR4_Apply_LED): 0 off, 1 static, 2
-        /// breathing, 3 colour cycle.
-        /// </summary>
-        internal static byte SR4Mode(EnumStyle style)
-        {
-            switch (style)
-            {
-                case EnumStyle.Off:
-                    return 0;
-                case EnumStyle.Breathing:
-                case EnumStyle.Breath:
-                    return 2;
-                case EnumStyle.ColorCycle:
-                    return 3;
-                default:
-                    return 1;
-            }
+            if (style == EnumStyle.Off)
+                return 0;
+            if (style == EnumStyle.Breathing || style == EnumStyle.Breath)
+                return 2;
+            if (bMouse && style == EnumStyle.Rainbow)
+                return 4;
+            if (bMouse && style == EnumStyle.Reactive)
+                return 8;
+            if (bMouse && style == EnumStyle.Customize)
+                return 9;
+            if (!bMouse && style == EnumStyle.ColorCycle)
+                return 3;
+            return 1;
         }
 
         /// <summary>
@@ -356,7 +335,7 @@ namespace NORMEDEX
             byte b = part.RGBValue[2];
             if (Device_GM50 != null && part.MainDevice.IndexOf("PID_0D50", StringComparison.OrdinalIgnoreCase) > -1)
             {
-                GM50_Apply_LED(GM50Mode(style), r, g, b, Bright(part), Speed(part));
+                GM50_Apply_LED(OwnMode(style, true), r, g, b, Bright(part), Speed(part));
             }
             else if (Device_MS4425_CPUFAN != null && part.MainDevice.IndexOf("PID_48D1", StringComparison.OrdinalIgnoreCase) > -1)
             {
@@ -365,7 +344,7 @@ namespace NORMEDEX
             }
             else if (Device_AMD_Prosm != null && part.MainDevice.IndexOf("AMD", StringComparison.OrdinalIgnoreCase) > -1)
             {
-                SR4_Apply_LED(SR4Mode(style), r, g, b, Bright(part), Speed(part));
+                SR4_Apply_LED(OwnMode(style, false), r, g, b, Bright(part), Speed(part));
             }
         }
 
