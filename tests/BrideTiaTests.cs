@@ -172,6 +172,10 @@ namespace Tests
             string root = BrideTiaFixture.ServiceKey.Replace(@"\Component\Game_Summary\Service", ""), dir = Path.GetTempPath(), games = Path.Combine(dir, "games.json");
             PluginFixture.WriteSupportList();
             PluginFixture.WriteGames(dir, false);
+            // Mono rewrites a key's file in place, so a read in one process that meets a write in
+            // another misses the values: each plug-in run waits until the service's own writes
+            // (it clears Input twice) are done.
+            Thread.Sleep(1000);
             using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
             {
                 PluginFixture.Run("mono", PluginFixture.Examples, "plugin", root, dir, games, "PELRAVEL", "MS-7C02", "1.0", "11 01 01");
@@ -179,6 +183,7 @@ namespace Tests
                 Assert.True(WaitFor(() => "".Equals(PluginFixture.Value("", "Input", BrideTiaFixture.ServiceKey))));
 
                 // a board that the support list does not name: the plug-in sets IsRunning to 0
+                Thread.Sleep(1000);
                 PluginFixture.Run("mono", PluginFixture.Examples, "plugin", root, dir, games, "PELRAVEL", "MS-7C02", "2.0");
                 Assert.True(WaitFor(() =>
                 {

@@ -75,6 +75,7 @@ namespace System.Management
 
         void Poll()
         {
+            string seen = last;
             while (true)
             {
                 Thread.Sleep(PollInterval);
@@ -82,8 +83,12 @@ namespace System.Management
                 {
                     if (thread != Thread.CurrentThread)
                         return;
+                    // A value counts once two reads in a row agree: Mono rewrites a key's file in
+                    // place, so while another process writes it, the value can read as missing.
                     string now = Read();
-                    if (now == last)
+                    bool stable = now == seen;
+                    seen = now;
+                    if (!stable || now == last)
                         continue;
                     last = now;
                 }
