@@ -123,20 +123,23 @@ namespace NORMEDEX
             // The OLED board controller serves the boards that its code names (the OLED board and
             // 31833); on the others the 7B12 controller is looked for under the board's id, and it
             // drives the 7B16 board in that board's own layout.
-            var board = new Nuvoton_7B10_MCU();
-            var mcu = new Nuvoton_7B12_MCU();
             if (mbID == (int)PID.OLED || mbID == 31833)
             {
+                var board = new Nuvoton_7B10_MCU();
                 if (board.Init((ushort)mbID))
                     Device_7B10 = board;
             }
-            else if (Nuvoton_7B12_MCU.IsDeviceConnect("MS-" + mbID.ToString("X4")) && mcu.Init())
+            else if (Nuvoton_7B12_MCU.IsDeviceConnect("MS-" + mbID.ToString("X4")))
             {
-                mcu.InitData();
-                if (mbID == 0x7B16)
-                    Device_7B16 = mcu;
-                else
-                    Device_7B12 = mcu;
+                var mcu = new Nuvoton_7B12_MCU();
+                if (mcu.Init())
+                {
+                    mcu.InitData();
+                    if (mbID == 0x7B16)
+                        Device_7B16 = mcu;
+                    else
+                        Device_7B12 = mcu;
+                }
             }
 
             CLEDParser.LoadData();

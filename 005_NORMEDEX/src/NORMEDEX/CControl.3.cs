@@ -190,9 +190,9 @@ namespace NORMEDEX
         internal static byte NuvotonMode<TMode>(EnumStyle style) where TMode : struct
         {
             TMode mode;
-            string name = style.ToString().Replace("JCORSAIR_", "").Replace("JRAINBOW_", "").Replace("Music", "");
             if (style == EnumStyle.Off)
                 return 0;
+            string name = style.ToString().Replace("JCORSAIR_", "").Replace("JRAINBOW_", "").Replace("Music", "");
             if (Enum.TryParse(name, true, out mode))
                 return Convert.ToByte(mode);
             return 1;
