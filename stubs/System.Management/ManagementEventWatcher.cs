@@ -45,8 +45,10 @@ namespace System.Management
             valueName = query.Condition("ValueName");
         }
 
-        // Mono's registry reloads a key's file when it is opened again; reads from several
-        // watchers at once can see it half loaded, so they take turns.
+        // Mono's registry counts two open keys of one name and access as one: closing either
+        // closes both, and the other then reads nothing and cannot write. The watchers take turns,
+        // and open the key under its name with a trailing backslash, which the program's own keys
+        // never have, so a poll does not close a key that the program holds open at that moment.
         static readonly object readLock = new object();
 
         string Read()
@@ -54,7 +56,7 @@ namespace System.Management
             // Mono has no WOW64 redirection: what a 32-bit view writes under SOFTWARE\X, which WMI
             // sees as SOFTWARE\WOW6432Node\X, stays under SOFTWARE\X here.
             lock (readLock)
-            using (RegistryKey key = hive.OpenSubKey(keyPath) ?? hive.OpenSubKey(Regex.Replace(keyPath, @"WOW6432Node\\", "", RegexOptions.IgnoreCase)))
+            using (RegistryKey key = hive.OpenSubKey(keyPath + @"\") ?? hive.OpenSubKey(Regex.Replace(keyPath, @"WOW6432Node\\", "", RegexOptions.IgnoreCase) + @"\"))
             {
                 object v = key?.GetValue(valueName);
                 return v is byte[] b ? BitConverter.ToString(b) : v is string[] s ? string.Join("\n", s) : v?.ToString();
