@@ -113,6 +113,11 @@ namespace Tests
 
             f.Send("0801%LEADPC%4%1%Lead%LeadMachine");
             Assert.True(BrideTiaTests.WaitFor(() => CRegistry.GetKeyValue("Sync", "SyncCommand") == "257"));
+            // the engine's answer, as its sync loop writes it: mode 18, then the project root's Value
+            CRegistry.SetKeyValue("Sync", "SyncCommand", "0", Microsoft.Win32.RegistryValueKind.String);
+            CRegistry.SetKeyValue("Sync", "SyncMode", "18", Microsoft.Win32.RegistryValueKind.String);
+            PluginFixture.SetValue("", "Value", DateTime.Now.Ticks.ToString(), Microsoft.Win32.RegistryValueKind.String, CRegistry.PELRAVEL_Project_Path);
+            Assert.StartsWith("0802%HOSTPC%", f.Receive("0802"));
             f.Send("0803%LEADPC%4%1%Lead%LeadMachine%1,0,255,0,0,100");
             Assert.True(BrideTiaTests.WaitFor(() => CRegistry.GetKeyValue("Sync", "SyncCommand") == "513"));
             Assert.Equal("1,0,255,0,0,100", CRegistry.GetKeyValue("Sync", "SyncSettings"));

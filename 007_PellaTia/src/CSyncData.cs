@@ -132,7 +132,11 @@ namespace PellaTia
                     .SelectMany(n => n.GetIPProperties().UnicastAddresses)
                     .FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
                 if (address == null)
+                {
+                    // the window then closes, and its close sets this PC's entry to Sleep
+                    List_SyncHostInfo.Add(new SyncHostInfo { RunningStatus = EnumRunningMode.Native });
                     return false;
+                }
                 LocalAddress = address.Address.ToString();
                 byte[] ip = address.Address.GetAddressBytes(), mask = address.IPv4Mask.GetAddressBytes();
                 LocalNetwork = new IPAddress(ip.Select((b, i) => (byte)(b | ~mask[i])).ToArray()).ToString();

@@ -40,6 +40,7 @@ namespace PellaTia
             if (_InviteRoom == null)
             {
                 _InviteRoom = new W_InviteRoom() { Owner = _SyncMain };
+                _InviteRoom.Closed += (s, e) => _InviteRoom = null;
                 _InviteRoom.Show();
                 _InviteRoom.UpdateInviteList();
             }
@@ -51,6 +52,7 @@ namespace PellaTia
             if (_GroupInviteRoom == null)
             {
                 _GroupInviteRoom = new W_GroupInviteRoom() { Owner = _SyncMain };
+                _GroupInviteRoom.Closed += (s, e) => _GroupInviteRoom = null;
                 _GroupInviteRoom.Show();
                 _GroupInviteRoom.UpdateGroupInviteList();
             }
@@ -78,7 +80,8 @@ namespace PellaTia
         }
 
         /// <summary>
-        /// Keeps a window inside the screen's work area when it loads or the display changes.
+        /// Keeps a window (the sender) inside the screen's work area; each window calls it when it
+        /// loads.
         /// </summary>
         internal static void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
         {

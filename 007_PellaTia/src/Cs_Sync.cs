@@ -310,6 +310,7 @@
             // 表示告訴系統送出字串
             using (UdpClient Client_Socket = new UdpClient())
             {
+              Client_Socket.EnableBroadcast = true;
               Byte[] TmpBytes = Encoding.UTF8.GetBytes(TmpSendData);
               Client_Socket.Send(TmpBytes, TmpBytes.Length, TmpIPEndPoint);
             }

@@ -19,7 +19,7 @@ namespace NORMEDEX
         internal static CControl main_control = null;
         internal static MainLoopForSDK SDKLoop;
         internal static COLED_Handler OLED;
-        private static ManagementEventWatcher CycleNumberWatcher;
+        private static ManagementEventWatcher CycleNumberWatcher, SyncCommandWatcher;
 
         /// <summary>
         /// The boards' LED controllers that were found (null when absent).
@@ -149,6 +149,10 @@ namespace NORMEDEX
                 (CRegistry.PELRAVEL_Project_Path + "\\LED").Replace(@"\", @"\\") + "' AND ValueName = 'CycleNumber'"));
             CycleNumberWatcher.EventArrived += main_control.RegEvent_SDKWatcher_EventArrived;
             CycleNumberWatcher.Start();
+            SyncCommandWatcher = new ManagementEventWatcher(new WqlEventQuery("SELECT * FROM RegistryValueChangeEvent WHERE Hive = 'HKEY_LOCAL_MACHINE' AND KeyPath = '" +
+                (CRegistry.PELRAVEL_Project_Path + "\\Sync").Replace(@"\", @"\\") + "' AND ValueName = 'SyncCommand'"));
+            SyncCommandWatcher.EventArrived += main_control.RegEvent_SyncCommand_EventArrived;
+            SyncCommandWatcher.Start();
 
             // The OLED handler drives the OLED board's controller and starts its own watcher.
             if (Device_7B10 != null)

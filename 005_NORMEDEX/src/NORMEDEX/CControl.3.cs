@@ -418,7 +418,7 @@ namespace NORMEDEX
 
         /// <summary>
         /// The sync loop: answers the party sync's "get ready" (0x0101) with mode 18, and plays
-        /// its effect (0x0201) on the cards, the notebook keyboard and the board's SIO: the style
+        /// its effect (0x0201) on this PC's cards, notebook keyboard and board SIO: the style
         /// of SyncSettings ("style,type,R,G,B,delay": 1 a flash, 2 a double flash, else
         /// breathing) and its colour.
         /// </summary>
@@ -443,12 +443,47 @@ namespace NORMEDEX
                         byte.TryParse(settings[2], out SPBSIO_R);
                         byte.TryParse(settings[3], out SPBSIO_G);
                         byte.TryParse(settings[4], out SPBSIO_B);
-                        foreach (ThreadStart effect in new[] { ThreadStart_TimerNBKB_LED, ThreadStart_TimerNBECRAM_LED, ThreadStart_TimerSPBSIO1_LED, ThreadStart_TimerSPBSIO2_LED }.Where(t => t != null))
+                        foreach (ThreadStart effect in SyncEffects())
                             new Thread(effect) { IsBackground = true }.Start();
                     }
                 }
                 Thread.Sleep(50);
             }
+        }
+
+        /// <summary>
+        /// The sync effects of the parts that this PC has: each card's own effect, the notebook
+        /// keyboard's, its embedded controller's, and the board SIO's two groups.
+        /// </summary>
+        private List<ThreadStart> SyncEffects()
+        {
+            ThreadStart[] cards = { ThreadStart_TimerNV1_LED, ThreadStart_TimerNV2_LED, ThreadStart_TimerNV3_LED, ThreadStart_TimerNV4_LED, ThreadStart_TimerNV5_LED, ThreadStart_TimerNV6_LED, ThreadStart_TimerNV7_LED, ThreadStart_TimerNV8_LED };
+            List<ThreadStart> effects = new List<ThreadStart>();
+            foreach (PartItem part in CLEDParser.List_PartItem)
+            {
+                if (part.ItemType.IndexOf("V") > -1 && part.ExtendParameter1 is List<int> card && card[0] < cards.Length)
+                    effects.Add(cards[card[0]]);
+                else if (part.DeviceName[0] == EnumDeviceName.NB_KB)
+                    effects.Add(ThreadStart_TimerNBKB_LED);
+                else if (part.Chipest[0] == EnumChipest.NB_1562 || part.Chipest[0] == EnumChipest.NB_1565)
+                    effects.Add(ThreadStart_TimerNBECRAM_LED);
+                else if (part.Chipest[0].ToString().StartsWith("SIO"))
+                    effects.AddRange(new[] { ThreadStart_TimerSPBSIO1_LED, ThreadStart_TimerSPBSIO2_LED });
+            }
+            return effects.Where(effect => effect != null).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The party sync's requests (key Sync: SyncCommand): 257 switches to the sync mode,
+        /// whose loop answers it, and 258 (the sync has stopped) back to the per-device mode.
+        /// </summary>
+        internal void RegEvent_SyncCommand_EventArrived(object sender, System.Management.EventArrivedEventArgs e)
+        {
+            string command = CRegistry.GetKeyValue("Sync", "SyncCommand");
+            if (command == "257" && Thread_Sync_LED == null)
+                SyncThreadSwitch(true);
+            else if (command == "258" && Thread_Sync_LED != null)
+                SyncThreadSwitch(false);
         }
 
         private void SyncThreadSwitchCounts(int iValue)
