@@ -14,6 +14,7 @@ using PellaTia;
 using CS_CommonAPI;
 using System.Windows.Controls;
 using System.ComponentModel;
+using Windows.ApplicationModel;
 using System.Reflection;
 
 namespace Mystic_Light
@@ -70,6 +71,8 @@ namespace Mystic_Light
             {
                 viewModel.DeviceList.Add(tempList[i].ShowName);
             }
+            // a new list, as the combo follows DeviceList only when one is assigned
+            viewModel.DeviceList = viewModel.DeviceList.ToList();
             if (PartNumber > 1)
             {
                 this._CB_Select_Interface.Visibility = Visibility.Visible;
@@ -77,6 +80,7 @@ namespace Mystic_Light
                 if (App.MBLEDType == 1)
                 {
                     viewModel.DeviceList.Add("SELECT ALL");
+                    viewModel.DeviceList = viewModel.DeviceList.ToList();
                 }
                 // This index is one past the last part, so it selects the "SELECT ALL" entry when
                 // one was added. Otherwise it points past the end of DeviceList.
@@ -385,8 +389,17 @@ namespace Mystic_Light
 
         private static string GetAppVersion()
         {
-            // The app runs without package identity here, so its assembly version is used.
-            return Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            try
+            {
+                // Package.Current throws when the app runs without package identity. In that case
+                // the assembly version is used instead.
+                var v = Package.Current.Id.Version;
+                return string.Format("{0}.{1}.{2}.{3}", v.Major, v.Minor, v.Build, v.Revision);
+            }
+            catch
+            {
+                return Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            }
         }
 
         private void TabControlMenu_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -468,7 +468,7 @@ namespace Mystic_Light
                     {
                         // When the LED hardware selection has changed on an MS-7D78 board,
                         // SettingData is cleared once, before the sync. The flag is reset so later
-                        // applies skip this step. A null MBmodel would throw here.
+                        // applies skip this step. MBmodel is the board's product name.
                         if (bSelectedLEDHWChanged && MBmodel.ToUpper().IndexOf("MS-7D78") > -1)
                         {
                             CRegistry.SetKeyValue("LED", "SettingData", "", RegistryValueKind.String);

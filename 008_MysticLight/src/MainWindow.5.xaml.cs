@@ -378,6 +378,10 @@ namespace Mystic_Light
 
         private void TextBox_Color_TextChanged(object sender, TextChangedEventArgs e)
         {
+            // The boxes' values (a preset's or typed) are the colour that Apply sends.
+            byte.TryParse(tbxColorR.Text, out DataCenter.CurrentColorR);
+            byte.TryParse(tbxColorG.Text, out DataCenter.CurrentColorG);
+            byte.TryParse(tbxColorB.Text, out DataCenter.CurrentColorB);
         }
 
         private void TextBox_Color_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
@@ -805,6 +809,7 @@ namespace Mystic_Light
                 stype = (string)this.TryFindResource("StringStyle" + svalue);
                 viewModel.StyleList.Add(stype);
             }
+            viewModel.StyleList = viewModel.StyleList.ToList();
         }
 
         public void ColorPaletteEnable(bool state)

@@ -663,9 +663,9 @@ namespace Mystic_Light
                 // Stores the page of the current zone so it can be restored later.
                 CRegistry.SetKeyValue("LED", "CurrentPartPage", CurrentPartTag, RegistryValueKind.String);
 
-                // Saves profile 1 after the select-all propagation above, so the saved profile
-                // already holds the synchronized zones.
-                profileFunction.SaveProfile(1);
+                // Saves into the current profile after the select-all propagation above, so the
+                // saved profile already holds the synchronized zones.
+                profileFunction.SaveProfile(CurrentProfileIndex);
 
                 //大約等待1秒
                 Thread.Sleep(1000);

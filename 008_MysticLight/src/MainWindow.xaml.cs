@@ -116,7 +116,8 @@ namespace Mystic_Light
             MainData.main_window = this;
             DataContext = viewModel;
             CLEDParser.LoadData();
-            string product = GetMotherBoardID();
+            profileFunction.LoadProfile();
+            string product = MBmodel = GetMotherBoardID();
             int at = product.IndexOf("MS-");
             UInt16.TryParse(at > -1 ? new string(product.Substring(at + 3).TakeWhile(Uri.IsHexDigit).ToArray()) : "", NumberStyles.HexNumber, null, out BoardID);
             App.MBLEDType = CLEDParser.List_PartItem.Any(p => p.Chipest?.Contains(EnumChipest.NUC126_MB800) == true) ? 2 : BoardID != 0 ? 1 : 0;

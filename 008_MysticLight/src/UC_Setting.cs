@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace Mystic_Light
 {
     /// <summary>
-    /// The settings page; DataCenter keeps a reference to it, and nothing else of it is used.
+    /// The type of DataCenter's _Setting field, which nothing sets.
     /// </summary>
     public class UC_Setting : UserControl
     {

@@ -5,9 +5,9 @@ namespace Mystic_Light
 {
     /// <summary>
     /// A button of the device bar for one group of LED parts, named "MainDevice|start index|count"
-    /// and drawn in its style ("Style_Button_MB", "Style_Button_VGA", ...). The toggle button's Tag
-    /// is "style|MainDevice|start index|count", as the window reads it; the check box adds the
-    /// group to a sync.
+    /// and showing its style's name ("Style_Button_MB" shows "MB"). The toggle button's Tag is
+    /// "style|MainDevice|start index|count", as the window reads it; the window shows or hides the
+    /// check box.
     /// </summary>
     public partial class UserControl_SyncBTN : UserControl
     {
