@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Management;
+using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 using System.Windows;
 using PellaTia;
@@ -105,6 +106,31 @@ namespace NORMEDEX
         }
 
         /// <summary>
+        /// The first graphics card's name and PCI ids (its PNP id "PCI\VEN_v&DEV_d&SUBSYS_ss sv..."),
+        /// and the first memory module's speed and size, each after its slot ("DIMM_A1 (3200MHz)",
+        /// "DIMM_A1 (16GB)"), as WMI gives them; empty where WMI finds nothing.
+        /// </summary>
+        private static void ReadCardAndMemory()
+        {
+            foreach (ManagementObject mo in new ManagementObjectSearcher("Select * From Win32_VideoController").Get())
+            {
+                VGA_Name = Convert.ToString(mo["Name"]);
+                Match id = Regex.Match(Convert.ToString(mo["PNPDeviceID"]), @"VEN_(\w{4})&DEV_(\w{4})&SUBSYS_(\w{4})(\w{4})");
+                VGA0_VID = id.Groups[1].Value;
+                VGA0_DID = id.Groups[2].Value;
+                VGA0_SSID = id.Groups[3].Value;
+                VGA0_SVID = id.Groups[4].Value;
+                break;
+            }
+            foreach (ManagementObject mo in new ManagementObjectSearcher("Select * From Win32_PhysicalMemory").Get())
+            {
+                ddrMaxWidth = mo["DeviceLocator"] + " (" + mo["Speed"] + "MHz)";
+                ddrSize = mo["DeviceLocator"] + " (" + Convert.ToUInt64(mo["Capacity"]) / (1024 * 1024 * 1024) + "GB)";
+                break;
+            }
+        }
+
+        /// <summary>
         /// Starts the engine: the log, the board controllers, the lighting engine with its
         /// effect threads, the registry watchers (the cycle number and the OLED commands) and the
         /// loop of the lighting SDK.
@@ -116,6 +142,7 @@ namespace NORMEDEX
             Product = Convert.ToString(Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\HARDWARE\DESCRIPTION\System\BIOS", "BaseBoardProduct", "") ?? "");
             manu = Convert.ToString(Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\HARDWARE\DESCRIPTION\System\BIOS", "BaseBoardManufacturer", "") ?? "");
             Version = Convert.ToString(Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\HARDWARE\DESCRIPTION\System\BIOS", "BaseBoardVersion", "") ?? "");
+            ReadCardAndMemory();
 
             // The board model holds its id after "MS-", for example "... (MS-7B12)".
             int.TryParse(Product.IndexOf("MS-") > -1 ? new string(Product.Substring(Product.IndexOf("MS-") + 3).TakeWhile(Uri.IsHexDigit).ToArray()) : "",

@@ -82,6 +82,11 @@ namespace NORMEDEX
                         CommandSDK cmd = JavaScriptDeserialize<CommandSDK>(sCmd);
                         Dispatch(cmd, last);
                         last = cmd;
+                        // The light's select index that the Hue handlers post themselves is no
+                        // request of the server's.
+                        string sSeen = WebRequestGet(Command, 500);
+                        if (sSeen.StartsWith("{"))
+                            last.iphilips_select_index = JavaScriptDeserialize<CommandSDK>(sSeen).iphilips_select_index;
                     }
                     string sVfx = WebRequestGet("http://localhost:1462/sdk/vfx", 500);
                     if (sVfx.StartsWith("{"))
@@ -105,7 +110,8 @@ namespace NORMEDEX
 
         /// <summary>
         /// Runs the handler of each request of the command state; one-shot requests are cleared
-        /// on the server once taken, the others run when their value changes.
+        /// on the server once taken, the others run when their value changes (on the first poll,
+        /// when they are set).
         /// </summary>
         private void Dispatch(CommandSDK cmd, CommandSDK last)
         {
@@ -137,8 +143,9 @@ namespace NORMEDEX
                 WebRequestPost(Command, "{\"inanoleaf_remove\":0}");
                 SetRemoveNanoInfo(cmd.inanoleaf_remove - 1);
             }
+            // On the first poll what is already set counts as changed.
             if (last == null)
-                return;
+                last = new CommandSDK();
             if (cmd.inanoleaf_rotation != last.inanoleaf_rotation)
                 SetNanoDegree(cmd.inanoleaf_rotation);
             if (cmd.iphilips_select_index != last.iphilips_select_index && cmd.iphilips_select_index > 0)
@@ -158,19 +165,21 @@ namespace NORMEDEX
         }
 
         /// <summary>
-        /// The lamps' nine modes: a colour (red, orange, yellow, green, blue, indigo, purple,
-        /// white) on every lamp, or a cycle of colours.
+        /// The lamps' modes, as the lighting app's presets: a colour (red, yellow, green, indigo,
+        /// blue, purple, white) on every lamp, which the devices also return to after a game
+        /// effect, or a cycle of colours.
         /// </summary>
         private void Set9Mode(string sMode)
         {
             var colours = new Dictionary<string, byte[]>
             {
-                { "rdbRed", new byte[] { 255, 0, 0 } }, { "rdbOrange", new byte[] { 255, 128, 0 } }, { "rdbYellow", new byte[] { 255, 255, 0 } },
-                { "rdbGreen", new byte[] { 0, 255, 0 } }, { "rdbBlue", new byte[] { 0, 0, 255 } }, { "rdbIndigo", new byte[] { 75, 0, 130 } },
-                { "rdbPurple", new byte[] { 128, 0, 255 } }, { "rdbWhite", new byte[] { 255, 255, 255 } }
+                { "rdbRed", new byte[] { 255, 0, 0 } }, { "rdbYellow", new byte[] { 255, 255, 0 } }, { "rdbGreen", new byte[] { 0, 255, 0 } },
+                { "rdbIndigo", new byte[] { 0, 255, 255 } }, { "rdbBlue", new byte[] { 0, 0, 255 } }, { "rdbPurple", new byte[] { 255, 0, 255 } },
+                { "rdbWhite", new byte[] { 255, 255, 255 } }
             };
             if (colours.TryGetValue(sMode, out byte[] c))
             {
+                DynamicDefaultColor = new RGBColor { r = c[0], g = c[1], b = c[2] };
                 PhilipsHue.SetColor(new API_PhilipsHue.RGBColor(c[0], c[1], c[2]), 0, 5);
                 nanolight.SetColor(new API_Nanoleaf.RGBColor(c[0], c[1], c[2]), 0, 5);
             }
