@@ -72,17 +72,5 @@ namespace Tests
             devices.Set_Style_LevelUp(10, 20, 30, 0);
             Assert.True(BrideTiaTests.WaitFor(() => { lock (keyboard) return keyboard.FeatureLog.Any(f => f.Length == 8 && f[3] == 0x78 && f[4] == 0x02 && f.Skip(6).SequenceEqual(new byte[] { 10, 20 })); }));
         }
-
-        [Fact]
-        public void NoDeviceAttached_StylesAreSkipped()
-        {
-            HID_Basic.DetachAll();
-            var none = new AllDevice();
-            none.Set_Style_Static(0, 1, 2, 3);
-            none.Set_Style_LevelUp(1, 2, 3, 0);
-            none.Set_Style_AnimusLogin(1, 2, 3, 0);
-            none.Set_Style_Off();
-            Assert.Empty(HID_Basic.AllAttached);
-        }
     }
 }

@@ -57,16 +57,24 @@ namespace Tests
             Assert.False(absent.available);
             f.Nanoleaf.RemoveInfos(absent.id);
 
-            f.Panels.PairingMode = false;
-            if (string.IsNullOrEmpty(f.Nanoleaf.dicNanoleafInfos[f.Panels.Id].user_token))
+            // a panel of its own, which no other test has paired
+            var panel = new NanoleafPanel(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "panels.json"), 16024);
+            try
             {
-                Assert.False(f.Nanoleaf.Register(f.Panels.Id));
-                Assert.True(f.Nanoleaf.dicNanoleafInfos[f.Panels.Id].available);
+                f.Nanoleaf.dicNanoleafInfos.Add(panel.Id, new NanoleafInfo { id = panel.Id, ipaddress_v4 = "127.0.0.1", port = "16024" });
+                panel.PairingMode = false;
+                Assert.False(f.Nanoleaf.Register(panel.Id));
+                Assert.True(f.Nanoleaf.dicNanoleafInfos[panel.Id].available);
+                Pair(panel);
+                Assert.Equal(panel.Token, f.Nanoleaf.dicNanoleafInfos[panel.Id].user_token);
+                Assert.Equal(3, f.Nanoleaf.dicNanoleafInfos[panel.Id].num_lights);
+                Assert.Equal("v1", f.Nanoleaf.dicNanoleafObjs[panel.Id].ext_api_version);
             }
-            Pair(f.Panels);
-            Assert.Equal(f.Panels.Token, f.Nanoleaf.dicNanoleafInfos[f.Panels.Id].user_token);
-            Assert.Equal(3, f.Nanoleaf.dicNanoleafInfos[f.Panels.Id].num_lights);
-            Assert.Equal("v1", f.Nanoleaf.dicNanoleafObjs[f.Panels.Id].ext_api_version);
+            finally
+            {
+                f.Nanoleaf.RemoveInfos(panel.Id);
+                panel.Dispose();
+            }
         }
 
         [Fact]

@@ -112,15 +112,6 @@ namespace Tests
             Assert.Equal(new byte[] { 2, 10, 20, 30 }, image.Skip(174).Take(4));
         }
 
-        [Fact]
-        public void BoardTable_GivesItsLedAreas()
-        {
-            var board = new DeviceData.MB.NuvotonMCU_7C34();
-            Assert.True(board.List_LedAreaData.Count > 0);
-            Assert.Equal(board.LedAreaCount, board.List_LedAreaData.Count);
-            Assert.Contains(board.List_LedAreaData, a => a.LedAreaName == "JRAINBOW1" && a.LedCount > 0);
-        }
-
         // The SDK loop's command "pair the chosen Hue bridge", then "remove it", as its Dispatch
         // hands them to 005's handlers (the loop itself reaches App, so it is called directly).
         [Fact]

@@ -37,9 +37,13 @@ namespace Tests
             for (int i = 0; ; i++)
             {
                 Send("0101%PROBEPC%3%Probe%ProbeMachine%1%1");
-                try { Receive("0201"); break; }
+                try { Assert.StartsWith("0201%HOSTPC%", Receive("0201")); break; }
                 catch (SocketException) when (i < 30) { }
             }
+            // the announced room is answered and listed
+            SyncHostInfo room = CSyncData.List_SyncHostInfo.Find(h => h.ID == "PROBEPC");
+            Assert.Equal("Probe", room.GroupRoomName);
+            Assert.Equal(EnumRunningMode.WaitMaster, room.RunningStatus);
             Peer.Client.ReceiveTimeout = 3000;
         }
 
@@ -89,16 +93,6 @@ namespace Tests
             Assert.StartsWith("0402%HOSTPC%", f.Receive("0402"));
             Assert.DoesNotContain(CSyncData.List_SyncUser_Buffer, u => u.ID == "PEERPC");
             CSyncControl.RunningMode = EnumRunningMode.Native;
-        }
-
-        [Fact]
-        public void RoomAnnounce_IsAnsweredAndTheRoomListed()
-        {
-            f.Send("0101%ROOMPC%3%Party%RoomMachine%1%1");
-            Assert.StartsWith("0201%HOSTPC%", f.Receive("0201"));
-            SyncHostInfo room = CSyncData.List_SyncHostInfo.Find(h => h.ID == "ROOMPC");
-            Assert.Equal("Party", room.GroupRoomName);
-            Assert.Equal(EnumRunningMode.WaitMaster, room.RunningStatus);
         }
 
         [Fact]

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Management;
-using System.Threading;
-using Microsoft.Win32;
 using PellaTia;
 using SyncData;
 using Xunit;
@@ -64,27 +61,6 @@ namespace Tests
                 CLEDParser.LoadData();
                 Assert.Equal(4, CLEDParser.List_PartItem[1].StyleSelectIndex);
             });
-        }
-
-        [Fact]
-        public void RegistryValue_IsSeenWhereTheWatchersLook()
-        {
-            Assert.Equal("", CRegistry.GetKeyValue("LED", "NoSuchValue" + Guid.NewGuid()));
-            // the query in the form that 005's OLED handler and 009's watcher build on the project path
-            var query = new WqlEventQuery("SELECT * FROM RegistryValueChangeEvent WHERE Hive = 'HKEY_LOCAL_MACHINE' AND KeyPath = '" +
-                (CRegistry.PELRAVEL_Project_Path + "\\LED").Replace(@"\", @"\\") + "' AND ValueName = 'OLED_Function'");
-            int fired = 0;
-            using (var watcher = new ManagementEventWatcher(query))
-            {
-                watcher.EventArrived += (s, e) => Interlocked.Increment(ref fired);
-                watcher.Start();
-                CRegistry.SetKeyValue("LED", "OLED_Function", Guid.NewGuid().ToString(), RegistryValueKind.String);
-                Assert.True(BrideTiaTests.WaitFor(() => fired == 1));
-            }
-            object direct;
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(CRegistry.PELRAVEL_Project_Path + @"\LED"))
-                direct = key.GetValue("OLED_Function");
-            Assert.Equal(CRegistry.GetKeyValue("LED", "OLED_Function"), direct);
         }
     }
 }

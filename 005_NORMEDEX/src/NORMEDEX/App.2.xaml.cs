@@ -53,7 +53,7 @@ namespace NORMEDEX
                         string check_code = main_control.GetExternalKeyValue(
                            main_control.MultiDeviceKey, "LED_PreSync");
 
-                        if (!check_code.Equals("PID_0D20"))
+                        if (!check_code.Equals("0D20"))
                         {
                             // The profile is loaded before the sync keys are written, so whoever
                             // reacts to LED_HotkeySync finds the updated data already saved.
@@ -99,7 +99,7 @@ namespace NORMEDEX
                         string check_code = main_control.GetExternalKeyValue(
                            main_control.MultiDeviceKey, "LED_PreSync");
 
-                        if (!check_code.Equals("PID_0D50"))
+                        if (!check_code.Equals("0D50"))
                         {
                             GM50_UILoadDataFromProfile_LED();
                             main_control.SetExternalKeyValue(
@@ -135,7 +135,7 @@ namespace NORMEDEX
                     {
                         string check_code = main_control.GetExternalKeyValue(
                            main_control.MultiDeviceKey, "LED_PreSync");
-                        if (!check_code.Equals("PID_0D11"))
+                        if (!check_code.Equals("0D11"))
                         {
                             GM11_LoadDataFromProfile();
                             main_control.SetExternalKeyValue(
@@ -1014,15 +1014,17 @@ namespace NORMEDEX
                     break;
                 case 0x07:
                     StyleSelectIndex = 3;
-                    turner = Math.Sqrt(returnSpeed / 9.0);
+                    // returnSpeed / 9 is integer division before Sqrt. Example: 36 gives sqrt(4) =
+                    // 2 and speed 2; 9 gives 1 and speed 3; 0 to 8 give 0 and speed 4.
+                    turner = Math.Sqrt(returnSpeed / 9);
                     break;
                 case 0x08:
                     StyleSelectIndex = 5;
-                    turner = Math.Sqrt(returnSpeed / 9.0);
+                    turner = Math.Sqrt(returnSpeed / 9);
                     break;
                 case 0x09:
                     StyleSelectIndex = 4;
-                    turner = Math.Sqrt(returnSpeed / 9.0);
+                    turner = Math.Sqrt(returnSpeed / 9);
                     break;
             }
 
