@@ -1,30 +1,21 @@
-using System;
-using System.IO;
-
 namespace MysticLight_AllDevice
 {
     /// <summary>
-    /// Appends time-stamped lines to a log file under Log beside the program.
+    /// Appends time-stamped lines to a log file under Log beside the program, as the party sync's
+    /// log does.
     /// </summary>
     public class LogWriter
     {
-        private readonly string sLogPath;
+        private readonly string sFileName;
 
         public LogWriter(string sFileName)
         {
-            sLogPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", sFileName);
+            this.sFileName = sFileName;
         }
 
         public void Log_Write(string sMessage)
         {
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(sLogPath));
-                File.AppendAllText(sLogPath, string.Format("{0} | {1}{2}", DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff"), sMessage, Environment.NewLine));
-            }
-            catch (Exception)
-            {
-            }
+            PellaTia.CLog.WriteLine(sFileName, sMessage);
         }
     }
 }

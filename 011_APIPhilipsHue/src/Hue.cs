@@ -20,11 +20,10 @@ namespace API_PhilipsHue
         /// <summary>
         /// True when no discovery runs; set it to end the current one.
         /// </summary>
-        public bool bCancelDiscover = true;
+        public bool bCancelDiscover { get => serviceBrowser.Cancelled; set => serviceBrowser.Cancelled = value; }
 
         private static ServiceBrowser serviceBrowser = new ServiceBrowser();
         private static string serviceType = "_hue._tcp";
-        private readonly object discoverlocker = new object();
         private int iEffect = 0;
 
         private class Step
@@ -45,24 +44,7 @@ namespace API_PhilipsHue
         /// </summary>
         public void Discover()
         {
-            bCancelDiscover = true;
-            lock (discoverlocker)
-            {
-                bCancelDiscover = false;
-                serviceBrowser.StartBrowse(serviceType);
-            }
-            Task.Factory.StartNew(() =>
-            {
-                lock (discoverlocker)
-                {
-                    for (int i = 0; i < 30 && bCancelDiscover == false; i++)
-                    {
-                        Thread.Sleep(1000);
-                    }
-                    serviceBrowser.StopBrowse();
-                    bCancelDiscover = true;
-                }
-            });
+            serviceBrowser.BrowseFor(serviceType, 30);
         }
 
         private void ServiceBrowser_ServiceAdded(object sender, ServiceAnnouncementEventArgs e)

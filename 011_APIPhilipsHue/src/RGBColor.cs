@@ -1,23 +1,17 @@
 namespace API_PhilipsHue
 {
     /// <summary>
-    /// Each channel is a byte, 0 to 255.
+    /// The Nanoleaf library's colour under the Hue library's own type: each channel is a byte, 0
+    /// to 255.
     /// </summary>
-    public class RGBColor
+    public class RGBColor : API_Nanoleaf.RGBColor
     {
-        public byte r { get; set; }
-        public byte g { get; set; }
-        public byte b { get; set; }
-
         public RGBColor()
         {
         }
 
-        public RGBColor(byte _r, byte _g, byte _b)
+        public RGBColor(byte _r, byte _g, byte _b) : base(_r, _g, _b)
         {
-            r = _r;
-            g = _g;
-            b = _b;
         }
     }
 }

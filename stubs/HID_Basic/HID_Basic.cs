@@ -60,7 +60,7 @@ namespace MsiHid
         }
 
         /// <summary>The attached devices of that vendor and product, in attaching order.</summary>
-        public static Device[] Attached(int vid, int pid)
+        private static Device[] Attached(int vid, int pid)
         {
             lock (devices) return devices.Where(d => d.VID == vid && d.PID == pid).ToArray();
         }

@@ -41,8 +41,6 @@ namespace LightingSdk
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        public string[] Apps { get { lock (this) return users.Values.ToArray(); } }
-
         public Effect[] EffectsOf(string app) { lock (this) return Effects.Where(e => e.App == app).ToArray(); }
 
         void Serve()

@@ -1,14 +1,12 @@
-// Stand-in for the vendor's board access library (embedded-controller space, SMBus DRAM and the
-// CPU's boost data). There is no board here: the EC space is memory that keeps what was set, and
-// no DRAM module or CPU data is found.
+// Stand-in for the vendor's board access library: MB (embedded-controller space, SMBus DRAM and
+// the CPU's boost data), MB_Control (the board's sensors and extended LED headers) and PATRIOT
+// (one memory maker's DRAM LEDs). There is no board here: the EC space is memory that keeps what
+// was set, no DRAM module or CPU data is found, and nothing is lit.
 using System.Collections.Generic;
 
 public static class MB
 {
     static readonly Dictionary<int, int> ec = new Dictionary<int, int>();
-
-    /// <summary>The EC RAM mode last set.</summary>
-    public static int ECRAM_Mode;
 
     public static int SetECSpace(int bank, int address, int value)
     {
@@ -24,7 +22,6 @@ public static class MB
 
     public static int SetECRAM_Mode(int mode)
     {
-        ECRAM_Mode = mode;
         return 1;
     }
 

@@ -18,7 +18,7 @@ namespace NanoleafStandIn
     public class NanoleafPanel : IDisposable
     {
         /// <summary>Light Panels tell the streaming port in their reply; later models take frames on this one.</summary>
-        public const int StreamPortV2 = 60222;
+        private const int StreamPortV2 = 60222;
 
         public readonly string Id = Guid.NewGuid().ToString("N").Substring(0, 12);
         public readonly string Token = Guid.NewGuid().ToString("N");
@@ -136,18 +136,6 @@ namespace NanoleafStandIn
             ctx.Response.ContentType = "application/json";
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();
-        }
-
-        /// <summary>A single tap on a panel, sent to every open event stream.</summary>
-        public void Touch(int panelId)
-        {
-            byte[] bytes = Encoding.UTF8.GetBytes("id: 4\ndata: " + json.Serialize(new { events = new[] { new { panelId, gesture = 0 } } }) + "\n\n");
-            lock (eventStreams)
-                foreach (var response in eventStreams.ToArray())
-                {
-                    try { response.OutputStream.Write(bytes, 0, bytes.Length); response.OutputStream.Flush(); }
-                    catch (Exception) { eventStreams.Remove(response); }
-                }
         }
 
         public void Dispose()

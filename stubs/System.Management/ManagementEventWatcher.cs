@@ -29,7 +29,7 @@ namespace System.Management
     public class ManagementEventWatcher : IDisposable
     {
         /// <summary>How often the watched value is read, in milliseconds.</summary>
-        public static int PollInterval = 100;
+        private const int PollInterval = 100;
 
         readonly RegistryKey hive;
         readonly string keyPath, valueName;

@@ -24,7 +24,7 @@ namespace API_Nanoleaf
         /// <summary>
         /// True when no discovery runs; set it to end the current one.
         /// </summary>
-        public bool bCancelDiscover = true;
+        public bool bCancelDiscover { get => serviceBrowser.Cancelled; set => serviceBrowser.Cancelled = value; }
 
         /// <summary>
         /// The drawing canvas shared by all paired devices, [row][column]; every panel paints the
@@ -53,24 +53,7 @@ namespace API_Nanoleaf
         /// </summary>
         public void Discover()
         {
-            bCancelDiscover = true;
-            lock (discoverlocker)
-            {
-                bCancelDiscover = false;
-                serviceBrowser.StartBrowse(serviceType);
-            }
-            Task.Factory.StartNew(() =>
-            {
-                lock (discoverlocker)
-                {
-                    for (int i = 0; i < 30 && bCancelDiscover == false; i++)
-                    {
-                        Thread.Sleep(1000);
-                    }
-                    serviceBrowser.StopBrowse();
-                    bCancelDiscover = true;
-                }
-            });
+            serviceBrowser.BrowseFor(serviceType, 30);
         }
 
         private void ServiceBrowser_ServiceAdded(object sender, ServiceAnnouncementEventArgs e)

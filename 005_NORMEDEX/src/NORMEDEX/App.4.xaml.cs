@@ -89,7 +89,7 @@ namespace NORMEDEX
         /// <summary>
         /// The lines of a data file, or none when it is missing.
         /// </summary>
-        public static List<string> GetFileContent_List(string sPath) => File.Exists(sPath) ? File.ReadAllLines(sPath).ToList() : new List<string>();
+        public static List<string> GetFileContent_List(string sPath) => CS_CommonAPI.C_File.GetFileContent_List(sPath);
 
         /// <summary>
         /// Keeps the chained cooler devices' order (the LED value SSimulationData, device numbers

@@ -118,8 +118,7 @@ namespace NORMEDEX
         /// <summary>
         /// A value of a key under HKEY_LOCAL_MACHINE, as text; "" when missing.
         /// </summary>
-        internal string GetExternalKeyValue(string Key, string Name) =>
-            Convert.ToString(Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + Key.TrimEnd('\\'), Name, "") ?? "");
+        internal string GetExternalKeyValue(string Key, string Name) => CS_CommonAPI.C_Registry.GetExternKeyValue(Key, Name);
 
         internal void SetExternalKeyValue(string Key, string Name, object Value, RegistryValueKind Kind) =>
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + Key.TrimEnd('\\'), Name, Value, Kind);

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Tmds.MDns
 {
@@ -42,6 +43,38 @@ namespace Tmds.MDns
         private readonly Dictionary<Name, ServiceAnnouncement> instances = new Dictionary<Name, ServiceAnnouncement>();
         private readonly Dictionary<Name, SrvRecord> services = new Dictionary<Name, SrvRecord>();
         private readonly Dictionary<Name, List<IPAddress>> hosts = new Dictionary<Name, List<IPAddress>>();
+
+        /// <summary>
+        /// True when no timed browse runs; set it to end the current one.
+        /// </summary>
+        public bool Cancelled = true;
+        private readonly object browseLocker = new object();
+
+        /// <summary>
+        /// Browses for the service type for the given seconds on a task, or until Cancelled is
+        /// set; a timed browse that runs is ended first.
+        /// </summary>
+        public void BrowseFor(string serviceType, int seconds)
+        {
+            Cancelled = true;
+            lock (browseLocker)
+            {
+                Cancelled = false;
+                StartBrowse(serviceType);
+            }
+            Task.Factory.StartNew(() =>
+            {
+                lock (browseLocker)
+                {
+                    for (int i = 0; i < seconds && Cancelled == false; i++)
+                    {
+                        Thread.Sleep(1000);
+                    }
+                    StopBrowse();
+                    Cancelled = true;
+                }
+            });
+        }
 
         public void StartBrowse(string serviceType)
         {
