@@ -82,11 +82,6 @@ namespace NORMEDEX
                         CommandSDK cmd = JavaScriptDeserialize<CommandSDK>(sCmd);
                         Dispatch(cmd, last);
                         last = cmd;
-                        // The light's select index that the Hue handlers post themselves is no
-                        // request of the server's.
-                        string sSeen = WebRequestGet(Command, 500);
-                        if (sSeen.StartsWith("{"))
-                            last.iphilips_select_index = JavaScriptDeserialize<CommandSDK>(sSeen).iphilips_select_index;
                     }
                     string sVfx = WebRequestGet("http://localhost:1462/sdk/vfx", 500);
                     if (sVfx.StartsWith("{"))
@@ -153,7 +148,14 @@ namespace NORMEDEX
             if (cmd.dicphilips_select_side != null)
                 foreach (var side in cmd.dicphilips_select_side.Where(s => last.dicphilips_select_side == null || !last.dicphilips_select_side.TryGetValue(s.Key, out int old) || old != s.Value))
                     if (int.TryParse(side.Key, out int light))
+                    {
                         SetHueLightLR(light, side.Value == 0);
+                        // The next light's select index that it posts is no request of the
+                        // server's.
+                        string sSeen = WebRequestGet(Command, 500);
+                        if (sSeen.StartsWith("{"))
+                            cmd.iphilips_select_index = JavaScriptDeserialize<CommandSDK>(sSeen).iphilips_select_index;
+                    }
             if (cmd.ibrightness != last.ibrightness)
                 nanolight.SetBrightness(cmd.ibrightness);
             if (cmd.smode_select != null && cmd.smode_select != last.smode_select)
