@@ -94,6 +94,25 @@ namespace Tests
             Assert.Equal(new byte[] { 0x52, 1, 10, 20, 30 }, cooler.FeatureLog.Last().Take(5));
         }
 
+        // The party sync's effects on this PC's parts: the NVIDIA cards' own effect goes to an
+        // NVIDIA card part, by its card index, and not to an LGT card's.
+        [Fact]
+        public void SyncEffects_GiveTheCardEffectToNvidiaCardsOnly()
+        {
+            var engine = new CControl();
+            engine.ThreadStart_TimerNV1_LED = () => { };
+            engine.ThreadStart_TimerNV2_LED = () => { };
+            CLEDParser.List_PartItem = new List<PartItem>
+            {
+                Part("V1", EnumChipest.LGT_1605_4CH, EnumStyle.Off, "", new List<int> { 0 }),
+                Part("V2", EnumChipest.NV1_NVHDR, EnumStyle.Off, "", new List<int> { 1 })
+            };
+            CLEDParser.List_PartItem.ForEach(p => p.DeviceName = new List<EnumDeviceName> { EnumDeviceName.JRGB1 });
+            var effects = (List<System.Threading.ThreadStart>)typeof(CControl).GetMethod("SyncEffects", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(engine, null);
+            CLEDParser.List_PartItem = new List<PartItem>();
+            Assert.Equal(new[] { engine.ThreadStart_TimerNV2_LED }, effects);
+        }
+
         // The OLED board controller's image keeps each setting in bytes of its own: the JCORSAIR
         // cycle number apart from its fan interval, and the block of area 174 within the image.
         [Fact]
@@ -126,7 +145,8 @@ namespace Tests
                 MethodInfo dispatch = typeof(MainLoopForSDK).GetMethod("Dispatch", BindingFlags.NonPublic | BindingFlags.Instance);
                 var loop = new MainLoopForSDK();
 
-                dispatch.Invoke(loop, new object[] { new CommandSDK { isstart_philips_connect = true, ihue_select = 0 }, null });
+                var pair = new CommandSDK { isstart_philips_connect = true, ihue_select = 0 };
+                dispatch.Invoke(loop, new object[] { pair, null });
                 string infos = (string)Registry.LocalMachine.OpenSubKey(CRegistry.PELRAVEL_Project_Path + @"\LED").GetValue("Ambi_HueInfos");
                 Assert.Contains(bridge.Username, infos);
                 Assert.Equal(0, sdk.Command["iphilips_connect_message"]);
@@ -134,6 +154,10 @@ namespace Tests
                 // the walk over the lights starts at the first one, which is flashed
                 Assert.Equal(1, sdk.Command["iphilips_select_index"]);
                 Assert.True(bridge.States.Values.Sum(s => s.Count) > 0);
+                // the next poll finds the select index that the pairing posted: the lights were
+                // blanked and the first one flashed once only
+                dispatch.Invoke(loop, new object[] { new CommandSDK { iphilips_select_index = 1 }, pair });
+                Assert.Equal(2, typeof(Hue).GetField("iEffect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hue));
 
                 dispatch.Invoke(loop, new object[] { new CommandSDK { ihue_remove = 1 }, null });
                 Assert.Empty(hue.dicHueInfos);

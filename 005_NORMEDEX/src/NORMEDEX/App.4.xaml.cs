@@ -132,8 +132,8 @@ namespace NORMEDEX
 
         /// <summary>
         /// Starts the engine: the log, the board controllers, the lighting engine with its
-        /// effect threads, the registry watchers (the cycle number and the OLED commands) and the
-        /// loop of the lighting SDK.
+        /// effect threads, the registry watchers (the cycle number, the party sync's command and,
+        /// with the OLED board, the OLED commands) and the loop of the lighting SDK.
         /// </summary>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
@@ -172,6 +172,12 @@ namespace NORMEDEX
             CLEDParser.LoadData();
             main_control = new CControl();
             main_control.SyncThreadSwitch(false);
+            // The 800 board's controller serves the parts that use it, as the lighting app's page for it.
+            if (CLEDParser.List_PartItem.Any(p => p.Chipest?.Contains(SyncData.EnumChipest.NUC126_MB800) == true))
+            {
+                main_control.Device_MB_800 = new Class_MB_800();
+                main_control.Device_MB_800.Initial();
+            }
             CycleNumberWatcher = new ManagementEventWatcher(new WqlEventQuery("SELECT * FROM RegistryValueChangeEvent WHERE Hive = 'HKEY_LOCAL_MACHINE' AND KeyPath = '" +
                 (CRegistry.PELRAVEL_Project_Path + "\\LED").Replace(@"\", @"\\") + "' AND ValueName = 'CycleNumber'"));
             CycleNumberWatcher.EventArrived += main_control.RegEvent_SDKWatcher_EventArrived;

@@ -50,6 +50,7 @@ namespace NORMEDEX
         internal AMD_Prism_LED Device_AMD_Prosm;
         internal Class_Liberator Device_Liberator;
         internal Nuvoton_7B10_MCU Device_905D;
+        internal Class_MB_800 Device_MB_800;
         internal MB_Control mb_control = new MB_Control();
         internal VGA_Control vga_control = new VGA_Control();
         /// <summary>
@@ -294,8 +295,9 @@ namespace NORMEDEX
         /// <summary>
         /// A card part (ItemType "V...") through its chipset's call, as SetJLED turns each off: the
         /// NVIDIA card (index ExtendParameter1[0]) takes a brightness only; the LGT cards take the
-        /// mode (Off as SetJLED's off, 21; the others as the boards' controllers number them), the
-        /// part's colour, brightness and speed.
+        /// mode (Off as SetJLED's off, 21, where SetJLED also sends dark, 24; the other styles in
+        /// the board controller's mode numbers, as no card numbering is written down), the part's
+        /// colour, brightness and speed.
         /// </summary>
         internal void ApplyCardPart(PartItem part)
         {
@@ -386,9 +388,32 @@ namespace NORMEDEX
                     Array.Resize(ref Array_DeviceEffectCounts, CLEDParser.List_PartItem.Count);
                     SyncThreadSwitchCounts(0);
                 }
+                if (Device_MB_800 != null && CRegistry.GetKeyValue("LED", "ML_CMD") == "PreviewEffect_MB800_Save")
+                    ApplyMB800Profile();
                 if (!ApplyNextPart("M"))
                     Thread.Sleep(100);
             }
+        }
+
+        /// <summary>
+        /// The lighting app's Apply on the 800 board (LED value ML_CMD "PreviewEffect_MB800_Save"):
+        /// the profile that it wrote to ML_DATA is set on the board and saved, in the current
+        /// profile (ProfileInfo.cfg, 1-based, 1 when the file has none, as Class_Liberator reads
+        /// it); then the command is emptied, as the app waits for.
+        /// </summary>
+        private void ApplyMB800Profile()
+        {
+            try
+            {
+                ProfileClass profile = ProfileFunction.JsonDeserialize<ProfileClass>(CRegistry.GetKeyValue("LED", "ML_DATA"));
+                int iProfileIndex = Convert.ToInt32(new Class_INI("ProfileInfo.cfg").IniReadValue("CurrentProfileIndex", "Index", "1"));
+                Device_MB_800.SetStyle(profile, iProfileIndex, true);
+            }
+            catch (Exception ex)
+            {
+                App.LogMessage?.WriteErrLog("ApplyMB800Profile " + ex.Message);
+            }
+            CRegistry.SetKeyValue("LED", "ML_CMD", string.Empty, RegistryValueKind.String);
         }
 
         /// <summary>
@@ -451,7 +476,7 @@ namespace NORMEDEX
         }
 
         /// <summary>
-        /// The sync effects of the parts that this PC has: each card's own effect, the notebook
+        /// The sync effects of the parts that this PC has: each NVIDIA card's own effect, the notebook
         /// keyboard's, its embedded controller's, and the board SIO's two groups.
         /// </summary>
         private List<ThreadStart> SyncEffects()
@@ -460,7 +485,7 @@ namespace NORMEDEX
             List<ThreadStart> effects = new List<ThreadStart>();
             foreach (PartItem part in CLEDParser.List_PartItem)
             {
-                if (part.ItemType.IndexOf("V") > -1 && part.ExtendParameter1 is List<int> card && card[0] < cards.Length)
+                if (part.ItemType.IndexOf("V") > -1 && part.Chipest[0] == EnumChipest.NV1_NVHDR && part.ExtendParameter1 is List<int> card && card[0] < cards.Length)
                     effects.Add(cards[card[0]]);
                 else if (part.DeviceName[0] == EnumDeviceName.NB_KB)
                     effects.Add(ThreadStart_TimerNBKB_LED);
@@ -473,13 +498,14 @@ namespace NORMEDEX
         }
 
         /// <summary>
-        /// The party sync's requests (key Sync: SyncCommand): 257 switches to the sync mode,
-        /// whose loop answers it, and 258 (the sync has stopped) back to the per-device mode.
+        /// The party sync's requests (key Sync: SyncCommand): 257, or the host's own 513 (play),
+        /// switches to the sync mode, whose loop answers it, and 258 (the sync has stopped) back
+        /// to the per-device mode.
         /// </summary>
         internal void RegEvent_SyncCommand_EventArrived(object sender, System.Management.EventArrivedEventArgs e)
         {
             string command = CRegistry.GetKeyValue("Sync", "SyncCommand");
-            if (command == "257" && Thread_Sync_LED == null)
+            if ((command == "257" || command == "513") && Thread_Sync_LED == null)
                 SyncThreadSwitch(true);
             else if (command == "258" && Thread_Sync_LED != null)
                 SyncThreadSwitch(false);

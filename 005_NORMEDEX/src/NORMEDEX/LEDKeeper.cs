@@ -646,7 +646,7 @@ namespace NORMEDEX
         /// Throws if the text is not valid JSON for T; callers either catch this or let it
         /// propagate.
         /// </summary>
-        protected static T JsonDeserialize<T>(string jsonString)
+        protected internal static T JsonDeserialize<T>(string jsonString)
         {
             DataContractJsonSerializer ser = new DataContractJsonSerializer(typeof(T));
             System.IO.MemoryStream ms = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(jsonString));

@@ -110,6 +110,9 @@ namespace NORMEDEX
         /// </summary>
         private void Dispatch(CommandSDK cmd, CommandSDK last)
         {
+            // On the first poll what is already set counts as changed.
+            if (last == null)
+                last = new CommandSDK();
             if (cmd.isstart_discover > 0)
             {
                 WebRequestPost(Command, "{\"isstart_discover\":0}");
@@ -121,6 +124,8 @@ namespace NORMEDEX
                 WebRequestPost(Command, "{\"isstart_philips_connect\":false}");
                 CRegistry.SetKeyValue("LED", "Ambi_HueSelect", cmd.ihue_select.ToString(), RegistryValueKind.String);
                 bt_philips_scan_ip_Click();
+                cmd.iphilips_select_index = PostedSelectIndex(cmd.iphilips_select_index);
+                last.iphilips_select_index = cmd.iphilips_select_index;
             }
             if (cmd.isstart_nanoleaf_connect)
             {
@@ -138,9 +143,6 @@ namespace NORMEDEX
                 WebRequestPost(Command, "{\"inanoleaf_remove\":0}");
                 SetRemoveNanoInfo(cmd.inanoleaf_remove - 1);
             }
-            // On the first poll what is already set counts as changed.
-            if (last == null)
-                last = new CommandSDK();
             if (cmd.inanoleaf_rotation != last.inanoleaf_rotation)
                 SetNanoDegree(cmd.inanoleaf_rotation);
             if (cmd.iphilips_select_index != last.iphilips_select_index && cmd.iphilips_select_index > 0)
@@ -150,11 +152,7 @@ namespace NORMEDEX
                     if (int.TryParse(side.Key, out int light))
                     {
                         SetHueLightLR(light, side.Value == 0);
-                        // The next light's select index that it posts is no request of the
-                        // server's.
-                        string sSeen = WebRequestGet(Command, 500);
-                        if (sSeen.StartsWith("{"))
-                            cmd.iphilips_select_index = JavaScriptDeserialize<CommandSDK>(sSeen).iphilips_select_index;
+                        cmd.iphilips_select_index = PostedSelectIndex(cmd.iphilips_select_index);
                     }
             if (cmd.ibrightness != last.ibrightness)
                 nanolight.SetBrightness(cmd.ibrightness);
@@ -164,6 +162,19 @@ namespace NORMEDEX
                 if (CurMode.IndexOf("rdb") > -1)
                     Set9Mode(CurMode);
             }
+        }
+
+        /// <summary>
+        /// The light's select index as the server holds it after a Hue handler has posted its own
+        /// (the pairing's first light, a side's next light); that post is no request of the
+        /// server's. The index that was read stays when the server does not answer.
+        /// </summary>
+        private int PostedSelectIndex(int iSelectIndex)
+        {
+            string sSeen = WebRequestGet(Command, 500);
+            if (sSeen.StartsWith("{"))
+                return JavaScriptDeserialize<CommandSDK>(sSeen).iphilips_select_index;
+            return iSelectIndex;
         }
 
         /// <summary>
