@@ -853,9 +853,7 @@ namespace Mystic_Light
                     return;
                 }
 
-                // This indexes tempList with CurrentPartIndex, although elsewhere CurrentPartIndex
-                // is an index into List_PartItem.
-                switch (tempList[CurrentPartIndex].Style[CurrentStyleIndex])
+                switch (PellaTia.CLEDParser.List_PartItem[CurrentPartIndex].Style[CurrentStyleIndex])
                 {
                     case EnumStyle.静态:
                     case EnumStyle.音频:

@@ -116,6 +116,7 @@ namespace Mystic_Light
             MainData.main_window = this;
             DataContext = viewModel;
             CLEDParser.LoadData();
+            profileFunction.Init();
             profileFunction.LoadProfile();
             string product = MBmodel = GetMotherBoardID();
             int at = product.IndexOf("MS-");
