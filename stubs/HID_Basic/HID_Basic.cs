@@ -19,12 +19,12 @@ namespace MsiHid
         public class Device
         {
             public ushort VID, PID;
-            public readonly Dictionary<byte, byte[]> Features = new Dictionary<byte, byte[]>();
+            internal readonly Dictionary<byte, byte[]> Features = new Dictionary<byte, byte[]>();
             /// <summary>Every feature report set, oldest first.</summary>
             public readonly List<byte[]> FeatureLog = new List<byte[]>();
             public readonly List<byte[]> Outputs = new List<byte[]>();
             /// <summary>Replies that the device gives to the next feature gets, before it echoes.</summary>
-            public readonly Queue<byte[]> Answers = new Queue<byte[]>();
+            internal readonly Queue<byte[]> Answers = new Queue<byte[]>();
             internal bool Open;
         }
 
@@ -117,7 +117,7 @@ namespace MsiHid
         }
 
         /// <summary>The firmware that the stand-in keyboard reports: board S2405, version 30.</summary>
-        public const string KeyboardVersion = "S2405V30S2405V30S";
+        private const string KeyboardVersion = "S2405V30S2405V30S";
 
         /// <summary>
         /// The keyboard (vendor 0D62) answers its profile query (EA 03 78 0A) with status 0 and

@@ -18,19 +18,19 @@ namespace LightingSdk
 {
     public class SdkServer : IDisposable
     {
-        /// <summary>One call that reached a user: its app, the kind (trigger, start, stop, synchronize, device, option) and the body.</summary>
+        /// <summary>One call that reached a user: its app, the kind (trigger, start, stop, synchronize, device, option) and the event's name.</summary>
         public class Effect
         {
-            public string App, Kind, Body, Name;
+            public string App, Kind, Name;
         }
 
         readonly HttpListener listener = new HttpListener();
         readonly JavaScriptSerializer json = new JavaScriptSerializer();
         readonly Dictionary<string, string> users = new Dictionary<string, string>();
         readonly Dictionary<string, HashSet<string>> events = new Dictionary<string, HashSet<string>>();
-        public readonly List<Effect> Effects = new List<Effect>();
+        private readonly List<Effect> Effects = new List<Effect>();
         public readonly Dictionary<string, object> Command = new Dictionary<string, object>();
-        public readonly Dictionary<string, object> Vfx = new Dictionary<string, object>();
+        private readonly Dictionary<string, object> Vfx = new Dictionary<string, object>();
         long vfxSeq;
         object currentVfx;
 
@@ -102,7 +102,7 @@ namespace LightingSdk
                         events = events[user].ToDictionary(n => n, n => new { name = n, eventname = n, eventtype = new { synchronize = true, startstop = true, trigger = true, device = true } })
                     });
                 case "option":
-                    Effects.Add(new Effect { App = users[user], Kind = "option", Body = body });
+                    Effects.Add(new Effect { App = users[user], Kind = "option" });
                     return "{}";
                 default:
                     string name = path[2] == "device" ? null : json.Deserialize<Dictionary<string, object>>(body)["name"] as string;
@@ -113,7 +113,7 @@ namespace LightingSdk
                         currentVfx = vfx;
                         vfxSeq++;
                     }
-                    Effects.Add(new Effect { App = users[user], Kind = path[2], Body = body, Name = name });
+                    Effects.Add(new Effect { App = users[user], Kind = path[2], Name = name });
                     return "{}";
             }
         }

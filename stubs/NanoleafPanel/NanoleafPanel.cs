@@ -22,7 +22,6 @@ namespace NanoleafStandIn
 
         public readonly string Id = Guid.NewGuid().ToString("N").Substring(0, 12);
         public readonly string Token = Guid.NewGuid().ToString("N");
-        public readonly int HttpPort;
         /// <summary>Set while the controller's pairing button is held: only then is a new user given.</summary>
         public bool PairingMode;
         public int Brightness = 100;
@@ -38,7 +37,6 @@ namespace NanoleafStandIn
         public NanoleafPanel(string layoutFile, int httpPort, int mdnsPort = 0)
         {
             layout = json.Deserialize<Dictionary<string, object>>(File.ReadAllText(layoutFile));
-            HttpPort = httpPort;
             listener.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
             listener.Start();
             stream = new UdpClient(new IPEndPoint(IPAddress.Loopback, Model == "NL22" ? 0 : StreamPortV2));

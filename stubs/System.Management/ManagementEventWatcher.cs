@@ -17,7 +17,7 @@ namespace System.Management
     {
         public WqlEventQuery(string queryString) { QueryString = queryString; }
 
-        public string QueryString { get; }
+        private string QueryString { get; }
 
         internal string Condition(string name)
         {

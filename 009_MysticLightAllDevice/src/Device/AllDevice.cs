@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using MysticLight_AllDevice.Device.CPU_FAN.FrozrXL;
 using MysticLight_AllDevice.Device.CPU_FAN.MS4425;
@@ -23,8 +21,10 @@ namespace MysticLight_AllDevice.Device
     /// keyboard's; AnimusLogin, Burn and Poison are the 7B17 board's presets. A style that no
     /// driver names is played as the effect it stands for: a hit (HeadShot, atk_parry, cast_loot,
     /// basic_*) as a flash of its colour, a lasting state (AnimusPulse, debuff_*,
-    /// sta_high_lv_npc) as breathing, Territory as a steady colour. A device that is not attached
-    /// is left out, and one that fails does not stop the others.
+    /// sta_high_lv_npc) as breathing, Territory as a steady colour. A device that is not attached,
+    /// or that fails to open, is left out (the failure is written to AllDevice.log); a failure
+    /// while a style plays reaches the caller, save the keyboards' colour on its own thread,
+    /// whose failure is written to the log.
     /// </summary>
     public class AllDevice
     {
@@ -46,217 +46,260 @@ namespace MysticLight_AllDevice.Device
         /// </summary>
         public bool IsHotKeyWorking { get; private set; }
 
-        private class Entry
-        {
-            public bool bKeyboard;
-            public Action<byte, byte, byte> Static, Breath, Flash;
-            public Action Off;
-        }
+        #region devices
+        /// <summary>
+        /// The drivers of the devices (null once found absent), and whether the memory modules
+        /// that their static drivers serve are there.
+        /// </summary>
+        private Class_GM50 Mouse_GM50 = new Class_GM50();
+        private Nuvoton_MS4425_CPUFAN Cooler_MS4425 = new Nuvoton_MS4425_CPUFAN();
+        private DraveLia_0x1FC9_Sync Cooler_1FC9 = new DraveLia_0x1FC9_Sync();
+        private GTX1650_GAMING Card_GTX1650;
+        private MB_7B17_LED Board_7B17 = new MB_7B17_LED();
+        private PELRAVEL_B926_LED Board_B926 = new PELRAVEL_B926_LED();
+        private Class_GH50 Headset_GH50 = new Class_GH50();
+        private GH70 Headset_GH70 = new GH70();
+        private PELRAVEL_MLC Monitor_MLC = new PELRAVEL_MLC();
+        private GK7080 Keyboard_GK80 = new GK7080();
+        private Class_GK50LP Keyboard_GK50LP = new Class_GK50LP();
+        private bool bCORSAIR_Vengeance, bCORSAIR_Vengeance_Pro, bGSkill_TirdentZ;
+        #endregion
 
-        private readonly List<Entry> Devices = new List<Entry>();
         private readonly object DeviceLocker = new object();
-        private GK7080 Keyboard_GK80;
-        private MB_7B17_LED Board_7B17;
+        private readonly LogWriter Log = new LogWriter("AllDevice.log");
 
         public AllDevice()
         {
-            Probe(() =>
-            {
-                var gk80 = new GK7080();
-                if (!gk80.Init_GK70AndGK80())
-                    return null;
-                Keyboard_GK80 = gk80;
-                return new Entry { bKeyboard = true, Static = (r, g, b) => gk80.Static(r, g, b), Breath = (r, g, b) => gk80.Breathing(r, g, b), Flash = (r, g, b) => gk80.Flashing(r, g, b), Off = () => gk80.off() };
-            });
-            Probe(() =>
-            {
-                var gk50 = new Class_GK50LP();
-                return !gk50.Init() ? null : new Entry { bKeyboard = true, Static = (r, g, b) => gk50.Set_SyncColor_All(r, g, b), Breath = (r, g, b) => gk50.Set_StyleBreath(r, g, b), Off = () => gk50.Set_SyncColor_All(0, 0, 0) };
-            });
-            Probe(() =>
-            {
-                var gm50 = new Class_GM50();
-                return !gm50.Init() ? null : new Entry { Static = (r, g, b) => gm50.Static(r, g, b), Breath = (r, g, b) => gm50.Breath(r, g, b), Flash = (r, g, b) => gm50.Flashing(r, g, b), Off = () => gm50.Static(0, 0, 0) };
-            });
-            Probe(() =>
-            {
-                var gh50 = new Class_GH50();
-                return !gh50.Init() ? null : new Entry { Static = (r, g, b) => gh50.LED_Style_Static(r, g, b), Breath = (r, g, b) => gh50.LED_Style_Breathe(r, g, b, 1), Flash = (r, g, b) => gh50.LED_Style_Flashing(r, g, b, 1), Off = () => gh50.LED_Style_Static(0, 0, 0) };
-            });
-            Probe(() =>
-            {
-                var gh70 = new GH70();
-                return gh70.Init() != GH70.GH70_Error.SUCCESS ? null : new Entry { Static = (r, g, b) => gh70.Style_Static(new[] { r }, new[] { g }, new[] { b }), Breath = (r, g, b) => gh70.Style_Breathing(new[] { r }, new[] { g }, new[] { b }), Off = () => gh70.Style_Static(new byte[] { 0 }, new byte[] { 0 }, new byte[] { 0 }) };
-            });
-            Probe(() =>
-            {
-                var monitor = new PELRAVEL_MLC();
-                return PELRAVEL_MLC.IsDeviceConnect() == 0 || !monitor.Init() ? null : new Entry { Static = (r, g, b) => monitor.Set_Color_All(r, g, b), Breath = (r, g, b) => monitor.Style_Breathe(r, g, b, 1), Flash = (r, g, b) => monitor.Style_Flashing(r, g, b, 1), Off = () => monitor.Set_Color_All(0, 0, 0) };
-            });
-            Probe(() =>
-            {
-                var board = new MB_7B17_LED();
-                if (!board.Init())
-                    return null;
-                Board_7B17 = board;
-                return new Entry { Static = (r, g, b) => board.Set_AllStatic(r, g, b), Flash = (r, g, b) => board.Set_AllFlashing(r, g, b), Off = () => board.Set_AllStatic(0, 0, 0) };
-            });
-            Probe(() =>
-            {
-                var board = new PELRAVEL_B926_LED();
-                return !board.Init() ? null : new Entry { Static = (r, g, b) => board.Set_Style_Static(r, g, b), Breath = (r, g, b) => board.Set_Style_Breathing(r, g, b), Flash = (r, g, b) => board.Set_Style_Flashing(r, g, b), Off = () => board.Set_Style_Static(0, 0, 0) };
-            });
-            Probe(() =>
-            {
-                var cooler = new Nuvoton_MS4425_CPUFAN();
-                return !cooler.Init() ? null : new Entry { Static = (r, g, b) => cooler.Set_SyncStatic(r, g, b), Off = () => cooler.Set_SyncStatic(0, 0, 0) };
-            });
-            Probe(() =>
-            {
-                var cooler = new DraveLia_0x1FC9_Sync();
-                return !cooler.Init() ? null : new Entry
-                {
-                    Static = (r, g, b) => cooler.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Static, r, g, b),
-                    Breath = (r, g, b) => cooler.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Breathing, r, g, b),
-                    Flash = (r, g, b) => cooler.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Flashing, r, g, b),
-                    Off = () => cooler.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Off, 0, 0, 0)
-                };
-            });
-            Probe(() =>
-            {
-                var gpu = new GTX1650_GAMING();
-                return GTX1650_GAMING.Get_ConnectedDeviceCount() == 0 ? null : new Entry { Static = (r, g, b) => GTX1650_GAMING.Style_Static(), Breath = (r, g, b) => gpu.Style_Breathe(r, g, b), Flash = (r, g, b) => gpu.Style_Flashing(r, g, b), Off = () => GTX1650_GAMING.Style_Off() };
-            });
-            Probe(() => !CORSAIR_Vengeance.IsConnected() ? null : new Entry { Static = CORSAIR_Vengeance.Style_Static, Breath = CORSAIR_Vengeance.Style_Breathe, Flash = CORSAIR_Vengeance.Style_Flashing, Off = CORSAIR_Vengeance.Style_Off });
-            Probe(() => !CORSAIR_Vengeance_Pro.IsConnected() ? null : new Entry { Static = CORSAIR_Vengeance_Pro.Style_Static, Breath = CORSAIR_Vengeance_Pro.Style_Breathe, Flash = CORSAIR_Vengeance_Pro.Style_Flashing, Off = CORSAIR_Vengeance_Pro.Style_Off });
-            Probe(() =>
-            {
-                if (!GSkill_TirdentZ.IsConnected())
-                    return null;
-                GSkill_TirdentZ.Init();
-                return new Entry { Static = GSkill_TirdentZ.Style_Static, Breath = GSkill_TirdentZ.Style_Breathe, Flash = GSkill_TirdentZ.Style_Flashing, Off = GSkill_TirdentZ.Style_Off };
-            });
-        }
-
-        private void Probe(Func<Entry> open)
-        {
             try
             {
-                Entry entry = open();
-                if (entry != null)
-                {
-                    Devices.Add(entry);
-                }
+                if (!Mouse_GM50.Init()) Mouse_GM50 = null;
+                if (!Cooler_MS4425.Init()) Cooler_MS4425 = null;
+                if (!Cooler_1FC9.Init()) Cooler_1FC9 = null;
+                if (!Board_7B17.Init()) Board_7B17 = null;
+                if (!Board_B926.Init()) Board_B926 = null;
+                if (!Headset_GH50.Init()) Headset_GH50 = null;
+                if (Headset_GH70.Init() != GH70.GH70_Error.SUCCESS) Headset_GH70 = null;
+                if (PELRAVEL_MLC.IsDeviceConnect() == 0 || !Monitor_MLC.Init()) Monitor_MLC = null;
+                if (!Keyboard_GK80.Init_GK70AndGK80()) Keyboard_GK80 = null;
+                if (!Keyboard_GK50LP.Init()) Keyboard_GK50LP = null;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log.Log_Write("Open HID devices : " + ex.Message);
+            }
+
+            try
+            {
+                if (GTX1650_GAMING.Get_ConnectedDeviceCount() > 0)
+                    Card_GTX1650 = new GTX1650_GAMING();
+            }
+            catch (Exception ex)
+            {
+                Log.Log_Write("Open graphics card : " + ex.Message);
+            }
+
+            try
+            {
+                bCORSAIR_Vengeance = CORSAIR_Vengeance.IsConnected();
+                bCORSAIR_Vengeance_Pro = CORSAIR_Vengeance_Pro.IsConnected();
+                bGSkill_TirdentZ = GSkill_TirdentZ.IsConnected();
+                if (bGSkill_TirdentZ) GSkill_TirdentZ.Init();
+            }
+            catch (Exception ex)
+            {
+                Log.Log_Write("Open memory modules : " + ex.Message);
             }
         }
 
         /// <summary>
-        /// Runs the step on every device it is given for, one after another.
+        /// The keyboards' steady colour; it also runs on a thread of its own, so a failure is logged.
         /// </summary>
-        private void ForEach(Func<Entry, Action> step)
-        {
-            lock (DeviceLocker)
-            {
-                foreach (Entry device in Devices)
-                {
-                    try
-                    {
-                        step(device)?.Invoke();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
-        }
-
-        private void Static(byte r, byte g, byte b, bool bKeyboards, bool bOthers) =>
-            ForEach(d => d.Static == null || (d.bKeyboard ? !bKeyboards : !bOthers) ? null : (Action)(() => d.Static(r, g, b)));
-
-        private void Breath(byte r, byte g, byte b) => ForEach(d => d.Breath == null ? null : (Action)(() => d.Breath(r, g, b)));
-
-        private void Flash(byte r, byte g, byte b) => ForEach(d => d.Flash == null ? null : (Action)(() => d.Flash(r, g, b)));
-
-        /// <summary>
-        /// Runs the effect on one driver, when its device is attached.
-        /// </summary>
-        private void One<T>(T driver, Action<T> effect) where T : class
+        private void Static_Keyboards(byte r, byte g, byte b)
         {
             lock (DeviceLocker)
             {
                 try
                 {
-                    if (driver != null)
-                        effect(driver);
+                    Keyboard_GK80?.Static(r, g, b);
+                    Keyboard_GK50LP?.Set_SyncColor_All(r, g, b);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Log.Log_Write("Static keyboards : " + ex.Message);
                 }
             }
         }
 
-        private void Keyboard(Action<GK7080> animation) => One(Keyboard_GK80, animation);
+        /// <summary>
+        /// The steady colour of every device other than the keyboards.
+        /// </summary>
+        private void Static_Others(byte r, byte g, byte b)
+        {
+            lock (DeviceLocker)
+            {
+                Mouse_GM50?.Static(r, g, b);
+                Cooler_MS4425?.Set_SyncStatic(r, g, b);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Static, r, g, b);
+                if (Card_GTX1650 != null) GTX1650_GAMING.Style_Static();
+                Board_7B17?.Set_AllStatic(r, g, b);
+                Board_B926?.Set_Style_Static(r, g, b);
+                Headset_GH50?.LED_Style_Static(r, g, b);
+                Headset_GH70?.Style_Static(new[] { r }, new[] { g }, new[] { b });
+                Monitor_MLC?.Set_Color_All(r, g, b);
+                if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Static(r, g, b);
+                if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Static(r, g, b);
+                if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Static(r, g, b);
+            }
+        }
 
-        private void Board(Action<MB_7B17_LED> preset) => One(Board_7B17, preset);
+        /// <summary>
+        /// Breathing in the colour, on every device that breathes (all but the 7B17 board and the
+        /// MS4425 cooler).
+        /// </summary>
+        private void Breath(byte r, byte g, byte b)
+        {
+            lock (DeviceLocker)
+            {
+                Mouse_GM50?.Breath(r, g, b);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Breathing, r, g, b);
+                Card_GTX1650?.Style_Breathe(r, g, b);
+                Board_B926?.Set_Style_Breathing(r, g, b);
+                Headset_GH50?.LED_Style_Breathe(r, g, b, 1);
+                Headset_GH70?.Style_Breathing(new[] { r }, new[] { g }, new[] { b });
+                Monitor_MLC?.Style_Breathe(r, g, b, 1);
+                Keyboard_GK80?.Breathing(r, g, b);
+                Keyboard_GK50LP?.Set_StyleBreath(r, g, b);
+                if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Breathe(r, g, b);
+                if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Breathe(r, g, b);
+                if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Breathe(r, g, b);
+            }
+        }
 
-        public void Set_Style_Static(int iType, byte r, byte g, byte b) => Static(r, g, b, true, true);
+        /// <summary>
+        /// A flash of the colour, on every device that flashes (all but the GK50LP keyboard, the GH70
+        /// headset and the MS4425 cooler).
+        /// </summary>
+        private void Flash(byte r, byte g, byte b)
+        {
+            lock (DeviceLocker)
+            {
+                Mouse_GM50?.Flashing(r, g, b);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Flashing, r, g, b);
+                Card_GTX1650?.Style_Flashing(r, g, b);
+                Board_7B17?.Set_AllFlashing(r, g, b);
+                Board_B926?.Set_Style_Flashing(r, g, b);
+                Headset_GH50?.LED_Style_Flashing(r, g, b, 1);
+                Monitor_MLC?.Style_Flashing(r, g, b, 1);
+                Keyboard_GK80?.Flashing(r, g, b);
+                if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Flashing(r, g, b);
+                if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Flashing(r, g, b);
+                if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Flashing(r, g, b);
+            }
+        }
 
-        public void Set_Style_StaticWithOutKeyboard(int iType, byte r, byte g, byte b) => Static(r, g, b, false, true);
+        public void Set_Style_Static(int iType, byte r, byte g, byte b)
+        {
+            Static_Keyboards(r, g, b);
+            Static_Others(r, g, b);
+        }
+
+        public void Set_Style_StaticWithOutKeyboard(int iType, byte r, byte g, byte b) { Static_Others(r, g, b); }
 
         /// <summary>
         /// The keyboards' colour, set on a thread of its own.
         /// </summary>
-        public void Set_LED_Static_Keyboard_Thread(int iType, byte r, byte g, byte b) => new Thread(() => Static(r, g, b, true, false)) { IsBackground = true }.Start();
+        public void Set_LED_Static_Keyboard_Thread(int iType, byte r, byte g, byte b)
+        {
+            Thread thread = new Thread(() => Static_Keyboards(r, g, b));
+            thread.IsBackground = true;
+            thread.Start();
+        }
 
-        public void Set_Style_Off() => ForEach(d => d.Off);
+        public void Set_Style_Off()
+        {
+            lock (DeviceLocker)
+            {
+                Mouse_GM50?.Static(0, 0, 0);
+                Cooler_MS4425?.Set_SyncStatic(0, 0, 0);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Off, 0, 0, 0);
+                if (Card_GTX1650 != null) GTX1650_GAMING.Style_Off();
+                Board_7B17?.Set_AllStatic(0, 0, 0);
+                Board_B926?.Set_Style_Static(0, 0, 0);
+                Headset_GH50?.LED_Style_Static(0, 0, 0);
+                Headset_GH70?.Style_Static(new byte[] { 0 }, new byte[] { 0 }, new byte[] { 0 });
+                Monitor_MLC?.Set_Color_All(0, 0, 0);
+                Keyboard_GK80?.off();
+                Keyboard_GK50LP?.Set_SyncColor_All(0, 0, 0);
+                if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Off();
+                if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Off();
+                if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Off();
+            }
+        }
 
-        public void Set_Style_Breath(int iType, byte r, byte g, byte b) => Breath(r, g, b);
+        public void Set_Style_Breath(int iType, byte r, byte g, byte b) { Breath(r, g, b); }
 
-        public void Set_Style_LevelUp(byte r, byte g, byte b, int iProfile) => Keyboard(k => k.Animation_LevelUp(r, g, b));
+        public void Set_Style_LevelUp(byte r, byte g, byte b, int iProfile)
+        {
+            lock (DeviceLocker)
+                Keyboard_GK80?.Animation_LevelUp(r, g, b);
+        }
 
-        public void Set_Style_LowHP(byte r, byte g, byte b, int iProfile) => Keyboard(k => k.Animation_LowHP());
+        public void Set_Style_LowHP(byte r, byte g, byte b, int iProfile)
+        {
+            lock (DeviceLocker)
+                Keyboard_GK80?.Animation_LowHP();
+        }
 
-        public void Set_Style_Assassination(byte r, byte g, byte b, int iProfile) => Keyboard(k => k.Animation_Assassination());
+        public void Set_Style_Assassination(byte r, byte g, byte b, int iProfile)
+        {
+            lock (DeviceLocker)
+                Keyboard_GK80?.Animation_Assassination();
+        }
 
-        public void Set_Style_SpecialAttack(byte r, byte g, byte b, int iProfile) => Keyboard(k => k.Animation_SpecialSkill(r, g, b));
+        public void Set_Style_SpecialAttack(byte r, byte g, byte b, int iProfile)
+        {
+            lock (DeviceLocker)
+                Keyboard_GK80?.Animation_SpecialSkill(r, g, b);
+        }
 
         /// <summary>
         /// The keyboard's ring for the effect's percentage, as 005 passes it: 100 lights all eight
         /// steps of the ring, below 13 none (the ring is off).
         /// </summary>
-        public void Set_Style_Circle(int iType, byte bPercentage, byte r, byte g, byte b) => Keyboard(k => k.Circle((byte)(bPercentage * 8 / 100), r, g, b));
+        public void Set_Style_Circle(int iType, byte bPercentage, byte r, byte g, byte b)
+        {
+            lock (DeviceLocker)
+                Keyboard_GK80?.Circle((byte)(bPercentage * 8 / 100), r, g, b);
+        }
 
-        public void Set_Style_AnimusLogin(byte r, byte g, byte b, int iProfile) => Board(m => m.Set_AnimusLogin(r, g, b));
+        public void Set_Style_AnimusLogin(byte r, byte g, byte b, int iProfile) { Board_7B17?.Set_AnimusLogin(r, g, b); }
 
-        public void Set_Style_Burn(byte r, byte g, byte b, int iProfile) => Board(m => m.Set_Burn());
+        public void Set_Style_Burn(byte r, byte g, byte b, int iProfile) { Board_7B17?.Set_Burn(); }
 
-        public void Set_Style_Poison(byte r, byte g, byte b, int iProfile) => Board(m => m.Set_Poison());
+        public void Set_Style_Poison(byte r, byte g, byte b, int iProfile) { Board_7B17?.Set_Poison(); }
 
-        public void Set_Style_AnimusPulse(byte r, byte g, byte b, int iProfile) => Breath(r, g, b);
+        public void Set_Style_AnimusPulse(byte r, byte g, byte b, int iProfile) { Breath(r, g, b); }
 
-        public void Set_Style_HeadShot(byte r, byte g, byte b, int iProfile) => Flash(r, g, b);
+        public void Set_Style_HeadShot(byte r, byte g, byte b, int iProfile) { Flash(r, g, b); }
 
-        public void Set_Style_Territory(byte r, byte g, byte b, int iProfile) => Static(r, g, b, true, true);
+        public void Set_Style_Territory(byte r, byte g, byte b, int iProfile) { Set_Style_Static(0, r, g, b); }
 
-        public void Set_Style_basic_warrior(byte r, byte g, byte b, int iProfile) => Flash(r, g, b);
+        public void Set_Style_basic_warrior(byte r, byte g, byte b, int iProfile) { Flash(r, g, b); }
 
-        public void Set_Style_basic_hunter(byte r, byte g, byte b, int iProfile) => Flash(r, g, b);
+        public void Set_Style_basic_hunter(byte r, byte g, byte b, int iProfile) { Flash(r, g, b); }
 
-        public void Set_Style_basic_assassin(byte r, byte g, byte b, int iProfile) => Flash(r, g, b);
+        public void Set_Style_basic_assassin(byte r, byte g, byte b, int iProfile) { Flash(r, g, b); }
 
-        public void Set_Style_basic_health(byte r, byte g, byte b, int iProfile) => Flash(r, g, b);
+        public void Set_Style_basic_health(byte r, byte g, byte b, int iProfile) { Flash(r, g, b); }
 
-        public void Set_Style_atk_parry(byte r, byte g, byte b, int iProfile) => Flash(r, g, b);
+        public void Set_Style_atk_parry(byte r, byte g, byte b, int iProfile) { Flash(r, g, b); }
 
-        public void Set_Style_cast_loot(byte r, byte g, byte b, int iProfile) => Flash(r, g, b);
+        public void Set_Style_cast_loot(byte r, byte g, byte b, int iProfile) { Flash(r, g, b); }
 
-        public void Set_Style_debuff_death(byte r, byte g, byte b, int iProfile) => Breath(r, g, b);
+        public void Set_Style_debuff_death(byte r, byte g, byte b, int iProfile) { Breath(r, g, b); }
 
-        public void Set_Style_debuff_low_oxygen(byte r, byte g, byte b, int iProfile) => Breath(r, g, b);
+        public void Set_Style_debuff_low_oxygen(byte r, byte g, byte b, int iProfile) { Breath(r, g, b); }
 
-        public void Set_Style_sta_high_lv_npc(byte r, byte g, byte b, int iProfile) => Breath(r, g, b);
+        public void Set_Style_sta_high_lv_npc(byte r, byte g, byte b, int iProfile) { Breath(r, g, b); }
     }
 }
