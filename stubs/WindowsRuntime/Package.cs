@@ -1,5 +1,5 @@
 // Stand-in for the Windows Runtime's Windows.ApplicationModel.Package, which no package served here
-// serves for .NET Framework. It behaves as Windows does for a program without package identity, as the
+// offers for .NET Framework. It behaves as Windows does for a program without package identity, as the
 // programs here are: Package.Current throws.
 using System;
 
