@@ -51,17 +51,17 @@ namespace MysticLight_AllDevice.Device
         /// The drivers of the devices (null once found absent), and whether the memory modules
         /// that their static drivers serve are there.
         /// </summary>
+        private GK7080 Keyboard_GK80 = new GK7080();
+        private Class_GK50LP Keyboard_GK50LP = new Class_GK50LP();
         private Class_GM50 Mouse_GM50 = new Class_GM50();
-        private Nuvoton_MS4425_CPUFAN Cooler_MS4425 = new Nuvoton_MS4425_CPUFAN();
-        private DraveLia_0x1FC9_Sync Cooler_1FC9 = new DraveLia_0x1FC9_Sync();
-        private GTX1650_GAMING Card_GTX1650;
-        private MB_7B17_LED Board_7B17 = new MB_7B17_LED();
-        private PELRAVEL_B926_LED Board_B926 = new PELRAVEL_B926_LED();
         private Class_GH50 Headset_GH50 = new Class_GH50();
         private GH70 Headset_GH70 = new GH70();
         private PELRAVEL_MLC Monitor_MLC = new PELRAVEL_MLC();
-        private GK7080 Keyboard_GK80 = new GK7080();
-        private Class_GK50LP Keyboard_GK50LP = new Class_GK50LP();
+        private MB_7B17_LED Board_7B17 = new MB_7B17_LED();
+        private PELRAVEL_B926_LED Board_B926 = new PELRAVEL_B926_LED();
+        private Nuvoton_MS4425_CPUFAN Cooler_MS4425 = new Nuvoton_MS4425_CPUFAN();
+        private DraveLia_0x1FC9_Sync Cooler_1FC9 = new DraveLia_0x1FC9_Sync();
+        private GTX1650_GAMING Card_GTX1650;
         private bool bCORSAIR_Vengeance, bCORSAIR_Vengeance_Pro, bGSkill_TirdentZ;
         #endregion
 
@@ -72,16 +72,16 @@ namespace MysticLight_AllDevice.Device
         {
             try
             {
+                if (!Keyboard_GK80.Init_GK70AndGK80()) Keyboard_GK80 = null;
+                if (!Keyboard_GK50LP.Init()) Keyboard_GK50LP = null;
                 if (!Mouse_GM50.Init()) Mouse_GM50 = null;
-                if (!Cooler_MS4425.Init()) Cooler_MS4425 = null;
-                if (!Cooler_1FC9.Init()) Cooler_1FC9 = null;
-                if (!Board_7B17.Init()) Board_7B17 = null;
-                if (!Board_B926.Init()) Board_B926 = null;
                 if (!Headset_GH50.Init()) Headset_GH50 = null;
                 if (Headset_GH70.Init() != GH70.GH70_Error.SUCCESS) Headset_GH70 = null;
                 if (PELRAVEL_MLC.IsDeviceConnect() == 0 || !Monitor_MLC.Init()) Monitor_MLC = null;
-                if (!Keyboard_GK80.Init_GK70AndGK80()) Keyboard_GK80 = null;
-                if (!Keyboard_GK50LP.Init()) Keyboard_GK50LP = null;
+                if (!Board_7B17.Init()) Board_7B17 = null;
+                if (!Board_B926.Init()) Board_B926 = null;
+                if (!Cooler_MS4425.Init()) Cooler_MS4425 = null;
+                if (!Cooler_1FC9.Init()) Cooler_1FC9 = null;
             }
             catch (Exception ex)
             {
@@ -138,14 +138,14 @@ namespace MysticLight_AllDevice.Device
             lock (DeviceLocker)
             {
                 Mouse_GM50?.Static(r, g, b);
-                Cooler_MS4425?.Set_SyncStatic(r, g, b);
-                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Static, r, g, b);
-                if (Card_GTX1650 != null) GTX1650_GAMING.Style_Static();
-                Board_7B17?.Set_AllStatic(r, g, b);
-                Board_B926?.Set_Style_Static(r, g, b);
                 Headset_GH50?.LED_Style_Static(r, g, b);
                 Headset_GH70?.Style_Static(new[] { r }, new[] { g }, new[] { b });
                 Monitor_MLC?.Set_Color_All(r, g, b);
+                Board_7B17?.Set_AllStatic(r, g, b);
+                Board_B926?.Set_Style_Static(r, g, b);
+                Cooler_MS4425?.Set_SyncStatic(r, g, b);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Static, r, g, b);
+                if (Card_GTX1650 != null) GTX1650_GAMING.Style_Static();
                 if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Static(r, g, b);
                 if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Static(r, g, b);
                 if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Static(r, g, b);
@@ -160,15 +160,15 @@ namespace MysticLight_AllDevice.Device
         {
             lock (DeviceLocker)
             {
+                Keyboard_GK80?.Breathing(r, g, b);
+                Keyboard_GK50LP?.Set_StyleBreath(r, g, b);
                 Mouse_GM50?.Breath(r, g, b);
-                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Breathing, r, g, b);
-                Card_GTX1650?.Style_Breathe(r, g, b);
-                Board_B926?.Set_Style_Breathing(r, g, b);
                 Headset_GH50?.LED_Style_Breathe(r, g, b, 1);
                 Headset_GH70?.Style_Breathing(new[] { r }, new[] { g }, new[] { b });
                 Monitor_MLC?.Style_Breathe(r, g, b, 1);
-                Keyboard_GK80?.Breathing(r, g, b);
-                Keyboard_GK50LP?.Set_StyleBreath(r, g, b);
+                Board_B926?.Set_Style_Breathing(r, g, b);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Breathing, r, g, b);
+                Card_GTX1650?.Style_Breathe(r, g, b);
                 if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Breathe(r, g, b);
                 if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Breathe(r, g, b);
                 if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Breathe(r, g, b);
@@ -183,14 +183,14 @@ namespace MysticLight_AllDevice.Device
         {
             lock (DeviceLocker)
             {
+                Keyboard_GK80?.Flashing(r, g, b);
                 Mouse_GM50?.Flashing(r, g, b);
-                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Flashing, r, g, b);
-                Card_GTX1650?.Style_Flashing(r, g, b);
-                Board_7B17?.Set_AllFlashing(r, g, b);
-                Board_B926?.Set_Style_Flashing(r, g, b);
                 Headset_GH50?.LED_Style_Flashing(r, g, b, 1);
                 Monitor_MLC?.Style_Flashing(r, g, b, 1);
-                Keyboard_GK80?.Flashing(r, g, b);
+                Board_7B17?.Set_AllFlashing(r, g, b);
+                Board_B926?.Set_Style_Flashing(r, g, b);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Flashing, r, g, b);
+                Card_GTX1650?.Style_Flashing(r, g, b);
                 if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Flashing(r, g, b);
                 if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Flashing(r, g, b);
                 if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Flashing(r, g, b);
@@ -219,17 +219,17 @@ namespace MysticLight_AllDevice.Device
         {
             lock (DeviceLocker)
             {
+                Keyboard_GK80?.off();
+                Keyboard_GK50LP?.Set_SyncColor_All(0, 0, 0);
                 Mouse_GM50?.Static(0, 0, 0);
-                Cooler_MS4425?.Set_SyncStatic(0, 0, 0);
-                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Off, 0, 0, 0);
-                if (Card_GTX1650 != null) GTX1650_GAMING.Style_Off();
-                Board_7B17?.Set_AllStatic(0, 0, 0);
-                Board_B926?.Set_Style_Static(0, 0, 0);
                 Headset_GH50?.LED_Style_Static(0, 0, 0);
                 Headset_GH70?.Style_Static(new byte[] { 0 }, new byte[] { 0 }, new byte[] { 0 });
                 Monitor_MLC?.Set_Color_All(0, 0, 0);
-                Keyboard_GK80?.off();
-                Keyboard_GK50LP?.Set_SyncColor_All(0, 0, 0);
+                Board_7B17?.Set_AllStatic(0, 0, 0);
+                Board_B926?.Set_Style_Static(0, 0, 0);
+                Cooler_MS4425?.Set_SyncStatic(0, 0, 0);
+                Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Off, 0, 0, 0);
+                if (Card_GTX1650 != null) GTX1650_GAMING.Style_Off();
                 if (bCORSAIR_Vengeance) CORSAIR_Vengeance.Style_Off();
                 if (bCORSAIR_Vengeance_Pro) CORSAIR_Vengeance_Pro.Style_Off();
                 if (bGSkill_TirdentZ) GSkill_TirdentZ.Style_Off();
