@@ -337,9 +337,9 @@ namespace API_Nanoleaf
 										Thread.Sleep(100);
 									}
 									// Resetting t to -1 makes the next increment 0, so the palette
-									// cycles without end. Only clearing bAnimation stops it,
-									// whatever loop is.
-									if (t == tempColors.Count - 1)
+									// cycles without end while speed is above 0. Only clearing
+									// bAnimation stops it then, whatever loop is.
+									if (t == tempColors.Count - 1 && speed > 0)
 										t = -1;
 								}
 							}
