@@ -155,9 +155,27 @@ namespace API_Nanoleaf
                 return res;
 
             }
-            catch (Exception)
+            catch (WebException ex)
             {
-
+                // An error response holds its connection until it is closed.
+                ex.Response?.Close();
+                // A failed update never gives an empty string, which callers take for success.
+                if (ex.Status == WebExceptionStatus.Timeout || ex.Status == WebExceptionStatus.ConnectFailure)
+                {
+                    res = "Timeout";
+                }
+                else
+                {
+                    HttpWebResponse errResponse = ex.Response as HttpWebResponse;
+                    if (errResponse != null && errResponse.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        res = "Unauthorized";
+                    }
+                    else
+                    {
+                        res = ex.Status.ToString();
+                    }
+                }
             }
             return res;
         }
