@@ -34,7 +34,7 @@ namespace API_Dynamic
                 // DailyCollection.
                 for (int i = 0; i < L_code.Count; i++)
                 {
-                    object oCount = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", L_code[i], RegistryView.Default);
+                    object oCount = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", L_code[i], RegistryView.Registry32);
                     if (oCount != null)
                     {
                         DailyCollection.Add(L_code[i], Convert.ToInt32(oCount));
@@ -47,7 +47,7 @@ namespace API_Dynamic
                 }
 
                 // The Storage Data list
-                object lo = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", "ListData", RegistryView.Default);
+                object lo = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", "ListData", RegistryView.Registry32);
                 if (lo != null)
                 {
                     L_CodeData = API_Dynamic.CheckSupported.JSONDeSerializer<List<CodeData>>(Convert.ToString(lo));
@@ -75,7 +75,7 @@ namespace API_Dynamic
                 }
 
                 // Read Last Date
-                object lObj = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", "LastDate", RegistryView.Default);
+                object lObj = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", "LastDate", RegistryView.Registry32);
                 if (lObj != null)
                 {
                     sLastDate = Convert.ToString(lObj);
@@ -136,7 +136,7 @@ namespace API_Dynamic
                     string sTodayDate = DateTime.Now.ToString("yyyyMMdd");
                     // The date is read again from the registry on every call, so the stored value,
                     // not the in-memory one, decides whether a day has passed.
-                    object oLastDate = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", "LastDate", RegistryView.Default);
+                    object oLastDate = RegistryReadValue(RegistryHive.LocalMachine, DataCenter.PlatformInfo.Path_Reg_Root + "\\Component\\" + sComponentName + "\\MiscellaneousData", "LastDate", RegistryView.Registry32);
                     if (oLastDate != null)
                     {
                         sLastDate = Convert.ToString(oLastDate);
