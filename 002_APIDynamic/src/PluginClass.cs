@@ -258,13 +258,14 @@ namespace API_Dynamic
                     }
                     if (gameData != null)
                     {
+                        iGameHighlightOptionIndex = -1;
                         if (gameData.List_Option != null)
                         {
                             for (int x = 0; x < gameData.List_Option.Count; x++)
                             {
                                 // The last option titled "Game Highlight" wins. The index is
-                                // static, so it carries over to later payloads that lack the
-                                // option.
+                                // found again for each payload and stays -1 when the option is
+                                // missing.
                                 if ((gameData.List_Option.ElementAt(x)).Title == "Game Highlight")
                                 {
                                     iGameHighlightOptionIndex = x;
@@ -1477,7 +1478,7 @@ namespace API_Dynamic
             if (_bIsSuppoted) return _bIsSuppoted;
 
             //Check if in NB.dat
-            string _NBDat = System.IO.Path.Combine(DataCenter.PlatformInfo.Path_DC_Data + "NB.dat");
+            string _NBDat = System.IO.Path.Combine(DataCenter.PlatformInfo.Path_DC_Data, "NB.dat");
             if (System.IO.File.Exists(_NBDat))
             {
                 try
