@@ -300,9 +300,10 @@ namespace BrideTia
                 if (obj != null)
                 {
                     string str = (string)obj;
+                    OverwolfMainLoop mainLoop = _overwolfMainLoop;
                     // An empty value is the cleared state written above and in OnStart, so it
                     // carries no command.
-                    if (str != "")
+                    if (str != "" && mainLoop != null)
                     {
                         // Matching is by substring with case ignored, so order matters: the first
                         // branch whose keyword occurs anywhere in the text wins.
@@ -313,11 +314,11 @@ namespace BrideTia
                             // _overwolfMainLoop is null whenever IsRunning was zero at start or
                             // later set to zero, so every branch here depends on the capture loop
                             // being active.
-                            _overwolfMainLoop.SendToClient(str);
+                            mainLoop.SendToClient(str);
                         }
                         else if (str.IndexOf("VIDEO_SETTING_ENABLE", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.SendToClient(str);
+                            mainLoop.SendToClient(str);
 
                             // The string is passed as the task state rather than captured, and the
                             // task deserializes it to update the per-game capture flag without
@@ -343,36 +344,36 @@ namespace BrideTia
                         //Show Setting Handle
                         else if (str.IndexOf("HOTKEYS_REPLAYHUD_HIDDEN", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.SendToClient(str);
+                            mainLoop.SendToClient(str);
                         }
                         else if (str.IndexOf("VIDEO_REPLAY_HUD_ENABLE", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.SendToClient(str);
+                            mainLoop.SendToClient(str);
                         }
                         else if (str.IndexOf("VIDEO_SETTING_MAXSIZE", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.SendToClient(str);
+                            mainLoop.SendToClient(str);
                         }
                         else if (str.IndexOf("VIDEO_GETTING_CURRENT_FOLDER_SIZE", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.SendToClient(str);
+                            mainLoop.SendToClient(str);
                         }
                         else if (str.IndexOf("DIR_VIDEO", StringComparison.InvariantCultureIgnoreCase) >= 0 || str.IndexOf("SHARE_VIDEO_YOUTUBE", StringComparison.InvariantCultureIgnoreCase) >= 0 || str.IndexOf("SHARE_VIDEO_TWITTER", StringComparison.InvariantCultureIgnoreCase) >= 0 || str.IndexOf("SHARE_VIDE_GFYCAT", StringComparison.InvariantCultureIgnoreCase) >= 0 || str.IndexOf("SHARE_VIDEO_DISCORD", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.SendToClient(str);
+                            mainLoop.SendToClient(str);
                         }
                         //Client Data Delete
                         else if (str.IndexOf("DELETE_GAME_MATCH_INFO", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.deleteGameAllMatchInfo(str);
+                            mainLoop.deleteGameAllMatchInfo(str);
                         }
                         else if (str.IndexOf("DELETE_MATCH_INFO", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.deleteMatchInfo(str);
+                            mainLoop.deleteMatchInfo(str);
                         }
                         else if (str.IndexOf("DELETE_VIDEO", StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
-                            _overwolfMainLoop.deleteVideo(str);
+                            mainLoop.deleteVideo(str);
                         }
                     }
                 }
