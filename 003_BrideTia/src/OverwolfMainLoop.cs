@@ -123,7 +123,7 @@ namespace BrideTia
                             }
                         }
                         catch (Exception) {
-                            throw;
+                            bIsReadable = false;
                         };
 
                         if (!bIsReadable)
@@ -134,7 +134,14 @@ namespace BrideTia
                         // Reads everything buffered at this moment as one unit, so each read is
                         // handed on as one handshake or one frame.
                         byte[] bytes = new byte[client.Available];
-                        stream.Read(bytes, 0, bytes.Length);
+                        try
+                        {
+                            stream.Read(bytes, 0, bytes.Length);
+                        }
+                        catch (Exception)
+                        {
+                            break;
+                        }
 
                         // Edit little bit is here from original source code is to create Task
                         // because if your messageBox or original messagePaer freez this thread it wont send signal back to overwolf app
