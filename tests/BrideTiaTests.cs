@@ -217,5 +217,23 @@ namespace Tests
                 client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":false,\"lastGameID\":7314}");
             }
         }
+
+        // The saved clip history is read back whole, also with a clip in a folder that starts with
+        // n (its backslash is escaped in the file).
+        [Fact]
+        public void SavedHistory_IsReadBackWithItsClipPaths()
+        {
+            string path = Log.sOverwolfVideoInfosProgramDataPath;
+            string saved = File.Exists(path) ? File.ReadAllText(path).TrimEnd() : null;
+            Log.DataWriter(path, "{\"7314\":{\"42\":{\"match_id\":\"42\",\"match_video_infos\":[{\"path\":\"C:\\\\Videos\\\\new.mp4\"}]}}}");
+            try
+            {
+                Assert.Equal(@"C:\Videos\new.mp4", new OverwolfObj().dOverwolfGameMatchList["7314"]["42"].match_video_infos[0].path);
+            }
+            finally
+            {
+                if (saved == null) File.Delete(path); else Log.DataWriter(path, saved);
+            }
+        }
     }
 }

@@ -56,9 +56,9 @@ namespace BrideTia
                 {
                     // JavaScriptSerializer reads a DateTime only in the "\/Date(ticks)\/" form, so
                     // any stored "/Date(" or ")/" with its backslash missing gets it back before
-                    // parsing. The verbatim "\r" and "\n" patterns match those two-character
-                    // escape sequences, not real line breaks.
-                    string sOverwolfVideoInfos = File.ReadAllText(Log.sOverwolfVideoInfosProgramDataPath).Trim().Replace(@"\r", "").Replace(@"\n", "").Replace(@"""/Date", @"""\/Date").Replace(@")/""", @")\/""");
+                    // parsing. The "\r" and "\n" patterns match real line breaks, not the
+                    // two-character escape sequences.
+                    string sOverwolfVideoInfos = File.ReadAllText(Log.sOverwolfVideoInfosProgramDataPath).Trim().Replace("\r", "").Replace("\n", "").Replace(@"""/Date", @"""\/Date").Replace(@")/""", @")\/""");
                     // An empty file leaves the list empty rather than trying to parse it.
                     if (sOverwolfVideoInfos != "")
                     {

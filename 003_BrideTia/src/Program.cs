@@ -453,10 +453,10 @@ namespace BrideTia
             {
                 if (File.Exists(Log.sOverwolfVideoInfosProgramDataPath))
                 {
-                    // Turns literal backslash-r and backslash-n sequences into nothing and escapes
+                    // Takes out real line breaks (escaped ones stay) and escapes
                     // "/Date...)/" as "\/Date...)\/" so date values keep the escaped form the
                     // JavaScript serializer uses for dates.
-                    string sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosProgramDataPath).Trim().Replace("\\r", "").Replace("\\n", "").Replace("\"/Date", "\"\\/Date").Replace(")/\"", ")\\/\"");
+                    string sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosProgramDataPath).Trim().Replace("\r", "").Replace("\n", "").Replace("\"/Date", "\"\\/Date").Replace(")/\"", ")\\/\"");
                     Log.DataWriter(Log.sOverwolfVideoInfosPath, sMediaData);
                 }
                 else
@@ -487,7 +487,7 @@ namespace BrideTia
             {
                 try
                 {
-                    string sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosPath).Trim().Replace("\\r", "").Replace("\\n", "");
+                    string sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosPath).Trim().Replace("\r", "").Replace("\n", "");
 
                     // Content counts as usable only if it is non-empty after trimming and contains
                     // a "}", which rules out empty or truncated files. The first two checks test
@@ -509,7 +509,7 @@ namespace BrideTia
                     }
                     else if (File.Exists(Log.sOverwolfVideoInfosSystemPath))
                     {
-                        sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosSystemPath).Trim().Replace("\\r", "").Replace("\\n", "");
+                        sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosSystemPath).Trim().Replace("\r", "").Replace("\n", "");
                         if (sMediaData != "" && sMediaData != string.Empty && sMediaData.IndexOf("}") >= 0)
                         {
                             sMediaData = sMediaData.Replace("\"/Date", "\"\\/Date").Replace(")/\"", ")\\/\"");
@@ -536,7 +536,7 @@ namespace BrideTia
             {
                 try
                 {
-                    string sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosSystemPath).Trim().Replace("\\r", "").Replace("\\n", "");
+                    string sMediaData = File.ReadAllText(Log.sOverwolfVideoInfosSystemPath).Trim().Replace("\r", "").Replace("\n", "");
 
                     if (sMediaData != "" && sMediaData != string.Empty && sMediaData.IndexOf("}") >= 0)
                     {
