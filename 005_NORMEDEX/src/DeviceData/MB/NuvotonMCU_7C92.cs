@@ -21,7 +21,7 @@ namespace DeviceData.MB
             // The device fields are set before any area is added.
             type = "MB";
             DeviceName = "MPG B550I GAMING EDGE WIFI";
-            LedAreaCount = 1;
+            LedAreaCount = 2;
             CombineLedAreas.JPIPE1 = false;
             CombineLedAreas.JPIPE2 = false;
             CombineLedAreas.JRAINBOW1 = true;
