@@ -148,8 +148,8 @@ namespace GH70_APP
         }
 
         /// <summary>
-        /// Writes one LED's colour with command 0x01 and does not check the handle. The Style_
-        /// methods address LEDs 0 to 3 through this call.
+        /// Writes one LED's colour with command 0x01 and returns HANDLE_ERROR while no handle is
+        /// open. The Style_ methods address LEDs 0 to 3 through this call.
         /// </summary>
         public int SetRGBColor(byte R, byte G, byte B, byte LedNumber = 0)
         {
@@ -161,8 +161,15 @@ namespace GH70_APP
             Buf[0x05] = B;
             Buf[0x06] = LedNumber;
 
+            if (device == IntPtr.Zero)
+            {
+                return GH70_Error.HANDLE_ERROR;
+            }
+
             r = HID_Basic.SetFeature(device, Buf, (uint)Buf.Length);
 
+            if (r == GH70_Error.ERROR)
+                return GH70_Error.SETFEATURE_ERROR;
             return 1;
         }
         /// <summary>
@@ -319,9 +326,15 @@ namespace GH70_APP
             Buf[5] = Speed;   //Speed
             Buf[6] = Auto;    //Auto
 
+            if (device == IntPtr.Zero)
+            {
+                return GH70_Error.HANDLE_ERROR;
+            }
+
             r = HID_Basic.SetFeature(device, Buf, (uint)Buf.Length);
-            SaveOption();
-            return GH70_Error.SUCCESS;
+            if (r == GH70_Error.ERROR)
+                return GH70_Error.SETFEATURE_ERROR;
+            return SaveOption();
         }
         /// <summary>
         /// Reads back the four fields written by SetLEDMode, at the same offsets 3 to 6.
@@ -375,6 +388,8 @@ namespace GH70_APP
 
             r = HID_Basic.SetFeature(device, Buf, (uint)Buf.Length);
 
+            if (r == GH70_Error.ERROR)
+                return GH70_Error.SETFEATURE_ERROR;
             return GH70_Error.SUCCESS;
         }
         /// <summary>
@@ -502,6 +517,7 @@ namespace GH70_APP
                 for (byte i = 0; i < CustomColorNumber; i++)
                 {
                     r = SetCustomRGBColor(CustomColorNumber, (byte)R[i], (byte)G[i], (byte)B[i], (byte)i);
+                    if (r != 1) return r;
                 }
                 // Auto byte 0x02 selects the palette written above. The per-LED branch sends 0x00.
                 r = SetLEDMode(0x02, (byte)(10 * Brightness), speed, 0x02);

@@ -491,11 +491,12 @@ namespace MysticLight_AllDevice.Device.Headset
                 return result;
             }
 
-            // Errors from SetCustomRGBColor are overwritten, so only SetLEDMode's result is
-            // returned; the first argument is the count and the last one is the slot.
+            // The first argument is the count and the last one is the slot; a failed entry ends
+            // the style before the mode is set.
             for (byte i = 0; i < CustomColorNumber; i++)
             {
                 result = SetCustomRGBColor(CustomColorNumber, R[i], G[i], B[i], i);
+                if (result != GH70_Error.SUCCESS) { return result; }
             }
 
             // Auto value 2 selects the custom-color list that was just uploaded, instead of the
