@@ -444,7 +444,7 @@ namespace NORMEDEX
 
         /// <summary>
         /// Same sequence as AMD_Prism_AllLED_Breathing with byte 7 set to 0xA0 and no colour bytes;
-        /// the brightness and speed arguments are not written into any frame.
+        /// speed goes into byte 6 and brightness into byte 10 of each 0x2C frame.
         /// </summary>
         public bool AMD_Prism_AllLED_BreathingRandom(byte bright, byte speed)
         {
@@ -490,10 +490,12 @@ namespace NORMEDEX
             for (int i = 0; i < Data.Length; i++) // clean buffer
                 Data[i] = 0xFF;
 
-            // Bytes 6 and 10 to 13 keep the template values here because nothing overwrites them.
+            // Bytes 11 to 13 keep the template values here because nothing overwrites them.
             byte[] p1 = new byte[17] {
                     0x00, PID_FAN, 0x2C, 0x01, 0x00, 0x06, 0x26, 0xA0, 0x03, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x00, 0x00, 0x00 };
             Array.Copy(p1, Data, 17);
+            Data[6] = speed;
+            Data[10] = bright;
 
             retVal &= Set_SendData(Data);
             retVal &= Get_ReceiveData(Data);
@@ -504,6 +506,8 @@ namespace NORMEDEX
             byte[] p2 = new byte[17] {
                     0x00, PID_FAN, 0x2C, 0x01, 0x00, 0x05, 0x26, 0xA0, 0x03, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x00, 0x00, 0x00 };
             Array.Copy(p2, Data, 17);
+            Data[6] = speed;
+            Data[10] = bright;
 
             retVal &= Set_SendData(Data);
             retVal &= Get_ReceiveData(Data);
@@ -513,6 +517,8 @@ namespace NORMEDEX
             byte[] p3 = new byte[17] {
                     0x00, PID_FAN, 0x2C, 0x01, 0x00, 0x01, 0x26, 0xA0, 0x03, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x00, 0x00, 0x00 };
             Array.Copy(p3, Data, 17);
+            Data[6] = speed;
+            Data[10] = bright;
 
             retVal &= Set_SendData(Data);
             retVal &= Get_ReceiveData(Data);
