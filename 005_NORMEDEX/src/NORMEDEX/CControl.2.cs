@@ -488,7 +488,7 @@ namespace NORMEDEX
 
                             // Every listed index gets the same value in one step, so the linked
                             // cards fade together. The 25 ms wait is per step, not per card.
-                            for (int i = 0; i < 2; i++) Class_NDA.NDA_SetIlluminationParm(i, 1, vga_control.Breathing_Illumination_Run_SLI_Value);
+                            for (int i = 0; i < 8; i++) Class_NDA.NDA_SetIlluminationParm(i, 1, vga_control.Breathing_Illumination_Run_SLI_Value);
 
                             if (vga_control.Breathing_Illumination_Run_SLI_Value == 10)
                             {
