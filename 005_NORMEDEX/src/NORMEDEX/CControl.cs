@@ -708,7 +708,7 @@ namespace NORMEDEX
 										if (style == 27)
 											_FanInterval = 0;
 										else
-											_FanInterval = (byte)(200 / Convert.ToInt32(_CycleNum) - 1);
+											_FanInterval = (byte)Math.Max(0, 200 / Convert.ToInt32(_CycleNum) - 1);
 									}
 									catch
 									{

@@ -83,6 +83,8 @@ namespace NORMEDEX
                         try
                         {
                             CycleNum = Convert.ToByte(sCorsair);
+                            if (CycleNum == 0)
+                                CycleNum = 10;
                         }
                         catch{
                             CycleNum = 10;
@@ -93,7 +95,7 @@ namespace NORMEDEX
                         // Speed comes from the cycle number. For example, CycleNum 10 gives 200 /
                         // 10 - 1 = 19, the same value used as the fallback speed in the
                         // single-part branch.
-                        byte speed = (byte)(200 / Convert.ToInt32(CycleNum) - 1);
+                        byte speed = (byte)Math.Max(0, 200 / Convert.ToInt32(CycleNum) - 1);
                         // A part whose selected style equals 200 always gets speed 0.
                         if ((int)PellaTia.CLEDParser.List_PartItem[0].Style[PellaTia.CLEDParser.List_PartItem[0].StyleSelectIndex] == 200)
                         {
@@ -202,7 +204,7 @@ namespace NORMEDEX
                                             if ((int)PellaTia.CLEDParser.List_PartItem[currIndex].Style[PellaTia.CLEDParser.List_PartItem[currIndex].StyleSelectIndex] == 200)
                                                 App.Device_7B10.Set_DeviceSetting(0, 1, 0, 0);
                                             else
-                                                App.Device_7B10.Set_DeviceSetting(0, 1, (byte)(200 / Convert.ToInt32(sCorsair) - 1), 0);
+                                                App.Device_7B10.Set_DeviceSetting(0, 1, (byte)Math.Max(0, 200 / Convert.ToInt32(sCorsair) - 1), 0);
                                         }
                                         catch
                                         {
@@ -1059,8 +1061,7 @@ namespace NORMEDEX
         /// </summary>
         private void TimerObtainMusicValumn()
         {
-            // Any exception, including one from the audio calls, ends this loop silently and the
-            // thread exits.
+            // An exception outside the peak sampling ends this loop silently and the thread exits.
             try
             {
                 MMDeviceEnumerator audioDevices = new MMDeviceEnumerator();
@@ -1086,13 +1087,22 @@ namespace NORMEDEX
                     }
                     else
                     {
+                        try
+                        {
                         if (!SelectedDevice.AudioEndpointVolume.Mute)
                         {
                             iMusicVolume = Convert.ToInt32(SelectedDevice.AudioMeterInformation.MasterPeakValue * 100);
                             iMusicVolumeL = Convert.ToInt32(SelectedDevice.AudioMeterInformation.PeakValues[0] * 100);
                             // PeakValues[1] requires at least two channels. A mono device throws
-                            // here, and that exception ends the thread.
-                            iMusicVolumeR = Convert.ToInt32(SelectedDevice.AudioMeterInformation.PeakValues[1] * 100);
+                            // here, and then the left value is used for the right.
+                            try
+                            {
+                                iMusicVolumeR = Convert.ToInt32(SelectedDevice.AudioMeterInformation.PeakValues[1] * 100);
+                            }
+                            catch
+                            {
+                                iMusicVolumeR = iMusicVolumeL;
+                            }
 
                             // Counts consecutive silent samples.
                             if (iMusicVolume == 0)
@@ -1131,6 +1141,13 @@ namespace NORMEDEX
                             Value = 0;
                             ValueL = 0;
                             ValueR = 0;
+                        }
+                        }
+                        catch
+                        {
+                            // A failed sample drops the device so the default endpoint is looked
+                            // up again.
+                            SelectedDevice = null;
                         }
                     }
 
