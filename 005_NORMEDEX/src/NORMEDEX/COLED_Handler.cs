@@ -161,7 +161,8 @@ namespace NORMEDEX
                     else
                     {
                         curData = line.Split(new char[] { '|' });
-                        if (curData[0] == App.VGA0_VID &&
+                        if (curData.Length >= 4 &&
+                            curData[0] == App.VGA0_VID &&
                             curData[1] == App.VGA0_DID &&
                             curData[2] == App.VGA0_SSID &&
                             curData[3] == App.VGA0_SVID)
