@@ -167,6 +167,7 @@ namespace NORMEDEX
         public string VID_PID = "";
 
         private IntPtr device = IntPtr.Zero;
+        private readonly object SyncRoot = new object();
         /// <summary>
         /// 65-byte buffers, one byte at index 0 plus 64 command bytes. They are shared by every
         /// command and by the timer, so calls must not overlap.
@@ -267,6 +268,8 @@ namespace NORMEDEX
         /// </summary>
         public void Init()
         {
+            lock (SyncRoot)
+            {
 
             IsDeviceConnect();
 
@@ -278,15 +281,19 @@ namespace NORMEDEX
             }
 
             device = HID_Basic_OpenMyDevice_Overlapped(VID, PID, 0, 0, 1);
+            }
 
         }
         public bool CloseDevice()
         {
+            lock (SyncRoot)
+            {
 
             // The handle is reset to zero whatever the close result is, so that the next poll or
             // Init reopens the device.
             int ra = HID_Basic_CloseDevice(device);
             device = IntPtr.Zero;
+            }
 
             return true;
         }
@@ -297,6 +304,8 @@ namespace NORMEDEX
         /// </summary>
         public string DeviceFWVersion(byte DeviceNum)
         {
+            lock (SyncRoot)
+            {
             Array.Clear(SetFeatureData, 0, SetFeatureData.Length);
             // Both buffers are 65 bytes long, so clearing GetFeatureData with SetFeatureData's
             // length covers it fully.
@@ -329,6 +338,7 @@ namespace NORMEDEX
 
             // Formats reply bytes 5 to 7 as two-digit hex parts, so 1, 2 and 0x1A give "01.02.1A".
             return GetFeatureData[5].ToString("X2") + "." + GetFeatureData[6].ToString("X2") + "." + GetFeatureData[7].ToString("X2");
+            }
         }
 
 
@@ -348,6 +358,9 @@ namespace NORMEDEX
                 // The next callback after the key clears reopens it through Init.
                 if (App.main_control.GetExternalKeyValue(App.main_control.MultiDeviceKey, "LED_DPISync") == "")
                 {
+                    byte[] reply;
+                    lock (SyncRoot)
+                    {
                     if (device == IntPtr.Zero)
                     {
                         Init();
@@ -367,17 +380,19 @@ namespace NORMEDEX
 
                     HID_Basic_WriteDeviceOutput_Overlapped(device, SetFeatureData, 65);
                     HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
+                    reply = (byte[])GetFeatureData.Clone();
+                    }
 
 
                     // The count is trusted only when the reply echoes the request, with byte 3 =
                     // 0x05 and byte 4 = 0xCC. The re-sort and registry write run only when the
                     // count actually changes, so an unchanged chain costs nothing every 2 s.
-                    if (GetFeatureData[3] == 0x05 && GetFeatureData[4] == 0xCC && Device_Count != GetFeatureData[5])
+                    if (reply[3] == 0x05 && reply[4] == 0xCC && Device_Count != reply[5])
                     {
                         // The stored simulation data is read before Device_Count is updated and is
                         // then passed to the re-sort together with the new count.
                         string aa = CRegistry.GetKeyValue("LED", "SSimulationData");
-                        Device_Count = GetFeatureData[5]; // 取到就放著
+                        Device_Count = reply[5]; // 取到就放著
                         App.Sort_Liberator_Device(aa);
 
                         CRegistry.SetKeyValue("LED", "Liberator_Count", Device_Count, Microsoft.Win32.RegistryValueKind.String);
@@ -409,6 +424,8 @@ namespace NORMEDEX
         /// </summary>
         public byte GetConnectNumber()
         {
+            lock (SyncRoot)
+            {
             Init();
 
 
@@ -430,6 +447,7 @@ namespace NORMEDEX
             Device_Count = GetFeatureData[5];
 
             return GetFeatureData[5];
+            }
         }
 
         public void Timer_close()
@@ -446,6 +464,8 @@ namespace NORMEDEX
         /// </summary>
         public void GetLEDStyle(byte DeviceNum)
         {
+            lock (SyncRoot)
+            {
             byte dn = 0;
             if (DeviceNum == 1)
             {
@@ -461,6 +481,7 @@ namespace NORMEDEX
 
             HID_Basic_WriteDeviceOutput_Overlapped(device, SetFeatureData, 65);
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
+            }
 
         }
 
@@ -762,9 +783,9 @@ namespace NORMEDEX
                         break;
                     case 1://Breath
                         {
-                            // Reads four colours, so the selected style must hold at least four
-                            // ColorBall_RGB entries.
-                            for (int i = 0; i < 4; i++)
+                            // Reads up to four colours. Slots beyond the style's ColorBall_RGB
+                            // entries stay zero.
+                            for (int i = 0; i < Math.Min(4, Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB.Count); i++)
                             {
                                 ColorArr[i * 3] = Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB[i].R;
                                 ColorArr[i * 3 + 1] = Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB[i].G;
@@ -782,7 +803,7 @@ namespace NORMEDEX
                         break;
                     case 2://Colorcycle
                         {
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < Math.Min(4, Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB.Count); i++)
                             {
                                 ColorArr[i * 3] = Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB[i].R;
                                 ColorArr[i * 3 + 1] = Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB[i].G;
@@ -798,7 +819,7 @@ namespace NORMEDEX
                     case 3://wave
                         {
 
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < Math.Min(4, Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB.Count); i++)
                             {
                                 ColorArr[i * 3] = Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB[i].R;
                                 ColorArr[i * 3 + 1] = Zone1.List_StyleItem[Zone1.StyleSelectedIndex].ColorBall_RGB[i].G;
@@ -816,6 +837,7 @@ namespace NORMEDEX
 
                 // Zone 2 reuses R, G, B, Brightness and Speed from zone 1. Each case overwrites
                 // the values it sends.
+                Array.Clear(ColorArr, 0, ColorArr.Length);
                 switch (Zone2.StyleSelectedIndex)
                 {
                     case 0://stead
@@ -831,7 +853,7 @@ namespace NORMEDEX
                         break;
                     case 1://Breath
                         {
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < Math.Min(4, Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB.Count); i++)
                             {
                                 ColorArr[i * 3] = Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB[i].R;
                                 ColorArr[i * 3 + 1] = Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB[i].G;
@@ -846,7 +868,7 @@ namespace NORMEDEX
                         break;
                     case 2://Colorcycle
                         {
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < Math.Min(4, Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB.Count); i++)
                             {
                                 ColorArr[i * 3] = Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB[i].R;
                                 ColorArr[i * 3 + 1] = Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB[i].G;
@@ -861,7 +883,7 @@ namespace NORMEDEX
                         break;
                     case 3://wave
                         {
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < Math.Min(4, Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB.Count); i++)
                             {
                                 ColorArr[i * 3] = Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB[i].R;
                                 ColorArr[i * 3 + 1] = Zone2.List_StyleItem[Zone2.StyleSelectedIndex].ColorBall_RGB[i].G;
@@ -1044,6 +1066,8 @@ namespace NORMEDEX
 
         public void SetLED_Off_Main(byte DeviceNum)
         {
+            lock (SyncRoot)
+            {
 
             byte dn = 0;
             // Turns the unit number into the address byte. The high nibble is the unit 1 to 4 and
@@ -1087,12 +1111,15 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
         }
 
 
         public void SetLED_Steady_Main(byte DeviceNum, bool IsColorCycle, byte R, byte G, byte B, byte Brightness)
         {
+            lock (SyncRoot)
+            {
 
             byte dn = 0;
             if (DeviceNum == 1)
@@ -1151,12 +1178,15 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
 
         }
 
         public void SetLED_Breath_Main(byte DeviceNum, bool IsColourCycle, byte[] ColorArr, byte Brightness, byte Speed, byte Dir)
         {
+            lock (SyncRoot)
+            {
 
             byte dn = 0;
             // Unlike the Off, Steady and ColorCycle builders, this mapping has no branch for unit
@@ -1237,12 +1267,15 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
 
         }
 
         public void SetLED_ColorCycle_Main(byte DeviceNum, bool IsColourCycle, byte[] ColorArr, byte Brightness, byte Speed, byte Dir)
         {
+            lock (SyncRoot)
+            {
 
             byte dn = 0;
             if (DeviceNum == 1)
@@ -1317,12 +1350,15 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
 
         }
 
         public void SetLED_Wave_Main(byte DeviceNum, bool IsColourCycle, byte[] ColorArr, byte Brightness, byte Speed, byte Dir)
         {
+            lock (SyncRoot)
+            {
 
             byte dn = 0;
             if (DeviceNum == 1)
@@ -1388,12 +1424,15 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
 
         }
 
         public void SetLED_Off_LOGO(byte DeviceNum)
         {
+            lock (SyncRoot)
+            {
             byte dn = 0;
             if (DeviceNum == 1)
             {
@@ -1432,10 +1471,13 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
         }
         public void SetLED_Steady_LOGO(byte DeviceNum, bool IsColourCycle, byte R, byte G, byte B, byte Brightness)
         {
+            lock (SyncRoot)
+            {
             byte dn = 0;
             if (DeviceNum == 1)
             {
@@ -1493,11 +1535,14 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
         }
 
         public void SetLED_Breath_LOGO(byte DeviceNum, bool IsColourCycle, byte[] ColorArr, byte Brightness, byte Speed, byte Dir)
         {
+            lock (SyncRoot)
+            {
 
             byte dn = 0;
             if (DeviceNum == 1)
@@ -1566,11 +1611,14 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
         }
 
         public void SetLED_ColorCycle_LOGO(byte DeviceNum, bool IsColourCycle, byte[] ColorArr, byte Brightness, byte Speed, byte Dir)
         {
+            lock (SyncRoot)
+            {
             byte dn = 0;
             if (DeviceNum == 1)
             {
@@ -1640,12 +1688,15 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
 
         }
 
         public void SetLED_Wave_LOGO(byte DeviceNum, bool IsColourCycle, byte[] ColorArr, byte Brightness, byte Speed, byte Dir)
         {
+            lock (SyncRoot)
+            {
             byte dn = 0;
             if (DeviceNum == 1)
             {
@@ -1720,11 +1771,14 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
         }
 
         public void Save_ALL(byte DeviceNum)
         {
+            lock (SyncRoot)
+            {
 
             byte dn = 0;
             // Save uses low nibble 8 in the address byte (unit 2 gives 0x28), whereas lighting
@@ -1767,6 +1821,7 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
 
 
         }
@@ -1776,6 +1831,8 @@ namespace NORMEDEX
         /// </summary>
         public void LEDCheck(int time)
         {
+            lock (SyncRoot)
+            {
             Array.Clear(SetFeatureData, 0, SetFeatureData.Length);
 
             SetFeatureData[1] = 0x15;
@@ -1789,6 +1846,7 @@ namespace NORMEDEX
             HID_Basic_ReadDeviceInput_Overlapped(device, GetFeatureData, 65);
 
             System.Threading.Thread.Sleep(Timesleep);
+            }
         }
 
         /// <summary>
