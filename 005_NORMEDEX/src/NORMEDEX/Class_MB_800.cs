@@ -1589,6 +1589,8 @@ namespace NORMEDEX
             // device, although the loops are still stopped.
             if (PellaTia.CRegistry.GetKeyValue("LED", "PerKey_AllSync") == "1")
             {
+                if (LedSettings_Gen1.Count != 0)
+                    LedSettings_Gen1 = new List<LorbeVex.Struct_Gen1AreaSetting>();
                 LorbeVex.Struct_Gen1AreaSetting AreaSetting = new LorbeVex.Struct_Gen1AreaSetting();
                 AreaSetting.LightingMode = ParserLightingMode(2);
                 // The ints are cast to byte, keeping the low 8 bits, so 256 becomes 0; callers are
