@@ -376,9 +376,9 @@ namespace NORMEDEX
                     }
                 }
             }
-            catch
+            catch (Exception EX)
             {
-
+                DataCenter.Log_Writer.WriteErrLog("LoadProfile error : " + EX);
             }
         }
 
