@@ -333,7 +333,7 @@ namespace NORMEDEX
                                         // Same formula and rounding as the lamp blend, applied to
                                         // colors. The result is sent through Set_Style_Static,
                                         // which takes no profile entry.
-                                        if (_vfxinfo.colors[iProfileIndex].Count > 0)
+                                        if (_vfxinfo.colors[iProfileIndex].Count > 1)
                                         {
                                             byte from_r = _vfxinfo.colors[iProfileIndex][0].r;
                                             byte from_g = _vfxinfo.colors[iProfileIndex][0].g;
@@ -2509,7 +2509,7 @@ namespace NORMEDEX
 
                                         // The local blend uses colors and goes through
                                         // Set_Style_Static, which takes no profile entry.
-                                        if (_vfxinfo.colors[iProfileIndex].Count > 0)
+                                        if (_vfxinfo.colors[iProfileIndex].Count > 1)
                                         {
                                             byte from_r = _vfxinfo.colors[iProfileIndex][0].r;
                                             byte from_g = _vfxinfo.colors[iProfileIndex][0].g;
