@@ -92,14 +92,14 @@ namespace NORMEDEX
             // before a port is picked, so the list always reflects the devices plugged in right
             // now.
             TestConnectAndSetArray();
-            // Single-device branch. It needs deviceNumber between 1 and DeviceID_List.Count - 1,
-            // and the port name is read from list entry deviceNumber - 1. The value 255 is kept
+            // Single-device branch. It needs deviceNumber between 0 and DeviceID_List.Count - 1,
+            // and the port name is read from list entry deviceNumber. The value 255 is kept
             // for the all-devices branch below.
-            if (DeviceCount > 0 && DeviceID_List.Count > deviceNumber && deviceNumber > 0 && deviceNumber<255)
+            if (DeviceCount > 0 && DeviceID_List.Count > deviceNumber && deviceNumber >= 0 && deviceNumber<255)
             {
                 // The port is opened at 9600 baud with the SerialPort defaults for the other
                 // settings.
-                SerialPort spDev = new SerialPort(DeviceID_List[deviceNumber-1], BaudRate);
+                SerialPort spDev = new SerialPort(DeviceID_List[deviceNumber], BaudRate);
                 try
                 {
                     spDev.Open();
@@ -391,8 +391,10 @@ namespace NORMEDEX
 
             SerialPort_DCFAN[deviceNumber].Write("\r");
 
-            // Pending data in both buffers is thrown away after the command is written. Only this
-            // effect does this.
+            // Pending data in both buffers is thrown away after the command has been sent. Only
+            // this effect does this.
+            while (SerialPort_DCFAN[deviceNumber].BytesToWrite > 0)
+                System.Threading.Thread.Sleep(1);
             SerialPort_DCFAN[deviceNumber].DiscardInBuffer();
             SerialPort_DCFAN[deviceNumber].DiscardOutBuffer();
             LastError = (int)ErrorCode.Success;
