@@ -140,7 +140,7 @@ namespace PellaTia.API
                 {
                     // The comparison is exact and case-sensitive. The first matching instance with
                     // a non-null search value is returned.
-                    if (Match_KeyValue.Equals(mo[Match_KeyName].ToString()))
+                    if (mo[Match_KeyName] != null && Match_KeyValue.Equals(mo[Match_KeyName].ToString()))
                     {
                         if (mo[Search_KeyName] != null)
                             return mo[Search_KeyName].ToString();
