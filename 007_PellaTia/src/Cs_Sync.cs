@@ -328,6 +328,7 @@
     public static class CSyncServer
     {
       private static string ClassName = "CSyncServer";
+      private static readonly object RunFN_Lock = new object();
 
       private static Thread Thread_UDP_Server = null;
       private static ThreadStart ThreadStart_UDP_Server = null;
@@ -401,7 +402,7 @@
               RequestData.RemoteHostIP = ((IPEndPoint)Remote_EndPoint).Address.ToString();
               RequestData.Data = Recv_Str;
               if (!RequestData.RemoteHostIP.Equals(CSyncData.LocalAddress) || !(RequestData.Data.IndexOf("0101") == 0))
-                Task.Factory.StartNew(() => { CSyncFN.Run_FN(RequestData); });
+                Task.Factory.StartNew(() => { lock (RunFN_Lock) { CSyncFN.Run_FN(RequestData); } });
             }
             catch (Exception e)
             {
