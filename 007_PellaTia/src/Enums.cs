@@ -63,9 +63,9 @@ namespace PellaTia
         Unknow = 0,
         EnteringSuspend = 4,
         ResumeFromSuspend = 7,
-        PowerStatusChange = 16, //0x10
-        OEMEvent = 17, //0x11
-        ResumeAutomatic = 24, //0x18
+        PowerStatusChange = 10, //0xA
+        OEMEvent = 11, //0xB
+        ResumeAutomatic = 18, //0x12
 
     }
    
