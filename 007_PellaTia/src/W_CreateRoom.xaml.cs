@@ -78,13 +78,16 @@ namespace PellaTia
 
         /// <summary>
         /// Create is enabled only for a name of 3 or more characters, 13 to 30 columns and 5 to 30
-        /// rows. The length tests come first so Convert.ToInt32 never sees an empty box.
+        /// rows. Text that does not parse as a number leaves Create disabled.
         /// </summary>
         private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
+            int cols, rows;
+            bool colsOk = int.TryParse(TextBox_ColsSize.Text, out cols);
+            bool rowsOk = int.TryParse(TextBox_RowsSize.Text, out rows);
             Button_CreateRoom.IsEnabled = (TextBox_RoomName.Text.Length >= 3 &&
-                TextBox_ColsSize.Text.Length >= 2 && (Convert.ToInt32(TextBox_ColsSize.Text) >= 13 && Convert.ToInt32(TextBox_ColsSize.Text) <= 30) &&
-                TextBox_RowsSize.Text.Length >= 1 && (Convert.ToInt32(TextBox_RowsSize.Text) >= 5 && Convert.ToInt32(TextBox_RowsSize.Text) <= 30));
+                TextBox_ColsSize.Text.Length >= 2 && colsOk && (cols >= 13 && cols <= 30) &&
+                TextBox_RowsSize.Text.Length >= 1 && rowsOk && (rows >= 5 && rows <= 30));
         }
     }
 }
