@@ -273,6 +273,9 @@ namespace Mystic_Light
                                 byte.TryParse(D[3], out R);
                                 byte.TryParse(D[4], out G);
                                 byte.TryParse(D[5], out B);
+                                DataCenter.CurrentColorR = DataCenter.Breathing_R = R;
+                                DataCenter.CurrentColorG = DataCenter.Breathing_G = G;
+                                DataCenter.CurrentColorB = DataCenter.Breathing_B = B;
                                 CurrentSpeed = spe;
                                 CurrentBrightness = bri;
                             }
