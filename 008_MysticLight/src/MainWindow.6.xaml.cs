@@ -55,9 +55,9 @@ namespace Mystic_Light {
 					}
 					isChecked = RadioButton_Meteor.IsChecked;
 					if (isChecked == true) {
-						DataCenter.Meteror_R = byte.MaxValue;
-						DataCenter.Meteror_G = 0;
-						DataCenter.Meteror_B = 0;
+						DataCenter.Meteror_R = DataCenter.ColorPalette3_R;
+						DataCenter.Meteror_G = DataCenter.ColorPalette3_G;
+						DataCenter.Meteror_B = DataCenter.ColorPalette3_B;
 						DataCenter.Meteror_Rainbow_mode = false;
 						return;
 					}
