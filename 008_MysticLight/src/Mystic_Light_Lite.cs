@@ -475,12 +475,15 @@ namespace Mystic_Light
                             profile.ProfileData[current_profile_index - 1].DeviceData.Add(deviceSetting);
 
                             profile_cache.ProfileData[current_profile_index - 1].CurrentPartTag = MainData.main_window.CurrentPartTag;
-                            profile_cache.ProfileData[current_profile_index - 1].DeviceData.Add(deviceSetting);
+                            if (!ReferenceEquals(profile_cache, profile))
+                            {
+                                profile_cache.ProfileData[current_profile_index - 1].DeviceData.Add(deviceSetting);
+                            }
                         }
                         else
                         {
                             profile.ProfileData[current_profile_index - 1].CurrentPartTag = MainData.main_window.CurrentPartTag;
-                            current_style_index2 = profile.ProfileData[0].DeviceData[find_index].StyleSelectIndex;
+                            current_style_index2 = profile.ProfileData[current_profile_index - 1].DeviceData[find_index].StyleSelectIndex;
                             // A stored StyleSelectIndex of -1 means no style is recorded. A style
                             // built from the part's current values is added, and the list is
                             // re-sorted by StyleIndex so entries stay in index order.
