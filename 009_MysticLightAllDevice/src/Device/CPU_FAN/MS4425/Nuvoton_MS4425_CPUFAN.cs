@@ -59,8 +59,8 @@ namespace MysticLight_AllDevice.Device.CPU_FAN.MS4425
         private Byte[] Data = new Byte[MaxDataLength];
 
         /// <summary>
-        /// Speed table per mode, with three columns for speed 0 to 2; not read by any Set_ method
-        /// here, which all use SpeedArray_JFAN.
+        /// Speed table per mode, with three columns for speed 0 to 2; read by the JRGB Set_
+        /// methods for the modes it holds, while the JFAN ones use SpeedArray_JFAN.
         /// </summary>
         readonly int[,] SpeedArray_JRGB = new int[,] {
             /*Disable*/
@@ -240,8 +240,10 @@ namespace MysticLight_AllDevice.Device.CPU_FAN.MS4425
             this.Data[5] = bright;
             // Speed value is split little-endian; for example Breathing at speed 1 gives 375 =
             // 0x0177, stored as 0x77 then 0x01.
-            this.Data[6] = (byte)(this.SpeedArray_JFAN[mode, _speed] & 0xFF);
-            this.Data[7] = (byte)((this.SpeedArray_JFAN[mode, _speed] >> 8) & 0xFF);
+            // A mode past the JRGB table's rows, a fan effect, takes the fans' speeds.
+            int[,] speedArray = mode < this.SpeedArray_JRGB.GetLength(0) ? this.SpeedArray_JRGB : this.SpeedArray_JFAN;
+            this.Data[6] = (byte)(speedArray[mode, _speed] & 0xFF);
+            this.Data[7] = (byte)((speedArray[mode, _speed] >> 8) & 0xFF);
 
         }
 
@@ -268,8 +270,10 @@ namespace MysticLight_AllDevice.Device.CPU_FAN.MS4425
             this.Data[13] = G;
             this.Data[14] = B;
             this.Data[15] = bright;
-            this.Data[16] = (byte)(this.SpeedArray_JFAN[mode, _speed] & 0xFF);
-            this.Data[17] = (byte)((this.SpeedArray_JFAN[mode, _speed] >> 8) & 0xFF);
+            // A mode past the JRGB table's rows, a fan effect, takes the fans' speeds.
+            int[,] speedArray = mode < this.SpeedArray_JRGB.GetLength(0) ? this.SpeedArray_JRGB : this.SpeedArray_JFAN;
+            this.Data[16] = (byte)(speedArray[mode, _speed] & 0xFF);
+            this.Data[17] = (byte)((speedArray[mode, _speed] >> 8) & 0xFF);
         }
 
         /// <summary>
