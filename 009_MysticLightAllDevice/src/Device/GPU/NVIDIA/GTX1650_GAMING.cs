@@ -9,13 +9,18 @@ namespace MysticLight_AllDevice.Device.GPU.NVIDIA
     public class GTX1650_GAMING
     {
         /// <summary>
-        /// A finalizer from any instance stops the shared thread, including a thread started
-        /// through another instance.
+        /// A finalizer stops the shared thread only if this instance started the current effect;
+        /// that instance is held while it is the owner.
         /// </summary>
         ~GTX1650_GAMING()
         {
-            StopThread();
+            if (ReferenceEquals(Owner, this))
+            {
+                StopThread();
+            }
         }
+
+        private static GTX1650_GAMING Owner;
 
         private static void StopThread()
         {
@@ -134,6 +139,7 @@ namespace MysticLight_AllDevice.Device.GPU.NVIDIA
         public void Style_Breathe(byte R, byte G, byte B)
         {
             StopThread();
+            Owner = this;
             bRunning = true;
             ThreadStart_TimerLED = new System.Threading.ThreadStart(IlluminationMonitorLED_Style_Breathe);
             Thread_TimerLED = new System.Threading.Thread(ThreadStart_TimerLED);
@@ -179,6 +185,7 @@ namespace MysticLight_AllDevice.Device.GPU.NVIDIA
         public void Style_Flashing(byte R, byte G, byte B)
         {
             StopThread();
+            Owner = this;
             bRunning = true;
             ThreadStart_TimerLED = new System.Threading.ThreadStart(IlluminationMonitorLED_Style_Flashing);
             Thread_TimerLED = new System.Threading.Thread(ThreadStart_TimerLED);
