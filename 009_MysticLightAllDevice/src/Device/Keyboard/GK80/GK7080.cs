@@ -298,7 +298,8 @@ namespace MysticLight_AllDevice.Device.Keyboard.GK80
             {
 
             }
-                if ((version < GK7080PerKeySupportVersion["S2405"] ) || ( PCB_Version < GK7080PerKeySupportVersion[modelName]))
+            byte modelMinVersion;
+                if ((version < GK7080PerKeySupportVersion["S2405"] ) || !GK7080PerKeySupportVersion.TryGetValue(modelName, out modelMinVersion) || ( PCB_Version < modelMinVersion))
             {
                 result = false;
 
