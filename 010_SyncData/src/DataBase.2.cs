@@ -303,9 +303,9 @@ namespace SyncData
             Unknow = 0,
             EnteringSuspend = 4,
             ResumeFromSuspend = 7,
-            PowerStatusChange = 16,
-            OEMEvent = 17,
-            ResumeAutomatic = 24,
+            PowerStatusChange = 10,
+            OEMEvent = 11,
+            ResumeAutomatic = 18,
         }
         #endregion
         #region Custom_LED Define
