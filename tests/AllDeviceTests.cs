@@ -8,10 +8,10 @@ using Xunit;
 namespace Tests
 {
     // The local devices as 005 drives them through AllDevice, with stand-in devices attached: two
-    // boards, a cooler, a headset and a GK80 keyboard (which answers its profile and version reads).
+    // boards, a cooler, two headsets and a GK80 keyboard (which answers its profile and version reads).
     public class AllDeviceTests : IDisposable
     {
-        readonly HID_Basic.Device board7B17, boardB926, cooler, headset, keyboard;
+        readonly HID_Basic.Device board7B17, boardB926, cooler, headset, headsetGH70, keyboard;
         readonly AllDevice devices;
 
         public AllDeviceTests()
@@ -21,6 +21,7 @@ namespace Tests
             boardB926 = HID_Basic.Attach(0x1462, 0xB926);
             cooler = HID_Basic.Attach(0x1FC9, 0x000B);
             headset = HID_Basic.Attach(0x0DB0, 0x0750);
+            headsetGH70 = HID_Basic.Attach(0x0D22, 0x2871);
             keyboard = HID_Basic.Attach(0x0D62, 0x0B80);
             devices = new AllDevice();
         }
@@ -38,6 +39,7 @@ namespace Tests
             Assert.Equal(new byte[] { 0x01, 10, 20, 30 }, LastFeature(boardB926).Skip(11).Take(4));
             Assert.Equal(new byte[] { 0x02, 0x01, 10, 20, 30 }, LastFeature(cooler).Take(5));
             Assert.Contains(headset.Outputs, o => o.Take(7).SequenceEqual(new byte[] { 0xFF, 0x04, 0, 0, 10, 20, 30 }));
+            lock (headsetGH70) Assert.Contains(headsetGH70.FeatureLog, f => f.Skip(1).Take(6).SequenceEqual(new byte[] { 0x01, 0, 10, 20, 30, 3 }));
             lock (keyboard) Assert.Contains(keyboard.FeatureLog, f => f[1] == 0xEA && f.Skip(3).Take(10).Contains((byte)10) && f.Skip(3).Take(10).Contains((byte)30));
 
             devices.Set_Style_Off();

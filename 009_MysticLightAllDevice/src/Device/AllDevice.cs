@@ -139,7 +139,7 @@ namespace MysticLight_AllDevice.Device
             {
                 Mouse_GM50?.Static(r, g, b);
                 Headset_GH50?.LED_Style_Static(r, g, b);
-                Headset_GH70?.Style_Static(new[] { r }, new[] { g }, new[] { b });
+                Headset_GH70?.Style_Static(new[] { r, r, r, r }, new[] { g, g, g, g }, new[] { b, b, b, b });
                 Monitor_MLC?.Set_Color_All(r, g, b);
                 Board_7B17?.Set_AllStatic(r, g, b);
                 Board_B926?.Set_Style_Static(r, g, b);
@@ -164,7 +164,7 @@ namespace MysticLight_AllDevice.Device
                 Keyboard_GK50LP?.Set_StyleBreath(r, g, b);
                 Mouse_GM50?.Breath(r, g, b);
                 Headset_GH50?.LED_Style_Breathe(r, g, b, 1);
-                Headset_GH70?.Style_Breathing(new[] { r }, new[] { g }, new[] { b });
+                Headset_GH70?.Style_Breathing(new[] { r, r, r, r }, new[] { g, g, g, g }, new[] { b, b, b, b });
                 Monitor_MLC?.Style_Breathe(r, g, b, 1);
                 Board_B926?.Set_Style_Breathing(r, g, b);
                 Cooler_1FC9?.SetColor((byte)DraveLia_0x1FC9_Sync.mode.Breathing, r, g, b);
@@ -223,7 +223,7 @@ namespace MysticLight_AllDevice.Device
                 Keyboard_GK50LP?.Set_SyncColor_All(0, 0, 0);
                 Mouse_GM50?.Static(0, 0, 0);
                 Headset_GH50?.LED_Style_Static(0, 0, 0);
-                Headset_GH70?.Style_Static(new byte[] { 0 }, new byte[] { 0 }, new byte[] { 0 });
+                Headset_GH70?.Style_Static(new byte[4], new byte[4], new byte[4]);
                 Monitor_MLC?.Set_Color_All(0, 0, 0);
                 Board_7B17?.Set_AllStatic(0, 0, 0);
                 Board_B926?.Set_Style_Static(0, 0, 0);
