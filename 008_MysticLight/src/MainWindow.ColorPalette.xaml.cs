@@ -41,8 +41,7 @@ namespace Mystic_Light {
 					// IsChecked is a nullable bool, so comparing it with true treats null the same
 					// as unchecked. The radio buttons are tested in this order, and only the first
 					// checked one receives the colour.
-					bool? isChecked = RadioButton_Flame.IsChecked;
-					if (isChecked == true) {
+					if (RadioButton_Flame.IsChecked == true) {
 						// The flame effect here has one swatch, so both flame colours are set to
 						// the same value.
 						DataCenter.Flame_color1_R = DataCenter.ColorPalette3_R;
@@ -53,45 +52,39 @@ namespace Mystic_Light {
 						DataCenter.Flame_color2_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = RadioButton_Meteor.IsChecked;
-					if (isChecked == true) {
+					if (RadioButton_Meteor.IsChecked == true) {
 						DataCenter.Meteror_R = DataCenter.ColorPalette3_R;
 						DataCenter.Meteror_G = DataCenter.ColorPalette3_G;
 						DataCenter.Meteror_B = DataCenter.ColorPalette3_B;
 						DataCenter.Meteror_Rainbow_mode = false;
 						return;
 					}
-					isChecked = RadioButton_Stack.IsChecked;
-					if (isChecked == true) {
+					if (RadioButton_Stack.IsChecked == true) {
 						DataCenter.Stack_R = DataCenter.ColorPalette3_R;
 						DataCenter.Stack_G = DataCenter.ColorPalette3_G;
 						DataCenter.Stack_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = RadioButton_Breathing.IsChecked;
-					if (isChecked == true) {
+					if (RadioButton_Breathing.IsChecked == true) {
 						DataCenter.Breathing_R = DataCenter.ColorPalette3_R;
 						DataCenter.Breathing_G = DataCenter.ColorPalette3_G;
 						DataCenter.Breathing_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = RadioButton_Flashing.IsChecked;
-					if (isChecked == true) {
+					if (RadioButton_Flashing.IsChecked == true) {
 						DataCenter.Flashing_R = DataCenter.ColorPalette3_R;
 						DataCenter.Flashing_G = DataCenter.ColorPalette3_G;
 						DataCenter.Flashing_B = DataCenter.ColorPalette3_B;
 						DataCenter.Flashing_Rainbow_mode = false;
 						return;
 					}
-					isChecked = RadioButton_Steady.IsChecked;
-					if (isChecked == true) {
+					if (RadioButton_Steady.IsChecked == true) {
 						DataCenter.Steady_R = DataCenter.ColorPalette3_R;
 						DataCenter.Steady_G = DataCenter.ColorPalette3_G;
 						DataCenter.Steady_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = RadioButton_Energy.IsChecked;
-					if (isChecked == true) {
+					if (RadioButton_Energy.IsChecked == true) {
 						DataCenter.Energy_R = DataCenter.ColorPalette3_R;
 						DataCenter.Energy_G = DataCenter.ColorPalette3_G;
 						DataCenter.Energy_B = DataCenter.ColorPalette3_B;
@@ -106,38 +99,31 @@ namespace Mystic_Light {
 				}
 				// Only the first checked swatch, tested in order 0 to 6, is repainted. If none is
 				// checked, no swatch changes, but the current colour below is still set.
-				bool? isChecked = Chk_MB800_Color_0.IsChecked;
-				if (isChecked == true) {
+				if (Chk_MB800_Color_0.IsChecked == true) {
 					Chk_MB800_Color_0.Background = new SolidColorBrush(Color.FromArgb(Grid_UC_ColorPalette3.IsEnabled ? byte.MaxValue : ((byte)60), DataCenter.ColorPalette3_R, DataCenter.ColorPalette3_G, DataCenter.ColorPalette3_B));
 				}
 				else {
-					isChecked = Chk_MB800_Color_1.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_1.IsChecked == true) {
 						Chk_MB800_Color_1.Background = new SolidColorBrush(Color.FromArgb(Grid_UC_ColorPalette3.IsEnabled ? byte.MaxValue : ((byte)60), DataCenter.ColorPalette3_R, DataCenter.ColorPalette3_G, DataCenter.ColorPalette3_B));
 					}
 					else {
-						isChecked = Chk_MB800_Color_2.IsChecked;
-						if (isChecked == true) {
+						if (Chk_MB800_Color_2.IsChecked == true) {
 							Chk_MB800_Color_2.Background = new SolidColorBrush(Color.FromArgb(Grid_UC_ColorPalette3.IsEnabled ? byte.MaxValue : ((byte)60), DataCenter.ColorPalette3_R, DataCenter.ColorPalette3_G, DataCenter.ColorPalette3_B));
 						}
 						else {
-							isChecked = Chk_MB800_Color_3.IsChecked;
-							if (isChecked == true) {
+							if (Chk_MB800_Color_3.IsChecked == true) {
 								Chk_MB800_Color_3.Background = new SolidColorBrush(Color.FromArgb(Grid_UC_ColorPalette3.IsEnabled ? byte.MaxValue : ((byte)60), DataCenter.ColorPalette3_R, DataCenter.ColorPalette3_G, DataCenter.ColorPalette3_B));
 							}
 							else {
-								isChecked = Chk_MB800_Color_4.IsChecked;
-								if (isChecked == true) {
+								if (Chk_MB800_Color_4.IsChecked == true) {
 									Chk_MB800_Color_4.Background = new SolidColorBrush(Color.FromArgb(Grid_UC_ColorPalette3.IsEnabled ? byte.MaxValue : ((byte)60), DataCenter.ColorPalette3_R, DataCenter.ColorPalette3_G, DataCenter.ColorPalette3_B));
 								}
 								else {
-									isChecked = Chk_MB800_Color_5.IsChecked;
-									if (isChecked == true) {
+									if (Chk_MB800_Color_5.IsChecked == true) {
 										Chk_MB800_Color_5.Background = new SolidColorBrush(Color.FromArgb(Grid_UC_ColorPalette3.IsEnabled ? byte.MaxValue : ((byte)60), DataCenter.ColorPalette3_R, DataCenter.ColorPalette3_G, DataCenter.ColorPalette3_B));
 									}
 									else {
-										isChecked = Chk_MB800_Color_6.IsChecked;
-										if (isChecked == true) {
+										if (Chk_MB800_Color_6.IsChecked == true) {
 											Chk_MB800_Color_6.Background = new SolidColorBrush(Color.FromArgb(Grid_UC_ColorPalette3.IsEnabled ? byte.MaxValue : ((byte)60), DataCenter.ColorPalette3_R, DataCenter.ColorPalette3_G, DataCenter.ColorPalette3_B));
 										}
 									}
@@ -156,10 +142,8 @@ namespace Mystic_Light {
 				}
 				// In the flame effect, swatches 1 and 2 hold flame colours 1 and 2. In the meteor,
 				// colour ring and colour wave effects, swatches 3 to 6 hold colour slots 1 to 4.
-				isChecked = RadioButton_MB800_Flame.IsChecked;
-				if (isChecked == true) {
-					isChecked = Chk_MB800_Color_1.IsChecked;
-					if (isChecked == true) {
+				if (RadioButton_MB800_Flame.IsChecked == true) {
+					if (Chk_MB800_Color_1.IsChecked == true) {
 						DataCenter.Flame_color1_R = DataCenter.ColorPalette3_R;
 						DataCenter.Flame_color1_G = DataCenter.ColorPalette3_G;
 						DataCenter.Flame_color1_B = DataCenter.ColorPalette3_B;
@@ -176,8 +160,7 @@ namespace Mystic_Light {
 						}
 					}
 					else {
-						isChecked = Chk_MB800_Color_2.IsChecked;
-						if (isChecked == true) {
+						if (Chk_MB800_Color_2.IsChecked == true) {
 							SolidColorBrush val2 = (SolidColorBrush)Chk_MB800_Color_1.Background;
 							if (val2 != null) {
 								Color color2 = val2.Color;
@@ -194,31 +177,26 @@ namespace Mystic_Light {
 					// checked. In that case only the current colour was updated.
 					return;
 				}
-				isChecked = RadioButton_MB800_Meteor.IsChecked;
-				if (isChecked == true) {
-					isChecked = Chk_MB800_Color_3.IsChecked;
-					if (isChecked == true) {
+				if (RadioButton_MB800_Meteor.IsChecked == true) {
+					if (Chk_MB800_Color_3.IsChecked == true) {
 						DataCenter.Meteor1_R = DataCenter.ColorPalette3_R;
 						DataCenter.Meteor1_G = DataCenter.ColorPalette3_G;
 						DataCenter.Meteor1_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_4.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_4.IsChecked == true) {
 						DataCenter.Meteor2_R = DataCenter.ColorPalette3_R;
 						DataCenter.Meteor2_G = DataCenter.ColorPalette3_G;
 						DataCenter.Meteor2_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_5.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_5.IsChecked == true) {
 						DataCenter.Meteor3_R = DataCenter.ColorPalette3_R;
 						DataCenter.Meteor3_G = DataCenter.ColorPalette3_G;
 						DataCenter.Meteor3_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_6.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_6.IsChecked == true) {
 						DataCenter.Meteor4_R = DataCenter.ColorPalette3_R;
 						DataCenter.Meteor4_G = DataCenter.ColorPalette3_G;
 						DataCenter.Meteor4_B = DataCenter.ColorPalette3_B;
@@ -227,29 +205,25 @@ namespace Mystic_Light {
 					// If none of swatches 3 to 6 is checked, no meteor colour is stored.
 					return;
 				}
-				isChecked = RadioButton_MB800_Breath.IsChecked;
-				if (isChecked == true) {
+				if (RadioButton_MB800_Breath.IsChecked == true) {
 					DataCenter.Breathing_R = DataCenter.ColorPalette3_R;
 					DataCenter.Breathing_G = DataCenter.ColorPalette3_G;
 					DataCenter.Breathing_B = DataCenter.ColorPalette3_B;
 					return;
 				}
-				isChecked = RadioButton_MB800_Steady.IsChecked;
-				if (isChecked == true) {
+				if (RadioButton_MB800_Steady.IsChecked == true) {
 					DataCenter.Steady_R = DataCenter.ColorPalette3_R;
 					DataCenter.Steady_G = DataCenter.ColorPalette3_G;
 					DataCenter.Steady_B = DataCenter.ColorPalette3_B;
 					return;
 				}
-				isChecked = RadioButton_MB800_Lightning.IsChecked;
-				if (isChecked == true) {
+				if (RadioButton_MB800_Lightning.IsChecked == true) {
 					DataCenter.Lightning_R = DataCenter.ColorPalette3_R;
 					DataCenter.Lightning_G = DataCenter.ColorPalette3_G;
 					DataCenter.Lightning_B = DataCenter.ColorPalette3_B;
 					return;
 				}
-				isChecked = RadioButton_MB800_Color_Ring.IsChecked;
-				if (isChecked == true) {
+				if (RadioButton_MB800_Color_Ring.IsChecked == true) {
 					if (App.MBLEDType == 1) {
 						DataCenter.Color_Ring_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Ring_G = DataCenter.ColorPalette3_G;
@@ -261,29 +235,25 @@ namespace Mystic_Light {
 					}
 					// Swatches 3 to 6 map to colour ring slots 1 to 4. The first checked swatch
 					// wins.
-					isChecked = Chk_MB800_Color_3.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_3.IsChecked == true) {
 						DataCenter.Color_Ring1_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Ring1_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Ring1_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_4.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_4.IsChecked == true) {
 						DataCenter.Color_Ring2_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Ring2_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Ring2_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_5.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_5.IsChecked == true) {
 						DataCenter.Color_Ring3_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Ring3_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Ring3_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_6.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_6.IsChecked == true) {
 						DataCenter.Color_Ring4_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Ring4_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Ring4_B = DataCenter.ColorPalette3_B;
@@ -291,33 +261,28 @@ namespace Mystic_Light {
 					}
 					return;
 				}
-				isChecked = RadioButton_MB800_Color_Wave.IsChecked;
-				if (isChecked == true) {
+				if (RadioButton_MB800_Color_Wave.IsChecked == true) {
 					// Swatches 3 to 6 map to colour wave slots 1 to 4, in the same way as the
 					// colour ring.
-					isChecked = Chk_MB800_Color_3.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_3.IsChecked == true) {
 						DataCenter.Color_Wave1_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Wave1_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Wave1_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_4.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_4.IsChecked == true) {
 						DataCenter.Color_Wave2_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Wave2_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Wave2_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_5.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_5.IsChecked == true) {
 						DataCenter.Color_Wave3_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Wave3_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Wave3_B = DataCenter.ColorPalette3_B;
 						return;
 					}
-					isChecked = Chk_MB800_Color_6.IsChecked;
-					if (isChecked == true) {
+					if (Chk_MB800_Color_6.IsChecked == true) {
 						DataCenter.Color_Wave4_R = DataCenter.ColorPalette3_R;
 						DataCenter.Color_Wave4_G = DataCenter.ColorPalette3_G;
 						DataCenter.Color_Wave4_B = DataCenter.ColorPalette3_B;

@@ -268,15 +268,15 @@ namespace Mystic_Light
         /// </summary>
         public void Init()
         {
-            bool flag = false;
+            bool bFileMissing = false;
             if (!Directory.Exists(Directory.GetParent(SavePath + SaveName).FullName))
             {
                 Directory.CreateDirectory(Directory.GetParent(SavePath + SaveName).FullName);
-                flag = true;
+                bFileMissing = true;
             }
             if (!File.Exists(SavePath + SaveName))
             {
-                flag = true;
+                bFileMissing = true;
             }
 
             profile = new ProfileClass();
@@ -299,9 +299,9 @@ namespace Mystic_Light
                     new ProfileSetting()
                 };
 
-            // The flag is set only when the folder or the file is missing. An existing file is
+            // bFileMissing is set only when the folder or the file is missing. An existing file is
             // left to LoadProfile to read.
-            if (flag)
+            if (bFileMissing)
             {
                 for (int i = 0; i < CLEDParser.List_PartItem.Count; i++)
                 {
@@ -421,7 +421,6 @@ namespace Mystic_Light
                     // updated. For all other parts the profile is written back unchanged.
                     if (CLEDParser.List_PartItem[CurPartIndex].ItemType.IndexOf("M") > -1)
                     {
-                        _ = CLEDParser.List_PartItem[CurPartIndex].MainDevice;
                         main_section = CLEDParser.List_PartItem[CurPartIndex].MainDevice + "_" + CLEDParser.List_PartItem[CurPartIndex].ShowName;
 
                         // SelectAll flags are brought up to date before the device entry is looked
