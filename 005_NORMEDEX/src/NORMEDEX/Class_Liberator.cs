@@ -291,7 +291,7 @@ namespace NORMEDEX
 
             // The handle is reset to zero whatever the close result is, so that the next poll or
             // Init reopens the device.
-            int ra = HID_Basic_CloseDevice(device);
+            HID_Basic_CloseDevice(device);
             device = IntPtr.Zero;
             }
 
@@ -391,9 +391,9 @@ namespace NORMEDEX
                     {
                         // The stored simulation data is read before Device_Count is updated and is
                         // then passed to the re-sort together with the new count.
-                        string aa = CRegistry.GetKeyValue("LED", "SSimulationData");
+                        string simulationData = CRegistry.GetKeyValue("LED", "SSimulationData");
                         Device_Count = reply[5]; // 取到就放著
-                        App.Sort_Liberator_Device(aa);
+                        App.Sort_Liberator_Device(simulationData);
 
                         CRegistry.SetKeyValue("LED", "Liberator_Count", Device_Count, Microsoft.Win32.RegistryValueKind.String);
                     }

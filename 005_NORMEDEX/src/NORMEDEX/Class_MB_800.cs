@@ -940,9 +940,9 @@ namespace NORMEDEX
             // Apply Gen 1 Area
             if (!LedSettings_Gen1.SequenceEqual(LorbeVex.LedSettings_Gen1) || save)
             {
-                var test = Class_Json.Serialize(LorbeVex.LedSettings_Gen1);
+                var settingsJson = Class_Json.Serialize(LorbeVex.LedSettings_Gen1);
                 // The JSON round trip keeps a separate copy for the comparison above.
-                LedSettings_Gen1 = Class_Json.Deserialize<List<LorbeVex.Struct_Gen1AreaSetting>>(test);
+                LedSettings_Gen1 = Class_Json.Deserialize<List<LorbeVex.Struct_Gen1AreaSetting>>(settingsJson);
 
                 // The mutex is created on first use. Its name starts with Global\, so it is shared
                 // across sessions with any process opening the same name.
