@@ -449,14 +449,14 @@ namespace BrideTia
             }
             else if (length >= 126 && length <= 65535)
             {
-                frame[1] = (byte)126;
+                frame[1] = 126;
                 frame[2] = (byte)((length >> 8) & 255);
                 frame[3] = (byte)(length & 255);
                 indexStartRawData = 4;
             }
             else
             {
-                frame[1] = (byte)127;
+                frame[1] = 127;
                 frame[2] = 0;
                 frame[3] = 0;
                 frame[4] = 0;

@@ -55,9 +55,9 @@ namespace Mystic_Light
             var Color_Wave_Color_Setting_Mode = 0;
             var Color_Wave_Direction_value = 0;
 
-            var _color_R_value = (byte)0;
-            var _color_G_value = (byte)0;
-            var _color_B_value = (byte)0;
+            byte _color_R_value = 0;
+            byte _color_G_value = 0;
+            byte _color_B_value = 0;
 
             // An empty value means nothing was ever saved and leads to the wave defaults below.
             string ret = PellaTia.CRegistry.GetKeyValue("LED", "MB800_UI_Style_Apply");

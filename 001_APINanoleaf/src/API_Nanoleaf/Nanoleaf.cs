@@ -625,9 +625,9 @@ namespace API_Nanoleaf
                             table[j * 8 + 4] = PositionCanvasArray[y_index][x_index].R;
                             table[j * 8 + 5] = PositionCanvasArray[y_index][x_index].G;
                             table[j * 8 + 6] = PositionCanvasArray[y_index][x_index].B;
-                            table[j * 8 + 7] = (byte)0;
-                            table[j * 8 + 8] = (byte)0;
-                            table[j * 8 + 9] = (byte)1;
+                            table[j * 8 + 7] = 0;
+                            table[j * 8 + 8] = 0;
+                            table[j * 8 + 9] = 1;
                         }
                     }
                     dicNanoleafObjs.ElementAt(i).Value.TempCurrentTables.Add(table);
@@ -649,12 +649,12 @@ namespace API_Nanoleaf
                         if (iPositionCanvasArry_X > x_index && iPositionCanvasArry_Y > y_index)
                         {
                             table[j * 7 + 1] = Convert.ToByte(panelId);
-                            table[j * 7 + 2] = (byte)1;
+                            table[j * 7 + 2] = 1;
                             table[j * 7 + 3] = PositionCanvasArray[y_index][x_index].R;
                             table[j * 7 + 4] = PositionCanvasArray[y_index][x_index].G;
                             table[j * 7 + 5] = PositionCanvasArray[y_index][x_index].B;
-                            table[j * 7 + 6] = (byte)0;
-                            table[j * 7 + 7] = (byte)1;
+                            table[j * 7 + 6] = 0;
+                            table[j * 7 + 7] = 1;
                         }
                     }
                     dicNanoleafObjs.ElementAt(i).Value.TempCurrentTables.Add(table);
@@ -689,9 +689,9 @@ namespace API_Nanoleaf
                             table[j * 8 + 4] = PositionCanvasArray[y_index][x_index].R;
                             table[j * 8 + 5] = PositionCanvasArray[y_index][x_index].G;
                             table[j * 8 + 6] = PositionCanvasArray[y_index][x_index].B;
-                            table[j * 8 + 7] = (byte)0;
-                            table[j * 8 + 8] = (byte)0;
-                            table[j * 8 + 9] = (byte)1;
+                            table[j * 8 + 7] = 0;
+                            table[j * 8 + 8] = 0;
+                            table[j * 8 + 9] = 1;
                         }
                     }
                     dicNanoleafObjs.ElementAt(i).Value.CurrentTablesEx.Add(table);
@@ -710,12 +710,12 @@ namespace API_Nanoleaf
                         if (iPositionCanvasArry_X > x_index && iPositionCanvasArry_Y > y_index)
                         {
                             table[j * 7 + 1] = Convert.ToByte(panelId);
-                            table[j * 7 + 2] = (byte)1;
+                            table[j * 7 + 2] = 1;
                             table[j * 7 + 3] = PositionCanvasArray[y_index][x_index].R;
                             table[j * 7 + 4] = PositionCanvasArray[y_index][x_index].G;
                             table[j * 7 + 5] = PositionCanvasArray[y_index][x_index].B;
-                            table[j * 7 + 6] = (byte)0;
-                            table[j * 7 + 7] = (byte)1;
+                            table[j * 7 + 6] = 0;
+                            table[j * 7 + 7] = 1;
                         }
                     }
                     dicNanoleafObjs.ElementAt(i).Value.CurrentTablesEx.Add(table);

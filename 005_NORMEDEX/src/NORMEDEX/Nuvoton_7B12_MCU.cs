@@ -480,9 +480,9 @@ namespace NORMEDEX
             OutData[0] = 0x01;
             OutData[1] = 0xBB;
             if (OnOff)
-                OutData[6] = (byte)0x01;
+                OutData[6] = 0x01;
             else
-                OutData[6] = (byte)0x00;
+                OutData[6] = 0x00;
 
             result &= HID_Basic.WriteDeviceOutput(device, OutData, (ulong)OutData.Length);
             Thread.Sleep(1);

@@ -142,10 +142,10 @@ namespace MysticLight_AllDevice.Device.MB_Z390
 
                     // Both branches set 162, so the length is the same for every supported PID.
                     if ((int)i == 0x7B92)
-                        MaxDataLength = (byte)162;
+                        MaxDataLength = 162;
 
                     else
-                        MaxDataLength = (byte)162;
+                        MaxDataLength = 162;
 
                     return true;
                 }
@@ -434,9 +434,9 @@ namespace MysticLight_AllDevice.Device.MB_Z390
         public Boolean Set_AllStatic(byte R, byte G, byte B)
         {
             byte[] AllOff = new byte[162];
-            AllOff[0] = (byte)0x52;
+            AllOff[0] = 0x52;
 
-            byte Animated = (byte)0x00;
+            byte Animated = 0x00;
             byte Bright = (byte)Enum_Brightness.Level_100;
 
             // Level_100 (10) << 2 = 0x28, with speed 0.
@@ -447,10 +447,10 @@ namespace MysticLight_AllDevice.Device.MB_Z390
                                                                 ((Bright) << 2) |
                                                                 (Animated));
 
-            byte ColorSelectionFlag = (byte)0x80;
+            byte ColorSelectionFlag = 0x80;
 
             int ColorSelection = (int)Enum_ColorSelection.UserDefined;
-            byte STACK = (byte)0x01;
+            byte STACK = 0x01;
             byte Combine2JRGB = (byte)Enum_CombineJRGB.Combine;
             byte OnboardSync = (byte)Enum_OnboardSync.Sync;
 
@@ -504,22 +504,22 @@ namespace MysticLight_AllDevice.Device.MB_Z390
         {
             // Mode 3 is Flashing in Enum_LightingMode. Offsets 11, 21, 41 and 141 are the blocks
             // that get recoloured here; the others keep their table values.
-            AnimusLogin[41] = (byte)3;
+            AnimusLogin[41] = 3;
             AnimusLogin[42] = r;
             AnimusLogin[43] = g;
             AnimusLogin[44] = b;
 
-            AnimusLogin[141] = (byte)3;
+            AnimusLogin[141] = 3;
             AnimusLogin[142] = r;
             AnimusLogin[143] = g;
             AnimusLogin[144] = b;
 
-            AnimusLogin[11] = (byte)3;
+            AnimusLogin[11] = 3;
             AnimusLogin[12] = r;
             AnimusLogin[13] = g;
             AnimusLogin[14] = b;
 
-            AnimusLogin[21] = (byte)3;
+            AnimusLogin[21] = 3;
             AnimusLogin[22] = r;
             AnimusLogin[23] = g;
             AnimusLogin[24] = b;
@@ -531,22 +531,22 @@ namespace MysticLight_AllDevice.Device.MB_Z390
         {
             // Mode 2 is Breathing. The default colour is 255, 128, 0, written to the same four
             // blocks.
-            AnimusLogin[41] = (byte)2;
+            AnimusLogin[41] = 2;
             AnimusLogin[42] = r;
             AnimusLogin[43] = g;
             AnimusLogin[44] = b;
 
-            AnimusLogin[141] = (byte)2;
+            AnimusLogin[141] = 2;
             AnimusLogin[142] = r;
             AnimusLogin[143] = g;
             AnimusLogin[144] = b;
 
-            AnimusLogin[11] = (byte)2;
+            AnimusLogin[11] = 2;
             AnimusLogin[12] = r;
             AnimusLogin[13] = g;
             AnimusLogin[14] = b;
 
-            AnimusLogin[21] = (byte)2;
+            AnimusLogin[21] = 2;
             AnimusLogin[22] = r;
             AnimusLogin[23] = g;
             AnimusLogin[24] = b;
@@ -567,10 +567,10 @@ namespace MysticLight_AllDevice.Device.MB_Z390
         {
             // Mode 26 (0x1A) is RainbowWave. The colours from the last edit of the shared table
             // stay in place.
-            AnimusLogin[41] = (byte)26;
-            AnimusLogin[141] = (byte)26;
-            AnimusLogin[11] = (byte)26;
-            AnimusLogin[21] = (byte)26;
+            AnimusLogin[41] = 26;
+            AnimusLogin[141] = 26;
+            AnimusLogin[11] = 26;
+            AnimusLogin[21] = 26;
             return Set_AllBoard(AnimusLogin);
         }
         #endregion

@@ -387,7 +387,7 @@ namespace MysticLight_AllDevice.Device.MB_Z390
 
             // Restored on every call so the image always passes the report-ID check in
             // Set_AllBoard.
-            FeatureData[0] = (byte)0x52;
+            FeatureData[0] = 0x52;
 
             //set led chip config.
             FeatureData[LEDArea_] = LightingMode_;

@@ -260,7 +260,7 @@ namespace MysticLight_AllDevice.Device.Keyboard.GK50LP
             ClearData();
 
             Data_W[0x01] = (byte)Command.SetLED;    // 0xc0 SetLED
-            Data_W[0x02] = (byte)0x00;        // 0x00 All LED ， 0x01  Send PerKey Data Setting
+            Data_W[0x02] = 0x00;        // 0x00 All LED ， 0x01  Send PerKey Data Setting
 
 
             Data_W[0x05] = r;                 // Parameter 1 Red
@@ -337,7 +337,7 @@ namespace MysticLight_AllDevice.Device.Keyboard.GK50LP
 
 
             Data_W[0x01] = (byte)Command.SetLED;    // 0xc0 SetLED
-            Data_W[0x02] = (byte)0x01;        // 0x00 All LED ， 0x01  Send PerKey Data Setting
+            Data_W[0x02] = 0x01;        // 0x00 All LED ， 0x01  Send PerKey Data Setting
             // Byte 3 tells the device how many 4-byte entries follow.
             Data_W[0x03] = (byte)keyNumberAndRGB.GetLength(0);
 

@@ -1039,7 +1039,7 @@ namespace MysticLight_AllDevice.Device.Keyboard.GK80
             bool result = true;
             int Length = 0;
             byte[] Get_Data = new byte[9];
-            Get_Data[0] = (byte)0x01;
+            Get_Data[0] = 0x01;
 
 
             result &= HID_Basic.GetFeature(device, Get_Data, 9) == 1;
@@ -1066,7 +1066,7 @@ namespace MysticLight_AllDevice.Device.Keyboard.GK80
                 for (int i = 9; i < Length; i = i + 9)
                 {
                     Array.Clear(Get_Data, 0, Get_Data.Length);
-                    Get_Data[0] = (byte)0x01;
+                    Get_Data[0] = 0x01;
 
                     result &= HID_Basic.GetFeature(device, Get_Data, 9) == 1;
                     System.Threading.Thread.Sleep(10);

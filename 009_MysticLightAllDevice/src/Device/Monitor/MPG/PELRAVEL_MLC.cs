@@ -239,7 +239,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             // because Set_GroupNumber leaves its LED records in the shared buffer.
             Result &= Set_GroupNumber(groupNumber, deviceNumber);
             Array.Clear(Data, 0, 525);
-            Data[1] = (byte)0x0B;                       //Set effect
+            Data[1] = 0x0B;                       //Set effect
             Data[3] = groupNumber;                      //Group number(0~6,7=all)
             // Colour 1 is the input divided by Speed/16. For slow, 358/16 = 22, so R = 255 becomes
             // 255/22 = 11.
@@ -275,8 +275,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             {
                 // Command 0x0D with 0x02 at byte 3 makes the device apply what was sent. Without
                 // it the new effect is not shown.
-                Data2[1] = (byte)0x0D;                  //Command number
-                Data2[3] = (byte)0x02;
+                Data2[1] = 0x0D;                  //Command number
+                Data2[3] = 0x02;
                 Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);        //Issue commit
             }
 
@@ -344,7 +344,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             Result &= Set_GroupNumber(groupNumber, deviceNumber);
             Array.Clear(Data, 0, 525);
-            Data[1] = (byte)0x0B;                       //Set effect
+            Data[1] = 0x0B;                       //Set effect
             Data[3] = groupNumber;                      //Group number(0~6,7=all)
 
             //Control color from startpoint to the point which through middlepoint
@@ -395,8 +395,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             Thread.Sleep(10);
             if (show)
             {
-                Data2[1] = (byte)0x0D;
-                Data2[3] = (byte)0x02;
+                Data2[1] = 0x0D;
+                Data2[3] = 0x02;
                 Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);
             }
 
@@ -463,7 +463,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             Result &= Set_GroupNumber(groupNumber, deviceNumber);
             Array.Clear(Data, 0, 525);
 
-            Data[1] = (byte)0x0B;                       //Set effect
+            Data[1] = 0x0B;                       //Set effect
             Data[3] = groupNumber;                      //Group number(0~6,7=all)
 
             //Control color from startpoint to the point which through middlepoint
@@ -533,8 +533,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             Thread.Sleep(10);
             if (show)
             {
-                Data2[1] = (byte)0x0D;
-                Data2[3] = (byte)0x02;
+                Data2[1] = 0x0D;
+                Data2[3] = 0x02;
                 Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);
             }
 
@@ -599,7 +599,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             Result &= Set_GroupNumber(groupNumber, deviceNumber);
             Array.Clear(Data, 0, 525);
-            Data[1] = (byte)0x0B;                       //Set effect
+            Data[1] = 0x0B;                       //Set effect
             Data[3] = groupNumber;                      //Group number(0~6,7=all)
 
             //Control color from startpoint to the point which through middlepoint
@@ -648,23 +648,23 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             switch (direction)
             {
                 case 0:                                     //P to Q
-                    Data[155] = (byte)0x00;
+                    Data[155] = 0x00;
                     break;
 
                 case 1:                                     //Q to P
-                    Data[155] = (byte)0x01;
+                    Data[155] = 0x01;
                     break;
 
                 default:                                    //Q to P
-                    Data[155] = (byte)0x01;
+                    Data[155] = 0x01;
                     break;
             }
             Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
             Thread.Sleep(10);
             if (show)
             {
-                Data2[1] = (byte)0x0D;
-                Data2[3] = (byte)0x02;
+                Data2[1] = 0x0D;
+                Data2[3] = 0x02;
                 Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);
             }
             if (Result == 1)
@@ -708,7 +708,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             // Data is not cleared here. Command 0x0E writes per-LED records of 12 bytes starting
             // at byte 5: colour in bytes +0..+2, group in +8, a flag in +9 and the LED index in
             // +11.
-            Data[1] = (byte)0x0E;
+            Data[1] = 0x0E;
 
             // There is no range check. A groupNumber of 8 or more matches no case and goes
             // straight to the commit with only byte 1 changed.
@@ -723,7 +723,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                     // The number of lit LEDs is rounded down. HP 50 lights 4 of 8, and HP 99 gives
                     // 7.92, so only 7 are lit. HP 100 or more lights all of them.
                     on_led_num = (byte)((float)8 * ((float)HPPercent / (float)100));
-                    Data[3] = (byte)0x08;                           //how much LEDs to config     
+                    Data[3] = 0x08;                           //how much LEDs to config     
                     for (int i = 0; i < Data[3]; i++)
                     {
                         if (i < on_led_num)
@@ -736,12 +736,12 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                         }
                         else
                         {
-                            Data[5 + 12 * i] = (byte)0;             //RGB
-                            Data[6 + 12 * i] = (byte)0;             //RGB
-                            Data[7 + 12 * i] = (byte)0;             //RGB
+                            Data[5 + 12 * i] = 0;             //RGB
+                            Data[6 + 12 * i] = 0;             //RGB
+                            Data[7 + 12 * i] = 0;             //RGB
                         }
                         Data[13 + 12 * i] = groupNumber;            //Group(one LED each time)
-                        Data[14 + 12 * i] = (byte)0x01;
+                        Data[14 + 12 * i] = 0x01;
                         Data[16 + 12 * i] = (byte)index++;
                     }
                     Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -751,7 +751,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                 case 5:
                     // Group 5 has 23 LEDs. HP 50 gives 11.5, so 11 are lit.
                     on_led_num = (byte)((float)23 * ((float)HPPercent / (float)100));
-                    Data[3] = (byte)0x17;                           //how much LEDs to config     
+                    Data[3] = 0x17;                           //how much LEDs to config     
                     for (int i = 0; i < Data[3]; i++)
                     {
                         if (i < on_led_num)
@@ -762,12 +762,12 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                         }
                         else
                         {
-                            Data[5 + 12 * i] = (byte)0;             //RGB
-                            Data[6 + 12 * i] = (byte)0;             //RGB
-                            Data[7 + 12 * i] = (byte)0;             //RGB
+                            Data[5 + 12 * i] = 0;             //RGB
+                            Data[6 + 12 * i] = 0;             //RGB
+                            Data[7 + 12 * i] = 0;             //RGB
                         }
                         Data[13 + 12 * i] = groupNumber;            //Group(one LED each time)
-                        Data[14 + 12 * i] = (byte)0x01;
+                        Data[14 + 12 * i] = 0x01;
                         // Group 5 LEDs are not numbered from the group start in this loop. They
                         // come from Group6_Offset.
                         Data[16 + 12 * i] = Group6_Offset[i];             //Which LED
@@ -780,7 +780,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                     // Group 6 has 40 LEDs, numbered 63..102. The last record ends at byte 16 +
                     // 12*39 = 484, within the 525-byte buffer.
                     on_led_num = (byte)((float)40 * ((float)HPPercent / (float)100));
-                    Data[3] = (byte)0x28;                           //how much LEDs to config     
+                    Data[3] = 0x28;                           //how much LEDs to config     
                     for (int i = 0; i < Data[3]; i++)
                     {
                         if (i < on_led_num)
@@ -791,12 +791,12 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                         }
                         else
                         {
-                            Data[5 + 12 * i] = (byte)0;             //RGB
-                            Data[6 + 12 * i] = (byte)0;             //RGB
-                            Data[7 + 12 * i] = (byte)0;             //RGB
+                            Data[5 + 12 * i] = 0;             //RGB
+                            Data[6 + 12 * i] = 0;             //RGB
+                            Data[7 + 12 * i] = 0;             //RGB
                         }
                         Data[13 + 12 * i] = groupNumber;            //Group(one LED each time)
-                        Data[14 + 12 * i] = (byte)0x01;
+                        Data[14 + 12 * i] = 0x01;
                         Data[16 + 12 * i] = (byte)(63 + i);             //Which LED
                     }
                     Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -825,8 +825,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             // Data2 is not cleared in this method. It is always committed after a single-group
             // update.
-            Data2[1] = (byte)0x0D;
-            Data2[3] = (byte)0x02;
+            Data2[1] = 0x0D;
+            Data2[3] = 0x02;
             Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);
             if (Result == 1)
                 return true;
@@ -887,7 +887,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             Result &= Set_GroupNumber(groupNumber, deviceNumber);
             Array.Clear(Data, 0, 525);
-            Data[1] = (byte)0x0B;                       //Set effect
+            Data[1] = 0x0B;                       //Set effect
             Data[3] = groupNumber;                      //Group number(0~6,7=all)
 
             Data[4] = 0;
@@ -984,8 +984,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             Thread.Sleep(10);
             if (show)
             {
-                Data2[1] = (byte)0x0D;
-                Data2[3] = (byte)0x02;
+                Data2[1] = 0x0D;
+                Data2[3] = 0x02;
                 Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);
             }
 
@@ -1053,7 +1053,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             }
 
             Array.Clear(Data, 0, 525);
-            Data[1] = (byte)0x0B;                       //Set effect
+            Data[1] = 0x0B;                       //Set effect
             Data[3] = groupNumber;                      //Group number(0~6)
 
             Data[4] = 0;
@@ -1134,8 +1134,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             Thread.Sleep(10);
             if (show)
             {
-                Data2[1] = (byte)0x0D;
-                Data2[3] = (byte)0x02;
+                Data2[1] = 0x0D;
+                Data2[3] = 0x02;
                 Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);
             }
 
@@ -1176,7 +1176,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             Array.Clear(Data, 0, 525);
             Array.Clear(Data2, 0, 65);
 
-            Data[1] = (byte)0x0B;                       //Set effect
+            Data[1] = 0x0B;                       //Set effect
             // The six steps alternate 0x7B and 0x85 across colour channels, and each lasts 0x21
             // units.
             Data[6] = 0x7B;
@@ -1217,8 +1217,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
             Thread.Sleep(10);
 
-            Data2[1] = (byte)0x0D;      //Command number
-            Data2[3] = (byte)0x02;      //Command size
+            Data2[1] = 0x0D;      //Command number
+            Data2[3] = 0x02;      //Command size
             Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);         //Issue request
 
             //Set ARGB start color
@@ -1228,8 +1228,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             // +11 for every LED they cover.
             Array.Clear(Data, 0, 65);
 
-            Data[1] = (byte)0x0E;
-            Data[3] = (byte)0x08;                       //8 LEDs
+            Data[1] = 0x0E;
+            Data[3] = 0x08;                       //8 LEDs
 
             // Five packets of 8 LEDs each. i runs on across them, covering LEDs 0..39 for groups
             // 0..4, all with group 0 and flag 0.
@@ -1237,8 +1237,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             {
                 for (int k = 0; k < 8; k++)
                 {
-                    Data[13 + 12 * k] = (byte)0x00;
-                    Data[14 + 12 * k] = (byte)0x00;
+                    Data[13 + 12 * k] = 0x00;
+                    Data[14 + 12 * k] = 0x00;
                     Data[16 + 12 * k] = i++;
                 }
                 Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -1248,12 +1248,12 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             // The next 23 records cover the group 5 LEDs taken from Group6_Offset, also as group
             // 0.
-            Data[3] = (byte)0x17;                       //23 LEDs
+            Data[3] = 0x17;                       //23 LEDs
 
             for (int j = 0; j < 23; j++)
             {
-                Data[13 + 12 * j] = (byte)0x00;
-                Data[14 + 12 * j] = (byte)0x00;
+                Data[13 + 12 * j] = 0x00;
+                Data[14 + 12 * j] = 0x00;
                 Data[16 + 12 * j] = (byte)Group6_Offset[j];
             }
                 
@@ -1262,19 +1262,19 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             // The last 40 records cover LEDs 63..102, so all 103 LEDs end up in group 0 and move
             // as one wave.
-            Data[3] = (byte)0x28;                       //40 LEDs
+            Data[3] = 0x28;                       //40 LEDs
 
             for (int j = 0; j < 40; j++)
             {
-                Data[13 + 12 * j] = (byte)0x00;
-                Data[14 + 12 * j] = (byte)0x00;
+                Data[13 + 12 * j] = 0x00;
+                Data[14 + 12 * j] = 0x00;
                 Data[16 + 12 * j] = (byte)(63 + j);
             }
             Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
             Thread.Sleep(10);
 
-            Data2[1] = (byte)0x0D;      //Command number
-            Data2[3] = (byte)0x02;      //Command size
+            Data2[1] = 0x0D;      //Command number
+            Data2[3] = 0x02;      //Command size
             // A second commit applies the new group layout after the effect.
             Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);        //Issue commit
             //----------------------------
@@ -1332,7 +1332,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             }
             // Command 0x0E uses the same 12-byte-per-LED record layout as Style_HPBar. Flag 1 at
             // +9 is sent with a colour, whereas Set_GroupNumber sends 0.
-            Data[1] = (byte)0x0E;
+            Data[1] = 0x0E;
 
             // A groupNumber of 8 or more matches no case. It then only commits, if show is set.
             switch (groupNumber)
@@ -1345,14 +1345,14 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                     // Groups 0..4 each own 8 consecutive LEDs starting at 8 × group, so group 4 is
                     // LEDs 32..39.
                     index = 8 * (int)groupNumber;
-                    Data[3] = (byte)0x08;                           //how much LEDs to config     
+                    Data[3] = 0x08;                           //how much LEDs to config     
                     for (int i = 0; i < 8; i++)
                     {
                         Data[5 + 12 * i] = (byte)R;                 //Define colors
                         Data[6 + 12 * i] = (byte)G;                   //Define colors
                         Data[7 + 12 * i] = (byte)B;               //Define colors
                         Data[13 + 12 * i] = groupNumber;            //group(1 LED each time)
-                        Data[14 + 12 * i] = (byte)0x01;
+                        Data[14 + 12 * i] = 0x01;
                         Data[16 + 12 * i] = (byte)index++;
                     }
                     Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -1360,14 +1360,14 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                     break;
 
                 case 5:
-                    Data[3] = (byte)0x17;                           //how much LEDs to config     
+                    Data[3] = 0x17;                           //how much LEDs to config     
                     for (int i = 0; i < 23; i++)
                     {
                         Data[5 + 12 * i] = (byte)R;                 //Define colors
                         Data[6 + 12 * i] = (byte)G;                   //Define colors
                         Data[7 + 12 * i] = (byte)B;               //Define colors
                         Data[13 + 12 * i] = groupNumber;            //group(1 LED each time)
-                        Data[14 + 12 * i] = (byte)0x01;
+                        Data[14 + 12 * i] = 0x01;
                         Data[16 + 12 * i] = Group6_Offset[i];
                     }
                     Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -1375,14 +1375,14 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                     break;
 
                 case 6:
-                    Data[3] = (byte)0x28;                           //how much LEDs to config     
+                    Data[3] = 0x28;                           //how much LEDs to config     
                     for (int i = 0; i < 40; i++)
                     {
                         Data[5 + 12 * i] = (byte)R;                 //Define colors
                         Data[6 + 12 * i] = (byte)G;                   //Define colors
                         Data[7 + 12 * i] = (byte)B;               //Define colors
                         Data[13 + 12 * i] = groupNumber;            //group(1 LED each time)
-                        Data[14 + 12 * i] = (byte)0x01;
+                        Data[14 + 12 * i] = 0x01;
                         Data[16 + 12 * i] = (byte)(63 + i);
                     }
                     Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -1410,8 +1410,8 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
             }
             if (show)
             {
-                Data2[1] = (byte)0x0D;
-                Data2[3] = (byte)0x02;
+                Data2[1] = 0x0D;
+                Data2[3] = 0x02;
                 Result &= HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length);        //Issue commit
             }
 
@@ -1639,12 +1639,12 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                 case 3:
                 case 4:
                     index = 8 * (int)groupNumber;
-                    Data[3] = (byte)0x08;                       //How many LEDs to config
+                    Data[3] = 0x08;                       //How many LEDs to config
                     for (int i = 0; i < 8; i++)
                     {
                         Data[13 + 12 * i] = groupNumber;            //Which group
                         // Flag 0 assigns the LED to the group without setting a colour.
-                        Data[14 + 12 * i] = (byte)0x00;
+                        Data[14 + 12 * i] = 0x00;
                         Data[16 + 12 * i] = (byte)index++;
                     }
                     Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -1652,7 +1652,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                     break;
 
                 case 5:
-                    Data[3] = (byte)0x17;                       //How many LEDs to config
+                    Data[3] = 0x17;                       //How many LEDs to config
                     for (int i = 0; i < 23; i++)
                     {
                         Data[13 + 12 * i] = groupNumber;            //Which group
@@ -1664,11 +1664,11 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
                     break;
 
                 case 6:
-                    Data[3] = (byte)0x28;                       //How many LEDs to config
+                    Data[3] = 0x28;                       //How many LEDs to config
                     for (int i = 0; i < 40; i++)
                     {
                         Data[13 + 12 * i] = groupNumber;            //Which group
-                        Data[14 + 12 * i] = (byte)0x00;
+                        Data[14 + 12 * i] = 0x00;
                         Data[16 + 12 * i] = (byte)(63 + i);
                     }
                     Result &= HID_Basic.SetFeature(Devices_Array[deviceNumber], Data, (ulong)Data.Length);
@@ -1711,7 +1711,7 @@ namespace MysticLight_AllDevice.Device.Monitor.MPG
 
             // Command 0x09 stores the effect currently applied on the device. It sends only this
             // output report, with no feature report before it.
-            Data2[1] = (byte)0x09;          //Command number(save the effect)
+            Data2[1] = 0x09;          //Command number(save the effect)
 
             if (HID_Basic.WriteDeviceOutput(Devices_Array[deviceNumber], Data2, (ulong)Data2.Length) == 1)      //Issue request
                 return true;
