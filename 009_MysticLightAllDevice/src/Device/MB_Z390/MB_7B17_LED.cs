@@ -142,10 +142,10 @@ namespace MysticLight_AllDevice.Device.MB_Z390
 
                     // Both branches set 162, so the length is the same for every supported PID.
                     if ((int)i == 0x7B92)
-                        MaxDataLength = 162;
+                        MaxDataLength = MaxDataLength_7B92;
 
                     else
-                        MaxDataLength = 162;
+                        MaxDataLength = MaxDataLength_7B12;
 
                     return true;
                 }
@@ -433,7 +433,7 @@ namespace MysticLight_AllDevice.Device.MB_Z390
         /// </summary>
         public Boolean Set_AllStatic(byte R, byte G, byte B)
         {
-            byte[] AllOff = new byte[162];
+            byte[] AllOff = new byte[MaxDataLength];
             AllOff[0] = 0x52;
 
             byte Animated = 0x00;

@@ -351,7 +351,7 @@ namespace MysticLight_AllDevice.Device.CPU_FAN.MS4425
         public bool Set_SyncStatic(byte R, byte G, byte B, byte brightness = 10)
         {
             // A fresh zeroed buffer discards any channel settings queued earlier.
-            this.Data = new Byte[70];
+            this.Data = new Byte[MaxDataLength];
 
             // Speed 0 selects column 0 of the NoAnimation row, giving 5.
             Set_JRGB1((byte)Nuvoton_MS4425_CPUFAN.Enum_LightingMode.NoAnimation, R, G, B, brightness, 0);
@@ -364,7 +364,7 @@ namespace MysticLight_AllDevice.Device.CPU_FAN.MS4425
 
         public void ResetDataToDefault()
         {
-            this.Data = new Byte[70];
+            this.Data = new Byte[MaxDataLength];
 
             Set_JRGB1((byte)Nuvoton_MS4425_CPUFAN.Enum_LightingMode.Disable, 0xFF, 0x00, 0x00, 10, 1);
             Set_JRGB2((byte)Nuvoton_MS4425_CPUFAN.Enum_LightingMode.Disable, 0xFF, 0x00, 0x00, 10, 1);
@@ -383,7 +383,7 @@ namespace MysticLight_AllDevice.Device.CPU_FAN.MS4425
             if (data[0] != (0x52) || data.Length < MaxDataLength)
                 return false;
 
-            if (HID_Basic.SetFeature(device, data, 70) == 1)
+            if (HID_Basic.SetFeature(device, data, MaxDataLength) == 1)
                 return true;
             else
                 return false;
