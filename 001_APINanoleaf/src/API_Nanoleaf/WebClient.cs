@@ -65,24 +65,34 @@ namespace API_Nanoleaf
             }
             catch (WebException ex)
             {
-                // An error response holds its connection until it is closed.
-                ex.Response?.Close();
-                // A refused connection is reported the same way as a timeout.
-                if (ex.Status == WebExceptionStatus.Timeout || ex.Status == WebExceptionStatus.ConnectFailure)
-                {
-                    res = "Timeout";
-                }
-                else if (ex.Status == WebExceptionStatus.ProtocolError)
-                {
-                    HttpWebResponse errResponse = ex.Response as HttpWebResponse;
-                    // Other HTTP errors give an empty string, the same as an empty reply.
-                    if (errResponse != null && errResponse.StatusCode == HttpStatusCode.Unauthorized)
-                    {
-                        res = "Unauthorized";
-                    }
-                }
+                // Other HTTP errors give an empty string, the same as an empty reply.
+                res = FailedRequest(ex, "");
             }
             return res;
+        }
+
+        /// <summary>
+        /// What a failed request tells its caller: "Timeout" for a timeout or a refused connection,
+        /// "Unauthorized" for HTTP 401, sOther for any other failure.
+        /// </summary>
+        private static string FailedRequest(WebException ex, string sOther)
+        {
+            // An error response holds its connection until it is closed.
+            ex.Response?.Close();
+            // A refused connection is reported the same way as a timeout.
+            if (ex.Status == WebExceptionStatus.Timeout || ex.Status == WebExceptionStatus.ConnectFailure)
+            {
+                return "Timeout";
+            }
+            else if (ex.Status == WebExceptionStatus.ProtocolError)
+            {
+                HttpWebResponse errResponse = ex.Response as HttpWebResponse;
+                if (errResponse != null && errResponse.StatusCode == HttpStatusCode.Unauthorized)
+                {
+                    return "Unauthorized";
+                }
+            }
+            return sOther;
         }
 
         /// <summary>
@@ -157,25 +167,8 @@ namespace API_Nanoleaf
             }
             catch (WebException ex)
             {
-                // An error response holds its connection until it is closed.
-                ex.Response?.Close();
                 // A failed update never gives an empty string, which callers take for success.
-                if (ex.Status == WebExceptionStatus.Timeout || ex.Status == WebExceptionStatus.ConnectFailure)
-                {
-                    res = "Timeout";
-                }
-                else
-                {
-                    HttpWebResponse errResponse = ex.Response as HttpWebResponse;
-                    if (errResponse != null && errResponse.StatusCode == HttpStatusCode.Unauthorized)
-                    {
-                        res = "Unauthorized";
-                    }
-                    else
-                    {
-                        res = ex.Status.ToString();
-                    }
-                }
+                res = FailedRequest(ex, ex.Status.ToString());
             }
             return res;
         }
