@@ -91,7 +91,9 @@ namespace Tests
             catch (Exception) { }
         }
 
-        public void Send(string text)
+        public void Send(string text) => Write(Frame(text));
+
+        public static byte[] Frame(string text)
         {
             byte[] payload = Encoding.UTF8.GetBytes(text), mask = { 1, 2, 3, 4 };
             var frame = new List<byte> { 0x81 };
@@ -101,7 +103,12 @@ namespace Tests
                 frame.AddRange(new byte[] { 0x80 | 126, (byte)(payload.Length >> 8), (byte)payload.Length });
             frame.AddRange(mask);
             frame.AddRange(payload.Select((b, i) => (byte)(b ^ mask[i % 4])));
-            stream.Write(frame.ToArray(), 0, frame.Count);
+            return frame.ToArray();
+        }
+
+        public void Write(byte[] bytes)
+        {
+            stream.Write(bytes, 0, bytes.Length);
             Thread.Sleep(300);
         }
 
@@ -147,6 +154,25 @@ namespace Tests
                 Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Any(e => e.Kind == "trigger" && e.Name == "sta_kill")));
                 client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":false,\"lastGameID\":21566}");
                 Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Any(e => e.Kind == "stop" && e.Name == "sta_lobby")));
+            }
+        }
+
+        // A frame that comes in two writes, and two frames in one write, are each read.
+        [Fact]
+        public void GameEvents_FramesSplitOrJoinedAreEachRead()
+        {
+            using (var client = new GameEventsClient(GameEventsClient.AllowedOrigin))
+            {
+                int starts = f.Sdk.EffectsOf("Apex_Legend").Count(e => e.Kind == "start");
+                byte[] launch = GameEventsClient.Frame("{\"messageType\":\"GAME_STATUS\",\"isRunning\":true,\"lastGameID\":21566}");
+                client.Write(launch.Take(10).ToArray());
+                client.Write(launch.Skip(10).ToArray());
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Count(e => e.Kind == "start") > starts));
+                client.Write(GameEventsClient.Frame("{\"messageType\":\"GAME_EVENT\",\"key\":\"events.knockdown\",\"event\":\"1\"}")
+                    .Concat(GameEventsClient.Frame("{\"messageType\":\"GAME_EVENT\",\"key\":\"events.death\",\"event\":\"1\"}")).ToArray());
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Any(e => e.Name == "sta_knockdown")));
+                Assert.True(WaitFor(() => f.Sdk.EffectsOf("Apex_Legend").Any(e => e.Name == "sta_death")));
+                client.Send("{\"messageType\":\"GAME_STATUS\",\"isRunning\":false,\"lastGameID\":21566}");
             }
         }
 

@@ -80,6 +80,8 @@ namespace BrideTia
                     TcpClient client = server.AcceptTcpClient();
                     Log.LibLogWriter("Client connected.");
                     stream = client.GetStream();
+                    // Bytes of a frame that is still cut short, kept until the rest arrives.
+                    byte[] pending = new byte[0];
 
                     // Enter to an infinite cycle to be able to handle every change in stream that there only single one client or not closing the client!
                     bool bIsReadable;
@@ -90,8 +92,8 @@ namespace BrideTia
                         {
                             // Waits until at least 3 bytes are buffered or the stream reports
                             // data, polling the socket so a dropped client or a close request can
-                            // end the wait.
-                            while (!stream.DataAvailable && client.Available < 3)
+                            // end the wait; a whole frame left from the last read needs no wait.
+                            while (FrameLength(pending) == 0 && !stream.DataAvailable && client.Available < 3)
                             {
                                 // Setting IsClose shuts down the client, the stream and the
                                 // listener and ends the accept task, and the service then stops
@@ -131,17 +133,29 @@ namespace BrideTia
                             break;
                         }
 
-                        // Reads everything buffered at this moment as one unit, so each read is
-                        // handed on as one handshake or one frame.
+                        // Reads everything buffered at this moment. A read may hold part of a
+                        // frame or several frames, so the bytes join what is left of earlier
+                        // reads, and each handshake or whole frame is handed on by itself.
                         byte[] bytes = new byte[client.Available];
                         try
                         {
-                            stream.Read(bytes, 0, bytes.Length);
+                            if (bytes.Length > 0)
+                            {
+                                stream.Read(bytes, 0, bytes.Length);
+                            }
                         }
                         catch (Exception)
                         {
                             break;
                         }
+                        pending = pending.Concat(bytes).ToArray();
+                        int frameLength = FrameLength(pending);
+                        if (frameLength == 0)
+                        {
+                            continue;
+                        }
+                        bytes = pending.Take(frameLength).ToArray();
+                        pending = pending.Skip(frameLength).ToArray();
 
                         // Edit little bit is here from original source code is to create Task
                         // because if your messageBox or original messagePaer freez this thread it wont send signal back to overwolf app
@@ -152,8 +166,8 @@ namespace BrideTia
                             string sReceived = Encoding.UTF8.GetString(receivedBytes);
 
                             // The first thing the client sends is the HTTP upgrade request,
-                            // recognised by its leading GET; every later read is treated as a
-                            // WebSocket frame.
+                            // recognised by its leading GET; everything later is a WebSocket
+                            // frame.
                             if (Regex.IsMatch(sReceived, "^GET", RegexOptions.IgnoreCase))
                             {
                                 Log.LibLogWriter("*** Handshak start ***");
@@ -283,6 +297,47 @@ namespace BrideTia
                     stream = null;
                 }
             });
+        }
+
+        /// <summary>
+        /// The length of the handshake or frame that the buffered bytes begin with, or 0 while it
+        /// is cut short. A handshake is all that is buffered; a frame is its header, its mask key
+        /// and the payload length that the header gives.
+        /// </summary>
+        private static int FrameLength(byte[] data)
+        {
+            if (data.Length < 2)
+            {
+                return 0;
+            }
+            if (Regex.IsMatch(Encoding.UTF8.GetString(data), "^GET", RegexOptions.IgnoreCase))
+            {
+                return data.Length;
+            }
+            ulong msglen = (ulong)(data[1] & 127);
+            int offset = (msglen == 126) ? 4 : (msglen == 127) ? 10 : 2;
+            if (data.Length < offset)
+            {
+                return 0;
+            }
+            if (offset > 2)
+            {
+                // 126 and 127 give the real length in the next two or eight bytes, big-endian.
+                msglen = 0;
+                for (int i = 2; i < offset; i++)
+                {
+                    msglen = (msglen << 8) | data[i];
+                }
+            }
+            if ((data[1] & 128) != 0)
+            {
+                offset += 4;
+            }
+            if (data.Length < offset || msglen > (ulong)(data.Length - offset))
+            {
+                return 0;
+            }
+            return offset + (int)msglen;
         }
 
         protected void SyncSettingsData()
