@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace DeviceData.MB
 {
     /// <summary>
-    /// Board where LedAreaCount is 1, while three areas are still added to List_LedAreaData.
+    /// Board with three areas in List_LedAreaData: on-board, JRAINBOW1 and JRAINBOW2.
     /// </summary>
     class NuvotonMCU_7C99 : LedDeviceData
     {
@@ -30,7 +30,7 @@ namespace DeviceData.MB
             type = "MB";
 
             DeviceName = "Z490M-S01";
-            LedAreaCount = 1;  // On-Board
+            LedAreaCount = 3;  // On-Board, JRainbow_1, JRainbow_2
 
             CombineLedAreas.JPIPE1 = false;
             CombineLedAreas.JPIPE2 = false;
@@ -42,8 +42,6 @@ namespace DeviceData.MB
 
             // The count 7 is passed on its own, while the list holds one entry at Index 6.
             List_LedAreaData.Add(new LedAreaData("JONBOARD", 7, true, true, GetLedDataList_JONBOARD()));
-            // JRAINBOW1 and JRAINBOW2 are registered although LedAreaCount is 1, so the list holds
-            // 3 areas.
             List_LedAreaData.Add(new LedAreaData("JRAINBOW1", 200, true, true, GetLedDataList_JRAINBOW1()));
             List_LedAreaData.Add(new LedAreaData("JRAINBOW2", MaxPerLedNum, true, true, GetLedDataList_JRAINBOW2()));
         }
